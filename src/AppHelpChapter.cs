@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class AppHelpChapter
+{
+    public int id { get; private set; }
+    public string title { get; private set; }
+
+    public void setId(int id) { this.id = id; }
+    public void setTitle(string title) { this.title = title; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CoupleHistory
+{
+	public int userId;
+	public string text;
+	public string dttm;
+}

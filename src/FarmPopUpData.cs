@@ -1,0 +1,5 @@
+public class FarmPopUpData
+{
+    public string text;
+    public int linkId;
+}

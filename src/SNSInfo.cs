@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SNSInfo
+{
+    public string description;
+    public string postText;
+}

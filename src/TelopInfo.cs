@@ -1,0 +1,6 @@
+public class TelopInfo
+{
+	public int id;
+	public string text;
+	public int num;
+}
