@@ -1,0 +1,1 @@
+System.Console.WriteLine("GameServer stand-in: not written yet");
