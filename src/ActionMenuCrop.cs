@@ -1256,7 +1256,7 @@ public class ActionMenuCrop : MonoBehaviour {
 			tempStr = string.Empty;
 			bool flag = true;
 			// The couple-farm check runs first, so its message wins when both conditions fail.
-			if(gd.m_selectFarmType == FarmType.Normal && gd.getCropData(gui.id).coupleFarmOnlyFlag)
+			if(gd.m_selectFarmType == FarmType.Own && gd.getCropData(gui.id).coupleFarmOnlyFlag)
 			{
 				tempStr = ("カップル農園にしか植えられません");
 				flag = false;

@@ -120,8 +120,8 @@ public class AddFieldLevelWnd : MonoBehaviour {
 		AppUserData userData = AppFunc.Instance().getUserData();
 		// Both delegates only reset a texture to its normal image. They are given to the
 		// background and text, so touching those does nothing else.
-		GUIDefine.OnMouseDelegate<GUI3DTextBase> tc = new GUIDefine.OnMouseDelegate<GUI3DTextBase> (OnBtnExit);
-		GUIDefine.OnMouseDelegate<GUI3DTextureBase> tex = new GUIDefine.OnMouseDelegate<GUI3DTextureBase> (OnBtnExit);
+		GUIDefine.OnMouseDelegate<GUI3DTextBase> tc = new GUIDefine.OnMouseDelegate<GUI3DTextBase> ();
+		GUIDefine.OnMouseDelegate<GUI3DTextureBase> tex = new GUIDefine.OnMouseDelegate<GUI3DTextureBase> { onExit = OnBtnExit };
 		Vector3 pos = new Vector3 (0, 0, 0);
 
 		GUI = new GameObject ("GUI");

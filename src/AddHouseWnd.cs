@@ -121,8 +121,8 @@ public class AddHouseWnd : MonoBehaviour
         AppGameData data = AppFunc.Instance().getGameData();
         AppUserData userData = AppFunc.Instance().getUserData();
         
-        GUIDefine.OnMouseDelegate<GUI3DTextBase> textClick = delegate(GUI3DTextBase dest){};
-        GUIDefine.OnMouseDelegate<GUI3DTextureBase> textureClick = delegate(GUI3DTextureBase dest){};
+        GUIDefine.OnMouseDelegate<GUI3DTextBase> textClick = new GUIDefine.OnMouseDelegate<GUI3DTextBase>();
+        GUIDefine.OnMouseDelegate<GUI3DTextureBase> textureClick = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();
         Vector3 localPos = new Vector3(0,0,0);
         
         //GUI

@@ -64,6 +64,7 @@ public static class AppDefine {
 	public const int	SERVER_REQ_APP_DATA						= -67;
 	public const int	SERVER_REQ_SERVICE_END					= -256;
 	public const int	SERVER_JSON_ERROR						= -512;
+	public enum code { NETWORK_RESULT_CODE_SUCCESS = SERVER_REQ_SUCCESS, NETWORK_RESULT_CODE_NO_MATCHED = 1 }
 
 	public const float	POPUP_WND_SPEED							= 100.0f;
 	public const float	POPUP_WND_SPEED_HIDE					= 5.0f;

@@ -6,6 +6,8 @@ using UnityEngine;
 /// アプリケーション全体のメソッド管理
 /// </summary>
 public class AppFunc {
+	public enum PaymentType { MARI = 0 }			// 0 マリー、それ以外 ダイヤ
+	public enum GachaType { NORMAL = 0, ONESTEP = 1 }	// 通常ガチャ、ステップアップガチャ
 	private AppFunc() {}
 	private static AppFunc _Instance=null;
 	/// <summary>

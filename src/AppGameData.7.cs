@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 定数データ
 /// </summary>
-public class AppGameData{
+public partial class AppGameData{
 	/// <summary>
 	/// Server-supplied settings; setGameConstData reads it, so it must be filled before that call.
 	/// </summary>
@@ -13,7 +13,6 @@ public class AppGameData{
 	/// Own-farm field table. Only the highest level is read here, so element order does not matter.
 	/// </summary>
 	public List<AppField> m_appMyFarm;
-	public List<AppField> m_appCoupleFarm;
 
 	/// <summary>
 	/// One entry per NaviKind index 0..43 once InitNaviInfo has run. Each list holds at least one

@@ -29,7 +29,6 @@ public partial class AppGameData
     public List<TutorialKind> m_tutoKinds;
 
     public ConstVersion m_constVersion;       //アプリデータリビジョン
-    public ConstData m_constData;       //アプリに保持する定数群
 
     public DateTime m_StartTime;        //話クラウドした時間 チュートリアル終了までの時間用
 
@@ -80,7 +79,6 @@ public partial class AppGameData
     public PopUpData m_popupData;               //PopUpまとめクラス
 
 
-    public List<AppField> m_appMyFarm;         //myFarm
     public List<AppField> m_appCoupleFarm;     //coupleFarm
 
     public List<AppCrop> m_appCrop;            //クロップ
@@ -100,7 +98,6 @@ public partial class AppGameData
     public List<AppFixedPhrase> m_appFixedPhrase;//定型文 詳細
     public List<AppAvatarSeries> m_appAvatarSeries;  //アバターシリーズ
     public List<AppFarmBG> m_appFarmBG;		//農場BG情報
-    public Dictionary<NaviKind, List<string>> m_appNavi;   //ナビ画面情報
 
     public NaviKind m_naviKind;
     public int m_kExp;                              //受け取ったK経験値
@@ -496,7 +493,7 @@ public partial class AppGameData
 
             // Only rows for the my farm are kept; rows for any other farm in the same list are
             // skipped, so the couple-farm loader can take the same list.
-            if( num2 == (int)AppFieldEnum.MyFarm )
+            if( num2 == (int)FarmType.Own )
             {
                 AppField data = new AppField();
 
@@ -544,7 +541,7 @@ public partial class AppGameData
             // A missing or null farm_id throws here, just as in the my-farm loader.
             int num2 = int.Parse( t["farm_id"].ToString() );
 
-            if( num2 == (int)AppFieldEnum.CoupleFarm )
+            if( num2 == (int)FarmType.Couple )
             {
                 AppField data = new AppField();
 

@@ -797,8 +797,8 @@ public class AppUserData {
             m_divorceBonusExpiry = data["divorce_bonus"].ToString();
         }
         // 自分のフレンドリスト表示なら、同時に自分の更新データも作る
-        if(AppFunc.Instance().getGameData().m_selectFarmType == FarmType.Circle){
-			// The copy is only made for FarmType.Circle. Otherwise the MY value is left as it was.
+        if(AppFunc.Instance().getGameData().m_selectFarmType == FarmType.Own){
+			// The copy is only made for FarmType.Own. Otherwise the MY value is left as it was.
 			m_MYdivorceBonusExpiry = m_divorceBonusExpiry;
 		}
     }

@@ -406,13 +406,13 @@ public class AvatarBase : MonoBehaviour
 			foreach( int itemId in wearAvatar.itemIds )
 			{
 				AppAvatar avatar = gameData.getAvatarData(itemId);
-				if (avatar.layer == AvatarLayerEnum.Body) {
+				if (avatar.layer == AvatarLayerEnum.Face) {
 					// The body texture file is chosen by the item's color as two digits. For
 					// example, color 3 gives body_03.png.
 					string target_path = "file://" + Application.persistentDataPath + "/Texture/AVATAR/M/avatar/avatar_";
 					target_path += "body_" + avatar.color.ToString( "d2" ) + ".png";
 					StartCoroutine( TextureLoad ( target_path, materials.material ) );
-					// Only the first Body-layer item is used.
+					// Only the first Face-layer item is used.
 					break;
 				}
 

@@ -905,7 +905,7 @@ public class BBSDefineText : UnityEngine.MonoBehaviour
         // shown.
         this.setActive(false);
 
-        if (this.sceneView == BBSScene.BBSMain)
+        if (this.sceneView == BBSScene.BBS)
         {
             this.parentBase.bbsMain.gameObject.SetActive(true);
         }
@@ -1130,7 +1130,7 @@ public class BBSDefineText : UnityEngine.MonoBehaviour
 				SingletonAudio<SoundPlayer>.instance.playSE("ok");
 				System.Collections.Hashtable param = new System.Collections.Hashtable();
 				
-				if (sceneView == BBSScene.BBSMain)
+				if (sceneView == BBSScene.BBS)
 				{
 					// A board owner of 0 or the player's own id both post to the player's own
 					// board.
@@ -1806,7 +1806,7 @@ public class BBSDefineText : UnityEngine.MonoBehaviour
 				this.setActive(false);
 				// After this error the topic screen is shown again only when coming from it. In
 				// the other cases no screen is reopened.
-				if (this.sceneView == BBSScene.BBSMain)
+				if (this.sceneView == BBSScene.BBS)
 				{
 					this.parentBase.bbsMain.gameObject.SetActive(true);
 					this.parentBase.bbsMain.tempComment = string.Empty;

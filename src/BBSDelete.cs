@@ -561,9 +561,9 @@ public class BBSDelete : MonoBehaviour {
         AppUserData userData = AppFunc.Instance().getUserData();
         CommonFunc.Instance().debugLog("OnYes");
 		System.Collections.Hashtable aData = new System.Collections.Hashtable();
-        // Only the Topic and Reply scenes send a request. Any other sceneView sends nothing, and
+        // Only the BBS (topic) and Reply scenes send a request. Any other sceneView sends nothing, and
         // the indicator turned on above stays on.
-        if(sceneView == BBSScene.Topic) {
+        if(sceneView == BBSScene.BBS) {
 			// The id comes from the info passed to the setInfo overload that matches the scene.
 			// The other info field may not be set.
 			aData.Add("topic", BBSTopicInfo.idx.ToString());

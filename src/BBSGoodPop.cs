@@ -652,7 +652,7 @@ public class BBSGoodPop : MonoBehaviour {
 		
 		Hide();
 		
-		if(sceneView==BBSScene.MainList){
+		if(sceneView==BBSScene.BBS){
 			
 			parentBase.bbsMainListPop.gameObject.SetActive(true);
 			
@@ -677,7 +677,7 @@ public class BBSGoodPop : MonoBehaviour {
 
 		nowPageNum=pageNum;
 
-		if(this.sceneView==BBSScene.MainList){
+		if(this.sceneView==BBSScene.BBS){
 			
 			Hashtable requestData=new Hashtable();
 			requestData.Add("topic",bbsIdx.ToString());
@@ -725,7 +725,7 @@ public class BBSGoodPop : MonoBehaviour {
 			break;
 		}
 
-		if(sceneView==BBSScene.MainList){
+		if(sceneView==BBSScene.BBS){
 			
 			Hashtable requestData=new Hashtable();
 			requestData.Add("topic",bbsIdx.ToString());

@@ -777,7 +777,7 @@ public class BBSMainListPop : MonoBehaviour {
 			}
 			// For deleted comments reply and delete are always off; only the reply list stays
 			// enabled.
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOwnBtn(true, isTempGood, true, true, false, false );
 			}else{
 				//メッセージ違い
@@ -789,14 +789,14 @@ public class BBSMainListPop : MonoBehaviour {
 			if (BBSInfo.good == 0) {
 				isTempGood = true;
 			}
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOtherBtn(true, isTempGood, true, true, true, true ); 
 			}else{
 				setOtherBtn(true, isTempGood, true, false, false, true );
 			}
 			break;
 		  case 2://他人のコメント掲示板のオーナーかつすでに返信がついてる他人で書いたコメント
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOtherBtn(false, isTempGood, true, true, true, true );
 			}else{
 				setOtherBtn(false, isTempGood, true, false, false, true );
@@ -806,7 +806,7 @@ public class BBSMainListPop : MonoBehaviour {
 			if (BBSInfo.goodNum > 0) {
 				isTempGood = true;
 			}
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOwnBtn(true, isTempGood, true, true, false, false );
 				
 			}else{
@@ -817,14 +817,14 @@ public class BBSMainListPop : MonoBehaviour {
 			if (BBSInfo.good == 0) {
 				isTempGood = true;
 			}
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOtherBtn(true, isTempGood, true, false, true, true ); 
 			}else{
 				setOtherBtn(false, isTempGood, true, false, false, true );
 			}
 			break;
 		  case 5://他人のコメント掲示板のオーナーよそかつすでに返信がついてる他人で書いたコメント
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOtherBtn(false, isTempGood, true, false, true, true );
 			}else{
 				setOtherBtn(false, isTempGood, true, false, false, true );
@@ -834,21 +834,21 @@ public class BBSMainListPop : MonoBehaviour {
 			if (BBSInfo.goodNum > 0) {
 				isTempGood = true;
 			}
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOwnBtn(false, isTempGood, true, true, false, false );
 			}else{
 				setOwnBtn(false, isTempGood, true, false, false, false );
 			}
 			break;
 		  case 7://他人のコメント掲示板のオーナーよその返信がない未読の他人のコメント
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOtherBtn(false, isTempGood, true, false, true, true );
 			}else{
 				setOtherBtn(false, isTempGood, true, false, false, true );
 			}
 			break;
 		  case 8://他人のコメント掲示板のオーナーよその返信がない既読の他人のコメント
-			if( BBSInfo.state == BBSStateKind.Normal ){
+			if( BBSInfo.state == BBSStateKind.None ){
 				setOtherBtn(false, isTempGood, true, false, true, true );
 			}else{
 				setOtherBtn(false, isTempGood, true, false, false, true );

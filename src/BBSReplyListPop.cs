@@ -778,7 +778,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -791,7 +791,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(true, isGood, true, true);
 			}else
@@ -800,7 +800,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}
 		}else if(kind == 2)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(true, isGood, true, true);
 			}else
@@ -814,7 +814,7 @@ public class BBSReplyListPop : MonoBehaviour
 				isGood = true;
 			}
 			CommonFunc.Instance().debugLog(BBSInfo.good);
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -827,7 +827,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(true, isGood, true, true);
 			}else
@@ -836,7 +836,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}
 		}else if(kind == 5)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(true, isGood, true, true);
 			}else
@@ -849,7 +849,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -858,7 +858,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 7)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(true, isGood, true, true);
 			}else
@@ -867,7 +867,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 8)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(true, isGood, true, true);
 			}else
@@ -880,7 +880,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -893,7 +893,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -902,7 +902,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}
 		}else if(kind == 11)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -915,7 +915,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -928,7 +928,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -937,7 +937,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}
 		}else if(kind == 14)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -950,7 +950,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -959,7 +959,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 16)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -968,7 +968,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 17)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -981,7 +981,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -990,7 +990,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 19)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -999,7 +999,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 20)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -1012,7 +1012,7 @@ public class BBSReplyListPop : MonoBehaviour
 			{
 				isGood = true;
 			}
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -1021,7 +1021,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}
 		}else if(kind == 22)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -1030,7 +1030,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}			
 		}else if(kind == 23)
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -1045,7 +1045,7 @@ public class BBSReplyListPop : MonoBehaviour
 				isGood = true;
 			}
 
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOwnBtn(true, isGood, false, false);
 			}else
@@ -1055,7 +1055,7 @@ public class BBSReplyListPop : MonoBehaviour
 		}else if(kind == 25)		// 以下取得ユーザなし
 		{
 
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else
@@ -1064,7 +1064,7 @@ public class BBSReplyListPop : MonoBehaviour
 			}
 		}else if(kind == 26)		// 以下取得ユーザなし
 		{
-			if(BBSInfo.state == BBSStateKind.Normal)
+			if(BBSInfo.state == BBSStateKind.None)
 			{
 				setOtherBtn(false, isGood, true, true);
 			}else

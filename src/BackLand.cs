@@ -244,7 +244,7 @@ public class BackLand : MonoBehaviour
     //===========================================================
     public void OnPush(GUI3DTextureBase gui)
     {
-        if (this.parentBase.inActionClass == MainFarmBase.ActionClass.None &&
+        if (this.parentBase.inActionClass == MainFarmBase.FarmObjClass.NONE &&
             parentBase.touchChecker.enable) {
         }
     }

@@ -179,7 +179,7 @@ public class Crop : FarmCollider
                 case (int)Crop.ActionNo.FIXRANK: { if (!checkUserFarmActionCrop()) return; addActionFixRank(weather); break; }
             }
         }
-        else if (parentFarm.inActionClass == MainFarmBase.FarmObjClass.NON)
+        else if (parentFarm.inActionClass == MainFarmBase.FarmObjClass.NONE)
         {
             // 開始できるかどうか
             if (!actionNormal())

@@ -122,8 +122,8 @@ public class EngageShow : MonoBehaviour
 	{
 		AppGameData appGameData = AppFunc.Instance().getGameData();
 		AppUserData appUserData = AppFunc.Instance().getUserData();
-		GUIDefine.OnMouseDelegate<GUI3DTextBase> MouseFuncText = null;
-		GUIDefine.OnMouseDelegate<GUI3DTextureBase> MouseFunc  = null;
+		GUIDefine.OnMouseDelegate<GUI3DTextBase> MouseFuncText = new GUIDefine.OnMouseDelegate<GUI3DTextBase>();
+		GUIDefine.OnMouseDelegate<GUI3DTextureBase> MouseFunc  = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();
 		Vector3 createPos3D= new Vector3(0.0f, 0.0f, 0.0f);
 
 		GUI = new GameObject("GUI");

@@ -341,7 +341,7 @@ public class ErrorWnd : MonoBehaviour {
 	/// エラーウィンドウの描画状態の変更（アニメーションさせます）
 	/// Change rendering state of the error window (let the animation)
 	/// </summary>	
-	public void Rise(float posZ){
+	public void Rise(float posZ = 10.0f){
 		// The translation is relative, so GUI must be at the origin first. Hide and the end of the
 		// lowering animation both reset it to zero.
 		SetInitPosition();

@@ -1228,7 +1228,7 @@ public class FarmActionView : MonoBehaviour {
 		
 		//costCGのactive/inactive処理
 		foreach(var data in gd.m_eventInfo) {
-			if(data.kind != EventKind.SetCostCG_NoUse) {
+			if(data.kind != EventKind.FarmActHp) {
 				continue;
 			}
 			eventStart = CommonFunc.Instance().setDateTime(data.stDttm, false);

@@ -559,7 +559,7 @@ public class FarmCropAction : MonoBehaviour
             }
         }
 
-        if(fixRank != CropRankEnum.None)
+        if(fixRank != CropRankEnum.Seed)
         {
             if (isIndication == true)
             {
@@ -763,7 +763,7 @@ public class FarmCropAction : MonoBehaviour
 
                 // エフェクト表示
                 if (parentFarm.farmObjEffImages[fieldNo] == null &&
-                    uCrop.birdStatus != BirdStateEnum.Existing && uCrop.warmFlag == false && growthRate < 1.0f && uCrop.careTime <= 0 && uCrop.fixRank == CropRankEnum.None) {
+                    uCrop.birdStatus != BirdStateEnum.Existing && uCrop.warmFlag == false && growthRate < 1.0f && uCrop.careTime <= 0 && uCrop.fixRank == CropRankEnum.Seed) {
 
                     // エフェクトがなかった場合は表示する
                     Destroy(parentFarm.farmObjEffImages[fieldNo]);

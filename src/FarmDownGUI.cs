@@ -304,7 +304,7 @@ public class FarmDownGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Outside the Trainer farm type, both objects stay hidden. Maintenance text wins over telops.
+	/// Outside the Own farm type, both objects stay hidden. Maintenance text wins over telops.
 	/// Otherwise the first telop with text that still has showings left is scrolled.
 	/// </summary>
 	public void setInfo()
@@ -319,7 +319,7 @@ public class FarmDownGUI : MonoBehaviour
 		textBG.SetActive(false);
 		textObj.SetActive(false);
 
-		if( gameData.m_selectFarmType == FarmType.Trainer ){
+		if( gameData.m_selectFarmType == FarmType.Own ){
 
 			telop = string.Empty;
 

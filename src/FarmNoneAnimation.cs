@@ -1098,7 +1098,7 @@ public class FarmNoneAnimation : MonoBehaviour
 	/// <summary>
 	/// アトラス化したファーム前後画像配置
 	/// </summary>
-	public static GameObject Instantiate(string animeName, GameObject gameObject, MainFarmBase parent, List<string> imagePaths, Rect[] rectUVs, Material baseMaterial, float depth)
+	public static GameObject Instantiate(string animeName, GameObject gameObject, MainFarmBase parent, List<string> imagePaths, Rect[] rectUVs, Material baseMaterial, float depth = 0.001f)
 	{
 		AppGameData gData = AppFunc.Instance().getGameData();
 		GUIDefine.OnMouseDelegate<GUI3DTextureBase> msDown = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();

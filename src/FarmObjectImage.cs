@@ -351,7 +351,7 @@ public class FarmObjectImage : MonoBehaviour {
 		int resourceNo = 0;
 		// The resource number is a base chosen by sex plus the grade. For example, grade 2 for
 		// Male gives 170002.
-		if ((int)own.sex == (int)SEX.Male) {
+		if ((int)own.sex == (int)SexEnum.Man) {
 			resourceNo = 170000;
 		}
 		else {

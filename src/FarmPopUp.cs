@@ -102,9 +102,9 @@ public class FarmPopUp : MonoBehaviour {
 
 
 			//ショートメニュー表示
-			GameObject baseObj = GameObject.Find("ShortMenuMain");
-			if(baseObj != null){
-				baseObj.GetComponent<ShortMenuMain>().shortMenuActive(this.lastShowMenu,false);
+			GameObject menuObj = GameObject.Find("ShortMenuMain");
+			if(menuObj != null){
+				menuObj.GetComponent<ShortMenuMain>().shortMenuActive(this.lastShowMenu,false);
 			}
 			return;
         }

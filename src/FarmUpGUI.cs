@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using GUIDefine;
-using RoomDefine;
 
 public class FarmUpGUI : MonoBehaviour
 {
@@ -856,7 +855,7 @@ public class FarmUpGUI : MonoBehaviour
 			}
 
 			foreach (var a in gameData.m_tutoKinds) {
-				if (a == TutorialKind.Tuto_MainFarm || a == TutorialKind.Tuto_BBS_Comment || a == TutorialKind.Tuto_Present || a == TutorialKind.Tuto_Propose) {
+				if (a == TutorialKind.Tuto_Friend_Entry || a == TutorialKind.Tuto_BBS_Comment || a == TutorialKind.Tuto_Present || a == TutorialKind.Tuto_Propose) {
 					restaurantIcon.SetActive (true);
 					restaurantIcon.GetComponent<GUI3DTextureBase> ().ChangeTexture (0);
 					break;

@@ -27,13 +27,6 @@ public class FriendSpace
 	public int price;
 }
 
-public class FriendWedding
-{
-	public int couple_idx;
-	public string name_0;
-	public string name_1;
-}
-
 public class FriendUser
 {
 	public int user_id;
@@ -57,10 +50,4 @@ public class FriendUser
 	public int new_topic;
 	public int new_reply;
 	public UserWearAvatar avatar;
-}
-
-public class FriendAdvice
-{
-	public int user_id;
-	public string name;
 }

@@ -2460,7 +2460,7 @@ public class FriendList : MonoBehaviour
 			SingletonMonoBehaviour<ApiRequest>.Instance.setServerRequest(false);
 			
 			// はいボタンイベント設定
-			GUIDefine.OnMouseDelegate<GUI3DTextureBase> texture3dEvent  = null;
+			GUIDefine.OnMouseDelegate<GUI3DTextureBase> texture3dEvent  = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();
 			texture3dEvent = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();
 			
 		    string error = string.Empty;
@@ -2566,7 +2566,7 @@ public class FriendList : MonoBehaviour
 			SingletonMonoBehaviour<ApiRequest>.Instance.setServerRequest(false);
 			
 			// はいボタンイベント設定
-			GUIDefine.OnMouseDelegate<GUI3DTextureBase> texture3dEvent  = null;
+			GUIDefine.OnMouseDelegate<GUI3DTextureBase> texture3dEvent  = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();
 			texture3dEvent = new GUIDefine.OnMouseDelegate<GUI3DTextureBase>();
 			
 		    string error = string.Empty;

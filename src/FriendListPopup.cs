@@ -742,7 +742,7 @@ public class FriendListPopup : MonoBehaviour
 
 		// Any friend kind not listed here opens the profile with ProfileKind.None.
 		ProfileKind pfKind = ProfileKind.None;
-		if (game.m_friendKind == FriendKind.Friend) {
+		if (game.m_friendKind == FriendKind.FriendList) {
 			pfKind = ProfileKind.Friend;
 		} else if (game.m_friendKind == FriendKind.ApplyConfirm) {
 			pfKind = ProfileKind.ApplyReply;
@@ -1135,7 +1135,7 @@ public class FriendListPopup : MonoBehaviour
 
 							CommonFunc.Instance().loadScreenIndicator(true, IndicatorColorKind.White);
 							//友達リスト
-							if (game.m_friendKind == FriendKind.Friend) {
+							if (game.m_friendKind == FriendKind.FriendList) {
 								parentBase.friendList.setActive(false);
 							} else {    //結婚対象
 								parentBase.friendProposeList.setActive(false);

@@ -372,7 +372,7 @@ public class FriendSearchEntry : MonoBehaviour {
 		rects = CommonFunc.Instance().getGUI3DRectArray( rectUVs, indices );
 		
 		farmLevelBG = GUI3DTextureBase.Instantiate(
-			(int)FriendSearchCategoryBKind.farmLevel,					// カテゴリー
+			(int)FriendSearchCategoryBKind.FarmLevel,					// カテゴリー
 			position,
 			rects, 
 			textureImagePaths[indices[0]],		// フレームのテクスチャ
@@ -537,7 +537,7 @@ public class FriendSearchEntry : MonoBehaviour {
 		rects = CommonFunc.Instance().getGUI3DRectArray( rectUVs, indices );
 		
 		canselBtn = GUI3DTextureBase.Instantiate(
-			(int)FriendSearchCategoryBKind.farmLevel,					// カテゴリー
+			(int)FriendSearchCategoryBKind.FarmLevel,					// カテゴリー
 			position,
 			rects, 
 			textureImagePaths[indices[0]],		// フレームのテクスチャ
@@ -560,7 +560,7 @@ public class FriendSearchEntry : MonoBehaviour {
 		rects = CommonFunc.Instance().getGUI3DRectArray( rectUVs, indices );
 		
 		searchBtn = GUI3DTextureBase.Instantiate(
-			(int)FriendSearchCategoryBKind.farmLevel,					// カテゴリー
+			(int)FriendSearchCategoryBKind.FarmLevel,					// カテゴリー
 			position,
 			rects, 
 			textureImagePaths[indices[0]],		// フレームのテクスチャ
@@ -1199,7 +1199,7 @@ public class FriendSearchEntry : MonoBehaviour {
 			// When no saved value exists, the keyboard is pre-filled with the player's own stat. A
 			// saved value from game data is used before the value shown on screen, so unsaved
 			// edits are reloaded from the stored value when editing resumes.
-			case (int)FriendSearchCategoryBKind.farmLevel:
+			case (int)FriendSearchCategoryBKind.FarmLevel:
 					tempFarmLevel = gData.m_friendSearchCateBKind[0];
 					if((tempFarmLevel == null)|| (tempFarmLevel == string.Empty)){
 						tempFarmLevel = uData.m_user.level.ToString();
@@ -1371,7 +1371,7 @@ public class FriendSearchEntry : MonoBehaviour {
 			gData.m_friendSearchCateBKind[(int)FriendSearchCategoryBKind.Name] = tempName;
 		}
 		if(tempFarmLevel != null){
-			gData.m_friendSearchCateBKind[(int)FriendSearchCategoryBKind.farmLevel] = tempFarmLevel;
+			gData.m_friendSearchCateBKind[(int)FriendSearchCategoryBKind.FarmLevel] = tempFarmLevel;
 		}
 		if(tempMarriageLevel != null){
 			gData.m_friendSearchCateBKind[(int)FriendSearchCategoryBKind.MarriageLevel] = tempMarriageLevel;
@@ -1547,7 +1547,7 @@ public class FriendSearchEntry : MonoBehaviour {
 								totalAssetsObj.GetComponent<GUI3DTextBase>().ChangeText(tempTotalAssets);
 								isError = true;
 							}
-						}else if(btnEnumB == FriendSearchCategoryBKind.farmLevel){
+						}else if(btnEnumB == FriendSearchCategoryBKind.FarmLevel){
 							if(txt.Length > 3){
 								txt = txt.Substring(0,3);
 							}
@@ -1618,7 +1618,7 @@ public class FriendSearchEntry : MonoBehaviour {
 							CommonFunc.Instance().debugLog(tempTotalAssets);
 							totalAssetsObj.GetComponent<GUI3DTextBase>().ChangeText(tempTotalAssets);
 
-						}else if(btnEnumB == FriendSearchCategoryBKind.farmLevel){
+						}else if(btnEnumB == FriendSearchCategoryBKind.FarmLevel){
 							tempFarmLevel = txt;
 							CommonFunc.Instance().debugLog(tempFarmLevel);
 							farmLevelObj.GetComponent<GUI3DTextBase>().ChangeText(tempFarmLevel);

@@ -222,7 +222,7 @@ public class GUI3DTextBase : MonoBehaviour {
 	/// Change the notation text.
 	/// </summary>
 	/// <param name="text">変更先のテキスト.The text of the transfer destination.</param>
-	public void ChangeText(string text) {
+	public void ChangeText(string text, bool flag = false, int index = -1) {
 		this.text = text;
 		GetComponent<TextMesh>().text = this.text;
 	}

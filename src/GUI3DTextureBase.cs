@@ -10,6 +10,8 @@ using System.Collections;
 public class GUI3DTextureBase : MonoBehaviour {
 	//オブジェクトID参照用に使用する
 	public int id;
+	//idの値（0:背景・キャンセル、1:決定）
+	public enum TextureIndex { BG = 0, CANCEL = 0, THEN = 1 }
 	//生成位置
 	public Vector3 position;
 	//マウスイベント呼び出し時に必要な変数を詰めて呼び出す関数ポインタの入った構造体
@@ -64,6 +66,11 @@ public class GUI3DTextureBase : MonoBehaviour {
 		// Marked static after Init has placed and scaled the object.
 		obj.isStatic = true;
 		return obj;
+	}
+	//アンカー省略時は中心
+	public static GameObject Instantiate(int layer,Vector3 position,Rect[] uv,string imagePath,Material m,float ScaleGUI,GUIDefine.OnMouseDelegate<GUI3DTextureBase> onMouse,GUIDefine.GUIAnchor gUIAnchor = GUIDefine.GUIAnchor.MiddleCenter)
+	{
+		return Instantiate(layer,position,uv,imagePath,m,ScaleGUI,onMouse,gUIAnchor,false,-1);
 	}
 
 	/// <summary>
@@ -298,12 +305,12 @@ public class GUI3DTextureBase : MonoBehaviour {
 		StartCoroutine(CacheTextureLoad(strURL));
 	}
 
-	public void setDlUserAvatarTexture(int userId, string hash, TextureSizeKind size)
+	public void setDlUserAvatarTexture(int userId, string hash, TextureSizeKind size = TextureSizeKind.S)
 	{
 		string strURL = "http://game-server.example/app/";
 		string img = "s";
-		// Any size other than XL selects the small image.
-		if(size == TextureSizeKind.XL)
+		// Any size other than M selects the small image.
+		if(size == TextureSizeKind.M)
 		{
 			img = "l";
 		}

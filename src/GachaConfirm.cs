@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using MiniJSON;
 using System;
 
-using AppGameDefine;
 using System.Linq;
 
 /// <summary>

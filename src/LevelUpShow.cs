@@ -501,7 +501,7 @@ public class LevelUpShow : MonoBehaviour {
                     // none is selected; every other case plays the couple BGM.
                     if (userData.m_user.id == gameData.m_selectUserId ||gameData.m_selectUserId == 0)
                     {
-                        if (gameData.m_selectFarmType == GameDefine.FarmType.SOLO)
+                        if (gameData.m_selectFarmType == FarmType.Own)
                         {
                             //[SSTP09_1] ここにBGMの再生を記載
                             SingletonAudio<SoundPlayer>.instance.playBGM("nouenOne", 0.00001f, true);

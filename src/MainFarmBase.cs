@@ -552,7 +552,7 @@ public class MainFarmBase : MonoBehaviour
             AppFarmHouse appHouse = new AppFarmHouse();
             for (int j = 0; j < gameData.m_appFarmHouse.Count; j++)
             {
-                if (gameData.m_appFarmHouse[j].type != HouseTypeEnum.Own)
+                if (gameData.m_appFarmHouse[j].type != HouseTypeEnum.Myself)
                 {
                     continue;
                 }
@@ -1577,7 +1577,7 @@ public class MainFarmBase : MonoBehaviour
 
         foreach (UserField field in userData.m_field)
         {
-            if (field.state == FieldEnum.NonArable)
+            if (field.state == FieldEnum.Flat)
             {
                 continue;
             }
@@ -1645,7 +1645,7 @@ public class MainFarmBase : MonoBehaviour
             {
                 for (int i = 0; i < gameData.m_appFarmHouse.Count; i++)
                 {
-                    if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Own)
+                    if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Myself)
                     {
                         continue;
                     }
@@ -1700,7 +1700,7 @@ public class MainFarmBase : MonoBehaviour
         // 画像削除
         foreach (UserField prev in prevField)
         {
-            if (prev.state == FieldEnum.NonArable)
+            if (prev.state == FieldEnum.Flat)
             {
                 continue;
             }
@@ -1737,7 +1737,7 @@ public class MainFarmBase : MonoBehaviour
         // フィールド生成
         foreach (UserField field in userData.m_field)
         {
-            if (field.state == FieldEnum.NonArable)
+            if (field.state == FieldEnum.Flat)
             {
                 continue;
             }
@@ -2279,7 +2279,7 @@ public class MainFarmBase : MonoBehaviour
                 {
                     for (int i = 0; i < gameData.m_appFarmHouse.Count; i++)
                     {
-                        if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Own)
+                        if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Myself)
                         {
                             continue;
                         }
@@ -2336,7 +2336,7 @@ public class MainFarmBase : MonoBehaviour
             {
                 for (int i = 0; i < gameData.m_appFarmHouse.Count; i++)
                 {
-                    if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Own)
+                    if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Myself)
                     {
                         continue;
                     }
@@ -3629,7 +3629,7 @@ public class MainFarmBase : MonoBehaviour
             {
                 for (int i = 0; i < gameData.m_appFarmHouse.Count; i++)
                 {
-                    if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Own)
+                    if (gameData.m_appFarmHouse[i].type != HouseTypeEnum.Myself)
                     {
                         continue;
                     }

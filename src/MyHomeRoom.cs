@@ -231,7 +231,7 @@ public class myHomeRoom : MonoBehaviour {
 		 * 背景
 		 ***************/
 		// ユーザの性別を取って表示する
- 		if (uData.m_user.sex == AppUserData.Sex.Male){
+ 		if (uData.m_user.sex == SexEnum.Man){
 			background.GetComponent<GUI3DTextureBase>().ChangeTexture(0);
 		}else {
 			background.GetComponent<GUI3DTextureBase>().ChangeTexture(1);
@@ -331,7 +331,7 @@ public class myHomeRoom : MonoBehaviour {
 		// The fractions locate the TV in each room image, measured from the background centre. The
 		// male and female rooms place the TV differently, so these values must match whatever
 		// ChangeTexture chose above.
-		if (uData.m_user.sex == AppUserData.Sex.Male){
+		if (uData.m_user.sex == SexEnum.Man){
 			x = background.transform.localScale.x * 0.4436f;
 			y = background.transform.localScale.y * 0.4312f;
 			smallX = background.transform.localScale.x * 0.1514f;

@@ -354,7 +354,7 @@ public class ProposeInvite : MonoBehaviour {
 		// 説明
 		str = "ウェディングドレス";
 		// The outfit advice follows the local player's sex, not the target's.
-		if(usrData.m_user.sex == Sex.man){
+		if(usrData.m_user.sex == SexEnum.Man){
 			str = "タキシード";
 		}
         str = "プロポーズをしたら、\n" + str + "に着替えましょう。\nプロポーズが承認されると\nすぐに結婚式が始まります。";

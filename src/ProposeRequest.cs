@@ -167,12 +167,12 @@ public class ProposeRequest : MonoBehaviour
 			"Image/" + "null",
 			"Image/" + "black_alpha",
 			
-			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.BUTTON_022 + GUIDefine.tex_cnt0,
-			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.BUTTON_022 + GUIDefine.tex_cnt1,
-			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.BUTTON_030 + GUIDefine.tex_cnt0,
-			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.BUTTON_030 + GUIDefine.tex_cnt1,
-			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.BUTTON_031 + GUIDefine.tex_cnt0,
-			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.BUTTON_031 + GUIDefine.tex_cnt1,
+			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.ImageName.BUTTON_022 + GUIDefine.ImageName.tex_cnt0,
+			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.ImageName.BUTTON_022 + GUIDefine.ImageName.tex_cnt1,
+			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.ImageName.BUTTON_030 + GUIDefine.ImageName.tex_cnt0,
+			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.ImageName.BUTTON_030 + GUIDefine.ImageName.tex_cnt1,
+			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.ImageName.BUTTON_031 + GUIDefine.ImageName.tex_cnt0,
+			"Image/" + "GUI/"	+ "Button/"		+ GUIDefine.ImageName.BUTTON_031 + GUIDefine.ImageName.tex_cnt1,
 		};
 
 		texBase = new Texture2D[textureImagePaths.Length];
@@ -355,7 +355,7 @@ public class ProposeRequest : MonoBehaviour
 		text	= "ウェディングドレス";
 
 		// The outfit named in the hint depends on the local player's sex, not the suitor's.
-		if( userData.m_user.sex == Sex.MALE ) {
+		if( userData.m_user.sex == SexEnum.Man ) {
 			text	= "タキシード";
 		}
 		

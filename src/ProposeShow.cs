@@ -454,8 +454,8 @@ public class ProposeShow : MonoBehaviour
 
     public void setAvatar(UserWearAvatar wear, SexEnum sex)
     {
-        // Any value other than MAN goes to the woman's slot.
-        if( sex == SexEnum.MAN )
+        // Any value other than Man goes to the woman's slot.
+        if( sex == SexEnum.Man )
         {
             wearAvtarMan = wear;
         }else

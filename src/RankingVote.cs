@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Xml.Serialization;
-using MarchingBytes;
 using MiniJSON;
-using SmartLocalization;
-using MssgPack;
-using Tapjoy;
 using ICSharpCode.SharpZipLib.GZip;
 
 /*

@@ -403,7 +403,7 @@ public class RankingVoteConfirm : MonoBehaviour
         var fontColor = Color.black;
         var text2 = "名前";
         
-        listName = GUI3DTextBase.Instantiate(0, text: text2, position: pos, alignment: anchor, textalignment: alignment, fontSize: fontPixel, fontColor: fontColor, onMouse: textBtn, baseFontMaterial : baseTextMaterial);
+        listName = GUI3DTextBase.Instantiate(0, text: text2, pos: pos, anchor: anchor, alignment: alignment, size: fontPixel, color: fontColor, onMouse: textBtn, mate : baseTextMaterial);
         listName.transform.position = listNameBG.transform.position;
         listName.transform.Translate(0, 0, -0.0001f);
         listName.layer = 2;
@@ -439,7 +439,7 @@ public class RankingVoteConfirm : MonoBehaviour
         fontColor = Color.black;
         text2 = "センス値";
         
-        listSenseTitle = GUI3DTextBase.Instantiate(0, text: text2, position: pos, alignment: anchor, textalignment: alignment, fontSize: fontPixel, fontColor: fontColor, onMouse: textBtn, baseFontMaterial : baseTextMaterial);
+        listSenseTitle = GUI3DTextBase.Instantiate(0, text: text2, pos: pos, anchor: anchor, alignment: alignment, size: fontPixel, color: fontColor, onMouse: textBtn, mate : baseTextMaterial);
         listSenseTitle.transform.position = listSenseBG.transform.position;
         listSenseTitle.transform.Translate(-listSenseBG.transform.localScale.x / 2f, -listSenseBG.transform.localScale.y / 2f, -0.0001f);
         X = listSenseBG.transform.localScale.x * 0.061f;
@@ -455,7 +455,7 @@ public class RankingVoteConfirm : MonoBehaviour
         fontColor = Color.black;
         text2 = "99999";
         
-        listSense = GUI3DTextBase.Instantiate(0, text: text2, position: pos, alignment: anchor, textalignment: alignment, fontSize: fontPixel, fontColor: fontColor, onMouse: textBtn, baseFontMaterial : baseTextMaterial);
+        listSense = GUI3DTextBase.Instantiate(0, text: text2, pos: pos, anchor: anchor, alignment: alignment, size: fontPixel, color: fontColor, onMouse: textBtn, mate : baseTextMaterial);
         listSense.transform.position = listSenseBG.transform.position;
         listSense.transform.Translate(-listSenseBG.transform.localScale.x / 2f, -listSenseBG.transform.localScale.y / 2f, -0.0001f);
         X = listSenseBG.transform.localScale.x * 0.909f;
@@ -473,7 +473,7 @@ public class RankingVoteConfirm : MonoBehaviour
         fontColor = Color.black;
         text2 = "この人にエールを送ります\nよろしいですか？\n（残りエール数 10回）";
         
-        explain = GUI3DTextBase.Instantiate(0, text: text2, position: pos, alignment: anchor, textalignment: alignment, fontSize: fontPixel, fontColor: fontColor, onMouse: textBtn, baseFontMaterial : baseTextMaterial);
+        explain = GUI3DTextBase.Instantiate(0, text: text2, pos: pos, anchor: anchor, alignment: alignment, size: fontPixel, color: fontColor, onMouse: textBtn, mate : baseTextMaterial);
         explain.transform.position = parentPopBG.transform.position;
         explain.transform.Translate(-popBGWidth / 2f, -popBGHeight / 2f, -0.0001f);
         X = popBGWidth * 0.5f;

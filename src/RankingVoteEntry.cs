@@ -4,7 +4,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml.Serialization;
-using Melrezo;
 
 using System;
 using System.Collections.Generic;

@@ -603,7 +603,7 @@ public class ShopGoodsList : MonoBehaviour
 			case ShopTabKind.New:
 				break;
 			case ShopTabKind.Crop:
-				if (shopItemAll[i].itemKind != ItemKind.seeds) {
+				if (shopItemAll[i].itemKind != ItemKind.Crop) {
 					loopfg = false;
 				}
 				break;
@@ -620,7 +620,7 @@ public class ShopGoodsList : MonoBehaviour
 			// The Item tab collects everything that is not seeds, Object or Avatar.
 			case ShopTabKind.Item:
 				if (
-						shopItemAll[i].itemKind == ItemKind.seeds
+						shopItemAll[i].itemKind == ItemKind.Crop
 						|| shopItemAll[i].itemKind == ItemKind.Object
 						|| shopItemAll[i].itemKind == ItemKind.Avatar
 					) {
@@ -670,7 +670,7 @@ public class ShopGoodsList : MonoBehaviour
 				loopfg = false;
 				break;
 			case ShopTabKind.Crop:
-				if (shopItemAll[i].itemKind != ItemKind.seeds) {
+				if (shopItemAll[i].itemKind != ItemKind.Crop) {
 					loopfg = false;
 				}
 				break;
@@ -686,7 +686,7 @@ public class ShopGoodsList : MonoBehaviour
 				break;
 			case ShopTabKind.Item:
 				if (
-						shopItemAll[i].itemKind == ItemKind.seeds
+						shopItemAll[i].itemKind == ItemKind.Crop
 						|| shopItemAll[i].itemKind == ItemKind.Object
 						|| shopItemAll[i].itemKind == ItemKind.Avatar
 					) {

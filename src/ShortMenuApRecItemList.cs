@@ -1502,7 +1502,7 @@ public class ShortMenuApRecItemList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps only items with a count above zero, in the Support category, that pass
+	/// Keeps only items with a count above zero, in the ApRecover category, that pass
 	/// checkAppItemInterval. Order follows m_item.
 	/// </summary>
 	public void setItem()
@@ -1520,7 +1520,7 @@ public class ShortMenuApRecItemList : MonoBehaviour
 			AppItem itemdata				= appgamedata.getItemData(value.itemId);
 
 			// カテゴリ判定
-			if (itemdata.category != ItemCategory.Support)
+			if (itemdata.category != ItemCategoryEnum.ApRecover)
 			{
 				continue;
 			}

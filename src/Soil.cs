@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public class Soil : FarmCollider {
     private const string infoExplainPlowBase = "土地をタップ、またはスワイプで耕します。";

@@ -6,7 +6,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 using System.Text;
 using MiniJSON;
-using SpriteTextAnim;
 
 /// <summary>
 /// Drives the title-screen content update: reads the saved revision, asks the server for the file

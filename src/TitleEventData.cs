@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 using MiniJSON;
-using SpriteTextAnim;
 
 public class TitleEventData : MonoBehaviour
 {

@@ -2321,7 +2321,7 @@ public class TutoBBS : MonoBehaviour
         BBSUser.marriageLevel = user.klevel;
         BBSUser.sex = (SexEnum)(user.sex);
         BBSUser.friend = 1;
-        BBSUser.coupleIdx = -1;
+        BBSUser.couple_idx = -1;
         BBSUser.avatar = user.avatar;
 
         bbListUser.Add(BBSUser);
@@ -2350,7 +2350,7 @@ public class TutoBBS : MonoBehaviour
 		BBSUser.marriageLevel = userData.m_user.marriyLevel;
 		BBSUser.sex = userData.m_user.sex;
 		BBSUser.friend = 1;
-		BBSUser.coupleIdx = -1;
+		BBSUser.couple_idx = -1;
 		BBSUser.avatar = userData.m_wearAvatar;
 		
 		bbListUser.Add(BBSUser);

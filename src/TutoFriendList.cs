@@ -302,7 +302,7 @@ public class TutoFriendList : MonoBehaviour {
 		// ユーザーが居ない時の表示
 		string nulltxt=string.Empty;
 		nullText = GUI3DTextBase.Instantiate(0, nulltxt, ZEROPOS,
-		                                     TextAnchor.MiddleLeft, TextAlignment.Left, (int)(40), Color.red, on3dtext, (TextMesh)null);
+		                                     TextAnchor.MiddleLeft, TextAlignment.Left, (int)(40), Color.red, on3dtext, (Material)null);
 
 		// Texts and icons on layer 2 do not catch taps, which keeps taps reaching the rows and
 		// buttons underneath.
@@ -320,7 +320,7 @@ public class TutoFriendList : MonoBehaviour {
 		// 説明
 		string eText = string.Empty;
 
-		explainText = GUI3DTextBase.Instantiate(0, eText, ZEROPOS, TextAnchor.MiddleCenter, TextAlignment.Center, (int)(40), Color.black, on3dtext, (TextMesh)null);
+		explainText = GUI3DTextBase.Instantiate(0, eText, ZEROPOS, TextAnchor.MiddleCenter, TextAlignment.Center, (int)(40), Color.black, on3dtext, (Material)null);
 		explainText.transform.position = background.transform.position;	//初期位置設定
 		explainText.transform.Translate(-background.transform.localScale.x / 2, -background.transform.localScale.y / 2, 0);	//基準設定
 		float moveX = background.transform.localScale.x * (0.5f + 0.125f);

@@ -929,7 +929,7 @@ public class TutoFriendListPopup : MonoBehaviour {
 		gameData.setHomeKind( HomeKind.Profile );
 		ProfileKind profileKind = ProfileKind.None;
 		// Friend kinds not listed here leave the profile kind as None.
-		if ( gameData.m_friendKind == FriendKind.Friend ) {
+		if ( gameData.m_friendKind == FriendKind.FriendList ) {
 			profileKind = ProfileKind.Friend;
 		} else if( gameData.m_friendKind == FriendKind.ApplyConfirm ) {
 			profileKind = ProfileKind.ApplyReply;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using SOCKET_RESULT = NWHttp.NetWorkHttp.SOCKET_RESULT;
 
 /// <summary>
 /// Tutorial-only friend-search window. It slides up from below the screen, collects filter values

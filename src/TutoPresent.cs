@@ -591,7 +591,7 @@ public class TutoPresent : MonoBehaviour
 				{
 					appCrop = appGameData.getCropData(uhc.cropId);
 					//自分・自サークルメンバーしか蟲を付与できないのでそれ以外は弾く
-					if(appCrop.ungivable == APP_CROP_UNGIVABLE_TYPE.UNGIVABLE) continue;
+					if(appCrop.ungivable == 1) continue;
 
 					// ItemInfo is a struct, so each Add stores a copy. Reusing the same variable
 					// for the next rank does not change entries already added.

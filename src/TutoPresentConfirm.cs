@@ -15,7 +15,7 @@ public class TutoPresentConfirm : MonoBehaviour {
 	public float popBGWidth = 0.47535f;
 	public float popBGHeight = 0.87291f;
 	public int ouId = 0;
-	public CircleMemberUsers member = null;
+	public CircleMemberUsers member = new CircleMemberUsers();
 	public int itemId = 0;
 	public WarehouseKind kind;
 	public CropRankEnum rank;

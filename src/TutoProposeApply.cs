@@ -418,7 +418,7 @@ public class TutoProposeApply : MonoBehaviour {
 
 		txt = "ウェディングドレス";
 		// The outfit advice follows the local player's sex, not the partner's.
-		if(app_userdata.m_user.sex == SexKind.MALE)
+		if(app_userdata.m_user.sex == SexEnum.Man)
 		{
 			txt = "タキシード";
 		}

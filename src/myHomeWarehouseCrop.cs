@@ -434,13 +434,13 @@ public class myHomeWarehouseCrop : MonoBehaviour {
 			kindTmp = (int)WarehouseKind.Crop;
 			break;
 		case CropRankEnum.B:
-			kindTmp = kindTmp = (int)WarehouseKind.Crop_B;
+			kindTmp = kindTmp = (int)ItemKind.CropB;
 			break;
 		case CropRankEnum.A:
-			kindTmp = kindTmp = (int)WarehouseKind.Crop_A;
+			kindTmp = kindTmp = (int)ItemKind.CropA;
 			break;
 		case CropRankEnum.S:
-			kindTmp = kindTmp = (int)WarehouseKind.Crop_S;
+			kindTmp = kindTmp = (int)ItemKind.CropS;
 			break;
 		default:
 			break;

@@ -487,9 +487,9 @@ public class myHomeWarehouseItem : MonoBehaviour {
 		saleNumObj.GetComponent<GUI3DTextBase>().ChangeText(text);
 
 		bool sw = false;
-		// Only Usual items can be used here. Any other category gets a red note instead of the
+		// Only ApRecover items can be used here. Any other category gets a red note instead of the
 		// question, and the category decides the extra line.
-		if(cTable.category != ItemCategoryEnum.Usual){
+		if(cTable.category != ItemCategoryEnum.ApRecover){
 			sw = true;
 			text = "このアイテムはここでは使えません";
 			switch(cTable.category){
