@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 
 /// <summary>
-/// One avatar master row. Every value except exLayer has a private setter and is filled through the
-/// set methods. None of them checks ranges.
+/// One avatar master row. Every value is filled through the set methods; the setters are public so that
+/// the XML master file can restore them. None of them checks ranges.
 /// </summary>
 [System.Serializable]
 public class AppAvatar {
@@ -15,107 +15,107 @@ public class AppAvatar {
     /// <summary>
     /// ID.
     /// </summary>
-    public int id { get; private set; }
+    public int id { get; set; }
 
     /// <summary>
     /// 名前.
     /// </summary>
-    public string name { get; private set; }
+    public string name { get; set; }
 
     /// <summary>
     /// 値.
     /// </summary>
-    public int value { get; private set; }
+    public int value { get; set; }
 
     /// <summary>
     /// 換金不可.
     /// </summary>
-    public int unsalable { get; private set; }
+    public int unsalable { get; set; }
 
     /// <summary>
     /// プレゼント不可.
     /// </summary>
-    public int ungivable { get; private set; }
+    public int ungivable { get; set; }
 
     /// <summary>
     /// カテゴリ.
     /// </summary>
-    public AvatarCategoryEnum category { get; private set; }
+    public AvatarCategoryEnum category { get; set; }
 
     /// <summary>
     /// タイプ.
     /// </summary>
-    public AvatarTypeEnum type { get; private set; }
+    public AvatarTypeEnum type { get; set; }
 
     /// <summary>
     /// 占有数.
     /// </summary>
-    public int occupy { get; private set; }
+    public int occupy { get; set; }
 
     /// <summary>
     /// レイヤー.
     /// </summary>
-    public AvatarLayerEnum layer { get; private set; }
+    public AvatarLayerEnum layer { get; set; }
 
     /// <summary>
     /// フィルタ用性差区分緒.
     /// </summary>
-    public AvatarSexEnum sex { get; private set; }
+    public AvatarSexEnum sex { get; set; }
 
     /// <summary>
     /// フィルタ用結婚区分.
     /// </summary>
-    public MarriedEnum isMarried { get; private set; }
+    public MarriedEnum isMarried { get; set; }
 
     /// <summary>
     /// 助Ｑ.
     /// </summary>
-    public int apMax { get; private set; }
+    public int apMax { get; set; }
 
 	/// <summary>
 	/// 助Ｑ.
 	/// </summary>
-	public int str { get; private set; }
+	public int str { get; set; }
 
     /// <summary>
     /// 知力.
     /// </summary>
-    public int inte { get; private set; }
+    public int inte { get; set; }
 
     /// <summary>
     /// 魅力.
     /// </summary>
-    public int atr { get; private set; }
+    public int atr { get; set; }
 
     /// <summary>
     /// 説明.
     /// </summary>
-    public string explanation { get; private set; }
+    public string explanation { get; set; }
 
     /// <summary>
     /// 色違いアバターID.
     /// </summary>
-    public int color { get; private set; }
+    public int color { get; set; }
 
     /// <summary>
     /// 購入時メダル数.
     /// </summary>
-    public int buyPriceCharges { get; private set; }
+    public int buyPriceCharges { get; set; }
 
     /// <summary>
     /// 感度.
     /// </summary>
-    public int sense { get; private set; }
+    public int sense { get; set; }
 
     /// <summary>
     /// 仲良し度加算.
     /// </summary>
-    public int friendly { get; private set; }
+    public int friendly { get; set; }
 
     /// <summary>
     /// プレゼントフラグ.
     /// </summary>
-    public bool presentFlag { get; private set; }
+    public bool presentFlag { get; set; }
 
 	/// <summary>
 	/// Plain public field with no set method, so any code can change it directly.

@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 
 /// <summary>
-/// One crop master row. Every property has a private setter, so the set methods below are the only
-/// way to fill a record from outside the class. None of them checks ranges.
+/// One crop master row. Properties are filled through the set methods below; the setters are public
+/// so that the XML master file can restore them. None of them checks ranges.
 /// </summary>
 [System.Serializable]
 public class AppCrop {
@@ -15,97 +15,97 @@ public class AppCrop {
     /// <summary>
     /// ID.
     /// </summary>
-    public int id { get; private set; }
+    public int id { get; set; }
 
     /// <summary>
     /// 名前.
     /// </summary>
-    public string name { get; private set; }
+    public string name { get; set; }
 
     /// <summary>
     /// 値.
     /// </summary>
-    public int value { get; private set; }
+    public int value { get; set; }
 
     /// <summary>
     /// 換金不可.
     /// </summary>
-    public int unsalable { get; private set; }
+    public int unsalable { get; set; }
 
     /// <summary>
     /// プレゼント不可.
     /// </summary>
-    public int ungivable { get; private set; }
+    public int ungivable { get; set; }
 
     /// <summary>
     /// 最大成長度.
     /// </summary>
-    public int growthMax { get; private set; }
+    public int growthMax { get; set; }
 
     /// <summary>
     /// 栽培シーズン.
     /// </summary>
-    public int season { get; private set; }
+    public int season { get; set; }
 
     /// <summary>
     /// 栽培区分.
     /// </summary>
-    public CropCategoryEnum category { get; private set; }
+    public CropCategoryEnum category { get; set; }
 
     /// <summary>
     /// 必要体力.
     /// </summary>
-    public int needStr { get; private set; }
+    public int needStr { get; set; }
 
     /// <summary>
     /// 説明.
     /// </summary>
-    public string explanation { get; private set; }
+    public string explanation { get; set; }
 
     /// <summary>
     /// 成長速度.
     /// </summary>
-    public int growthSpeed { get; private set; }
+    public int growthSpeed { get; set; }
 
     /// <summary>
     /// ランク.
     /// </summary>
-    public CropRankEnum rank { get; private set; }
+    public CropRankEnum rank { get; set; }
 
     /// <summary>
 	/// 獲得経験値.
     /// </summary>
-    public int exp { get; private set; }
+    public int exp { get; set; }
 
 	/// <summary>
 	/// 獲得栽培値.
 	/// </summary>
-	public int cultivation { get; private set; }
+	public int cultivation { get; set; }
 
     /// <summary>
     /// 大発生条件.
     /// </summary>
-    public int[] outbreakConditionIds { get; private set; }
+    public int[] outbreakConditionIds { get; set; }
 
     /// <summary>
     /// 大発生時間.
     /// </summary>
-    public int outbreakTime { get; private set; }
+    public int outbreakTime { get; set; }
 
     /// <summary>
     /// 大発生レベル.
     /// </summary>
-    public int outbreakLevel { get; private set; }
+    public int outbreakLevel { get; set; }
 
 	/// <summary>
 	/// 収穫時の結婚度.
 	/// </summary>
-	public int friendly { get; private set; }
+	public int friendly { get; set; }
 
     /// <summary>
     /// ２人農場専用フラグ.
     /// </summary>
-    public bool coupleFarmOnlyFlag { get; private set; }
+    public bool coupleFarmOnlyFlag { get; set; }
 
 	//-----------------------------------------------
 

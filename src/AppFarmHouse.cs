@@ -15,22 +15,22 @@ public class AppFarmHouse {
     /// <summary>
     /// ID.
     /// </summary>
-    public int id { get; private set; }
+    public int id { get; set; }
 
     /// <summary>
     /// タイプ.
     /// </summary>
-    public HouseTypeEnum type { get; private set; }
+    public HouseTypeEnum type { get; set; }
 
     /// <summary>
     /// 座標X.
     /// </summary>
-    public int x { get; private set; }
+    public int x { get; set; }
 
     /// <summary>
     /// 座標Y.
     /// </summary>
-    public int y { get; private set; }
+    public int y { get; set; }
 
 	//-----------------------------------------------
 

@@ -15,22 +15,22 @@ public class AppField {
     /// <summary>
     /// ID.
     /// </summary>
-    public int id { get; private set; }
+    public int id { get; set; }
 
     /// <summary>
     /// 座標X.
     /// </summary>
-    public int x { get; private set; }
+    public int x { get; set; }
 
     /// <summary>
     /// 座標Y.
     /// </summary>
-    public int y { get; private set; }
+    public int y { get; set; }
 
     /// <summary>
     /// 解放レベル.
     /// </summary>
-    public int level { get; private set; }
+    public int level { get; set; }
 
 	//-----------------------------------------------
 

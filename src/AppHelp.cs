@@ -1,15 +1,15 @@
 using System;
 
 /// <summary>
-/// Values sit in properties with private setters; fill them through the set methods.
+/// Values are filled through the set methods; public setters let the XML master file restore them.
 /// </summary>
 [Serializable]
 public class AppHelp
 {
-    public int id { get; private set; }
-    public int chapterId { get; private set; }
-    public string title { get; private set; }
-    public string text { get; private set; }
+    public int id { get; set; }
+    public int chapterId { get; set; }
+    public string title { get; set; }
+    public string text { get; set; }
 
     public void setId(int id) { this.id = id; }
     public void setChapterId(int chapterId) { this.chapterId = chapterId; }

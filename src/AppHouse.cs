@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 
 /// <summary>
-/// One house grade row. All four values have private setters and are filled only through the set
-/// methods. None of them checks ranges or order.
+/// One house grade row. All four values are filled through the set methods; public setters let the
+/// XML master file restore them. None of them checks ranges or order.
 /// </summary>
 [System.Serializable]
 public class AppHouse {
@@ -15,22 +15,22 @@ public class AppHouse {
     /// <summary>
     /// 家等級(グレード).
     /// </summary>
-    public int grade { get; private set; }
+    public int grade { get; set; }
 
     /// <summary>
     /// 収納数.
     /// </summary>
-    public int atr { get; private set; }
+    public int atr { get; set; }
 
     /// <summary>
     /// 購入金額.
     /// </summary>
-    public int price { get; private set; }
+    public int price { get; set; }
 
     /// <summary>
     /// 購入必要レベル.
     /// </summary>
-    public int needLevel { get; private set; }
+    public int needLevel { get; set; }
 
 	//-----------------------------------------------
 

@@ -16,57 +16,57 @@ public class AppItem
     /// <summary>
     /// ID.
     /// </summary>
-    public int id { get; private set; }
+    public int id { get; set; }
 
     /// <summary>
     /// 名前.
     /// </summary>
-    public string name { get; private set; }
+    public string name { get; set; }
 
     /// <summary>
     /// 値.
     /// </summary>
-    public int value { get; private set; }
+    public int value { get; set; }
 
     /// <summary>
     /// 換金不可.
     /// </summary>
-    public int unsalable { get; private set; }
+    public int unsalable { get; set; }
 
     /// <summary>
     /// プレゼント不可.
     /// </summary>
-    public int ungivable { get; private set; }
+    public int ungivable { get; set; }
 
     /// <summary>
     /// カテゴリ.
     /// </summary>
-    public ItemCategoryEnum category { get; private set; }
+    public ItemCategoryEnum category { get; set; }
 
     /// <summary>
     /// 説明.
     /// </summary>
-    public string explanation { get; private set; }
+    public string explanation { get; set; }
 
     /// <summary>
     /// 購入金額.
     /// </summary>
-    public int buyPriceCharges { get; private set; }
+    public int buyPriceCharges { get; set; }
 
     /// <summary>
     /// 効果値.
     /// </summary>
-    public int effect { get; private set; }
+    public int effect { get; set; }
 
     /// <summary>
     /// 倍率.
     /// </summary>
-    public int parcentage { get; private set; }
+    public int parcentage { get; set; }
 
     /// <summary>
     /// 加算仲良し度.
     /// </summary>
-    public int addFriendly { get; private set; }
+    public int addFriendly { get; set; }
 	
 	/// <summary>
 	/// Kept as a raw string. Nothing here parses it or checks it against edDttm.

@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 
 /// <summary>
-/// One object master row. Properties have private setters and are filled only through the set
-/// methods. No setter checks ranges or combinations of values.
+/// One object master row. Properties are filled through the set methods; public setters let the XML
+/// master file restore them. No setter checks ranges or combinations of values.
 /// </summary>
 [System.Serializable]
 public class AppObject {
@@ -15,152 +15,152 @@ public class AppObject {
     /// <summary>
     /// ID.
     /// </summary>
-    public int id { get; private set; }
+    public int id { get; set; }
 
     /// <summary>
     /// 名前.
     /// </summary>
-    public string name { get; private set; }
+    public string name { get; set; }
 
     /// <summary>
     /// 値.
     /// </summary>
-    public int value { get; private set; }
+    public int value { get; set; }
 
     /// <summary>
     /// 換金不可.
     /// </summary>
-    public int unsalable { get; private set; }
+    public int unsalable { get; set; }
 
     /// <summary>
     /// プレゼント不可.
     /// </summary>
-    public int ungivable { get; private set; }
+    public int ungivable { get; set; }
 
     /// <summary>
     /// ２人農場専用フラグ.
     /// </summary>
-    public bool coupleFarmOnlyFlag { get; private set; }
+    public bool coupleFarmOnlyFlag { get; set; }
 
     /// <summary>
     /// サイズX.
     /// </summary>
-    public int sizeX { get; private set; }
+    public int sizeX { get; set; }
 
     /// <summary>
     /// サイズY.
     /// </summary>
-    public int sizeY { get; private set; }
+    public int sizeY { get; set; }
 
     /// <summary>
     /// 必要知力.
     /// </summary>
-    public int needInte { get; private set; }
+    public int needInte { get; set; }
 
     /// <summary>
     /// 説明.
     /// </summary>
-    public string explanation { get; private set; }
+    public string explanation { get; set; }
 
     /// <summary>
     /// 畑影響フラグ.
     /// </summary>
-    public bool fieldInfluenceFlag { get; private set; }
+    public bool fieldInfluenceFlag { get; set; }
 
     /// <summary>
     /// オブジェクト影響フラグ.
     /// </summary>
-    public bool objectInfluenceFlag { get; private set; }
+    public bool objectInfluenceFlag { get; set; }
 
     /// <summary>
     /// アバター影響フラグ.
     /// </summary>
-    public bool avatarInfluenceFlag { get; private set; }
+    public bool avatarInfluenceFlag { get; set; }
 
     /// <summary>
     /// 野菜影響フラグ.
     /// </summary>
-    public bool vegetableInfluenceFlag { get; private set; }
+    public bool vegetableInfluenceFlag { get; set; }
 
     /// <summary>
     /// 果物影響フラグ.
     /// </summary>
-    public bool fruitInfluenceFlag { get; private set; }
+    public bool fruitInfluenceFlag { get; set; }
 
     /// <summary>
     /// 花影響フラグ.
     /// </summary>
-    public bool flowerInfluenceFlag { get; private set; }
+    public bool flowerInfluenceFlag { get; set; }
 
     /// <summary>
     /// 総当影響フラグ.
     /// </summary>
-    public int fieldNo { get; private set; }
+    public int fieldNo { get; set; }
 
     /// <summary>
     /// 総当キノコ影響フラグ.
     /// </summary>
-    public bool mushroomInfluenceFlag { get; private set; }
+    public bool mushroomInfluenceFlag { get; set; }
 
     /// <summary>
     /// コンビネーション影響フラグ.
     /// </summary>
-    public bool combiInfluenceFlag { get; private set; }
+    public bool combiInfluenceFlag { get; set; }
 
     /// <summary>
     /// 購入時メダル数.
     /// </summary>
-    public int buyPriceCharges { get; private set; }
+    public int buyPriceCharges { get; set; }
 
     /// <summary>
     /// 成長速度.
     /// </summary>
-    public int growthSpeed { get; private set; }
+    public int growthSpeed { get; set; }
 
     /// <summary>
     /// 助Ｑ増加.
     /// </summary>
-    public int apMax { get; private set; }
+    public int apMax { get; set; }
 
 	/// <summary>
 	/// 助Ｑ増加.
 	/// </summary>
-	public int str { get; private set; }
+	public int str { get; set; }
 
     /// <summary>
     /// 知力増加.
     /// </summary>
-    public int inte { get; private set; }
+    public int inte { get; set; }
 
     /// <summary>
     /// 魅力増加.
     /// </summary>
-    public int atr { get; private set; }
+    public int atr { get; set; }
 
     /// <summary>
     /// 感度増加.
     /// </summary>
-    public int sense { get; private set; }
+    public int sense { get; set; }
 
     /// <summary>
     /// カテゴリ.
     /// </summary>
-    public ObjectCategoryEnum category { get; private set; }
+    public ObjectCategoryEnum category { get; set; }
 
     /// <summary>
     /// 仲良し度増加.
     /// </summary>
-    public int friendly { get; private set; }
+    public int friendly { get; set; }
 
     /// <summary>
     /// 置くだけ魅力度加算.
     /// </summary>
-    public int addAtr { get; private set; }
+    public int addAtr { get; set; }
 
     /// <summary>
     /// 収穫量増加(%).
     /// </summary>
-    public int harvestUp { get; private set; }
+    public int harvestUp { get; set; }
 
 	//-----------------------------------------------
 

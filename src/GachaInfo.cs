@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Values sit in properties with private setters; fill them through setId and setName.
+/// Values are filled through setId and setName; public setters let the XML master file restore them.
 /// </summary>
 [Serializable]
 public class AppGacha
 {
-    public int id { get; private set; }
-    public string name { get; private set; }
+    public int id { get; set; }
+    public string name { get; set; }
 
     public void setId(int id) { this.id = id; }
     public void setName(string name) { this.name = name; }
