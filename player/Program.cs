@@ -6,6 +6,7 @@ using UnityEngine;
 //
 //   frames N          run N frames (1/30 s each)
 //   tap X Y           pointer down at screen pixel X,Y (origin bottom-left) for a frame, up the next
+//   tapon TEXT        tap the middle of the first (nearest) dump line that holds TEXT
 //   type TEXT         the open keyboard gets TEXT and is done
 //   dump              "dump: <line>" per active object with a renderer or text, then "dump end N"
 //   scene             "scene <loaded scene name>"
@@ -79,6 +80,16 @@ static class Program
 			Frames(1);
 			Console.WriteLine($"tap {x} {y} done");
 			break;
+		}
+		case "tapon": {
+			string hit = PlayerLoop.Dump().Find(l => l.Contains(rest));
+			if (hit == null) {
+				Console.WriteLine("error tapon: nothing on screen holds " + rest);
+				break;
+			}
+			// "[x,y wxh] ..."
+			string[] r = hit.Substring(1, hit.IndexOf(']') - 1).Split(new[] { ',', ' ', 'x' });
+			return Run($"tap {int.Parse(r[0]) + int.Parse(r[2]) / 2f} {int.Parse(r[1]) + int.Parse(r[3]) / 2f}".Replace(',', '.'));
 		}
 		case "type":
 			PlayerLoop.SetKeyboardText(rest);

@@ -101,22 +101,25 @@ public static class FarmApi
 
 	static readonly string[] OwnerKeys = { "ouid", "tuid", "uid", "fuid", "user_id" };
 
-	/// <summary>Which farm a request acts on: the couple farm with cp=1, a friend's with ouid, else the caller's.</summary>
+	/// <summary>Which farm a request acts on: with cp=1 the couple farm of the ouid player (FarmServer sends
+	/// the selected user, a friend's id from a friend's farm) or, without ouid, the caller's; else a friend's
+	/// farm with ouid, else the caller's.</summary>
 	static (Farm Farm, int FarmId, Player Owner, Couple Couple) Which(Ctx x)
 	{
 		var me = x.Me;
 		if (x.Int("cp") == 1) {
-			var c = x.W.CoupleOf(me);
-			if (c != null) return (c.Farm, Master.COUPLE_FARM, null, c);
-			var other = x.Target(OwnerKeys);
-			c = x.W.CoupleOf(other);
-			if (c != null) return (c.Farm, Master.COUPLE_FARM, null, c);
-			return (null, Master.COUPLE_FARM, null, null);
+			var who = OwnerKeys.Any(x.Has) ? x.Target(OwnerKeys) : me;
+			var c = x.W.CoupleOf(who);
+			return (c?.Farm, Master.COUPLE_FARM, null, c);
 		}
 		var o = x.Target(OwnerKeys);
 		if (o != null && o.Id != me.Id) return (o.Farm, Master.MY_FARM, o, null);
 		return (me.Farm, Master.MY_FARM, me, null);
 	}
+
+	/// <summary>The "field" argument of a farm action as field ids: MainFarmBase sends each square's position
+	/// in the farm's master field list (getActionFieldId), which Master.FieldIdAt turns into the id.</summary>
+	static List<int> Fields(Ctx x, int farmId) => x.Ints("field").Select(pos => Master.FieldIdAt(farmId, pos)).ToList();
 
 	/// <summary>The farm page: user, farm, owners, house, possessions and the pop-up data (login bonus,
 	/// typhoon, forced notice, quest, machicom, divorce...). Shapes in API.md.</summary>
@@ -144,23 +147,28 @@ public static class FarmApi
 		r["today"] = Ctx.Day(now);
 		r["weather"] = WeatherToday(w);
 		r["weather_list"] = WeatherList(w).Cast<object>().ToList();
+		bool member = couple != null && (couple.Husband == me.Id || couple.Wife == me.Id);
 		if (couple != null) {
 			var h = w.ById(couple.Husband);
 			var wi = w.ById(couple.Wife);
+			// "owner" is read when the selected user (ouid) is not the caller: that member, else the spouse
+			var o = x.Target(OwnerKeys);
+			var shown = o != null && o.Id != me.Id && (o.Id == h.Id || o.Id == wi.Id) ? o : me.Id == h.Id ? wi : h;
 			r["owners"] = View.Owners(w, h, wi);
-			r["owner"] = View.Profile(w, me, me.Id == h.Id ? wi : h);
-			r["owner_avatar"] = View.Avatar(me.Id == h.Id ? wi : h);
+			r["owner"] = View.FarmOwner(w, me, shown);
+			r["owner_avatar"] = View.Avatar(shown);
+			r["is_friend"] = member || me.Friends.Contains(shown.Id);
 			r["couple"] = View.Couple(w, couple);
 			r["couple_farm"] = new Dictionary<string, object> { ["level"] = couple.Farm.Level };
 		} else {
 			r["owners"] = View.Owners(w, owner);
-			r["owner"] = View.Profile(w, me, owner);
+			r["owner"] = View.FarmOwner(w, me, owner);
 			r["owner_avatar"] = View.Avatar(owner);
 			r["is_friend"] = owner.Id == me.Id || me.Friends.Contains(owner.Id);
 			var mc = w.CoupleOf(me);
 			if (mc != null) r["couple"] = View.Couple(w, mc);
 		}
-		if (owner == me || couple != null) {
+		if (owner == me || member) {
 			// the pop-up chain (CheckFarmPopup) reads these for the caller's own farm
 			r["login_bonus"] = LoginBonus(w, me);
 			r["typhoon"] = new Dictionary<string, object> { ["num"] = 0, ["guard"] = 0, ["result"] = 0, ["use"] = 0 };
@@ -172,7 +180,7 @@ public static class FarmApi
 			r["machicom"] = new List<object> { new Dictionary<string, object> { ["kind"] = 1, ["no"] = 1, ["status"] = me.MachicomStatus == 1 ? 1 : 0 } };
 			r["telop"] = new List<object> { new Dictionary<string, object> { ["id"] = 1, ["text"] = "農園婚活へようこそ！", ["limit_num"] = 3 } };
 			r["task"] = me.Tasks.Cast<object>().ToList();
-			r["shop_new"] = "1";
+			r["shop_new"] = ShopApi.NewestDttm(now);
 			if (me.DivorceToConfirm >= 0)
 				r["divorce"] = new Dictionary<string, object> { ["couple_idx"] = me.DivorceToConfirm, ["compensation"] = me.DivorceCompensation, ["ex_spouce_name"] = me.ExSpouseName };
 			r["proposal_num"] = w.Proposals.Count(p => p.To == me.Id && p.Status == 1);
@@ -245,7 +253,7 @@ public static class FarmApi
 	{
 		var (farm, fid, owner, couple) = Which(x);
 		if (farm == null || !MayTend(x, owner, couple)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		if (ids.Count == 0) return Ctx.R(Codes.FARM_BAD_FIELD);
 		foreach (int id in ids) {
 			if (!farm.Land.TryGetValue(id, out var l) || l.Status != 0) return Ctx.R(Codes.FARM_BAD_FIELD);
@@ -262,7 +270,7 @@ public static class FarmApi
 	{
 		var (farm, fid, owner, couple) = Which(x);
 		if (farm == null || !MayTend(x, owner, couple)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		var crop = Master.Crop(x.Int("crop"));
 		if (crop == null || ids.Count == 0) return Ctx.R(Codes.FARM_BAD_FIELD);
 		if (crop.CoupleOnly == 1 && couple == null) return Ctx.R(Codes.FARM_BAD_FIELD);
@@ -281,7 +289,7 @@ public static class FarmApi
 	{
 		var (farm, fid, owner, couple) = Which(x);
 		if (farm == null || !MayTend(x, owner, couple)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		if (ids.Count == 0) return Ctx.R(Codes.FARM_BAD_FIELD);
 		foreach (int id in ids)
 			if (!farm.Land.TryGetValue(id, out var l) || l.Status != 1 || farm.Crops.ContainsKey(id)) return Ctx.R(Codes.FARM_BAD_FIELD);
@@ -297,7 +305,7 @@ public static class FarmApi
 		if (farm == null) return Ctx.R(Codes.FARM_NOT_ALLOWED);
 		bool friendFarm = couple == null && owner != x.Me;
 		if (friendFarm && !x.Me.Friends.Contains(owner.Id)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		if (ids.Count == 0) return Ctx.R(Codes.FARM_BAD_FIELD);
 		var now = x.W.Now;
 		foreach (int id in ids) {
@@ -327,24 +335,30 @@ public static class FarmApi
 		return r;
 	}
 
+	/// <summary>farm.harvest. Each harvest entry is stored whole in the caller's warehouse (sold -1) or, when
+	/// it does not fit, sold whole (sold = the マリー received; HarvstResult shows the warehouse-full note).
+	/// On the couple farm everything is sold and the income split between the two (HarvstCoupleResult:
+	/// sold = the caller's half, the partner gets the rest); the couple's exp may raise its level
+	/// (couple_levelup, setFarmCoupleLevelUp).</summary>
 	static Dictionary<string, object> Harvest(Ctx x)
 	{
 		var w = x.W;
 		var (farm, fid, owner, couple) = Which(x);
 		if (farm == null || !MayTend(x, owner, couple)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		if (ids.Count == 0) return Ctx.R(Codes.FARM_BAD_FIELD);
 		var now = w.Now;
 		foreach (int id in ids)
 			if (!farm.Crops.TryGetValue(id, out var c) || !FarmRules.Ripe(farm, c, now)) return Ctx.R(Codes.FARM_BAD_FIELD);
 		// a full warehouse: no room for a new stack of any crop to be harvested
 		var me = x.Me;
-		bool room = ids.Select(id => farm.Crops[id]).All(c => {
+		bool room = couple != null || ids.Select(id => farm.Crops[id]).All(c => {
 			int rank = c.Rank > 0 ? c.Rank : (c.Worm ? 1 : 2);
 			return me.CropRow(c.CropId)[rank] > 0 || me.CropStacks() < me.CropCap;
 		});
 		if (!room) return Ctx.R(Codes.FARM_WAREHOUSE_FULL);
 		if (!Pay(x, ids.Count)) return Ctx.R(Codes.FARM_NO_AP);
+		var partner = couple != null ? w.ById(couple.Other(me.Id)) : null;
 		var list = new List<object>();
 		int exp = 0;
 		foreach (int id in ids) {
@@ -353,10 +367,19 @@ public static class FarmApi
 			int rank = c.Rank > 0 ? c.Rank : (c.Worm ? 1 : 2);
 			int num = FarmRules.HarvestNum(farm, id, c);
 			var stock = me.CropRow(c.CropId);
-			int sold = 0;
-			if (stock[rank] == 0 && me.CropStacks() >= me.CropCap) sold = num;
-			else { int keep = Math.Min(num, 99 - stock[rank]); stock[rank] += keep; sold = num - keep; }
-			me.Money += (long)sold * (row?.Value ?? 0);
+			long price = (long)num * (row?.Value ?? 0) * rank;   // the user.sell_crop price
+			long sold;
+			if (couple != null) {
+				sold = price / 2;
+				me.Money += sold;
+				if (partner != null) partner.Money += price - sold;
+			} else if ((stock[rank] > 0 || me.CropStacks() < me.CropCap) && stock[rank] + num <= 99) {
+				stock[rank] += num;
+				sold = -1;
+			} else {
+				me.Money += price;
+				sold = price;
+			}
 			int e = 2 + (row?.GrowthMax ?? 60) / 300;
 			exp += e;
 			if (farm.Land.TryGetValue(id, out var land)) {
@@ -371,11 +394,22 @@ public static class FarmApi
 				c.Worm = false; c.WormDone = false; c.Bird = 1; c.BirdDone = false; c.Rank = 0;
 			} else farm.Crops.Remove(id);
 		}
-		if (couple != null) { couple.Exp += exp; while (couple.Exp >= couple.Level * 100) { couple.Exp -= couple.Level * 100; couple.Level++; couple.Farm.FarmPt++; } }
+		Dictionary<string, object> coupleUp = null;
+		if (couple != null) {
+			int before = couple.Level;
+			couple.Exp += exp;
+			while (couple.Exp >= couple.Level * 100) { couple.Exp -= couple.Level * 100; couple.Level++; couple.Farm.FarmPt++; }
+			if (couple.Level > before)
+				coupleUp = new() { ["level"] = couple.Level, ["add_farm_pt"] = couple.Level - before, ["next_farm_pt_level"] = couple.Level + 1 };
+		}
 		else { me.Farm.FarmExp += exp; }
 		var r = After(x, farm, fid, w.AddExp(me, exp));
 		r["harvest"] = list;
 		r["exp"] = exp;
+		if (couple != null) {
+			r["couple"] = View.Couple(w, couple);
+			if (coupleUp != null) r["couple_levelup"] = coupleUp;
+		}
 		return r;
 	}
 
@@ -383,7 +417,7 @@ public static class FarmApi
 	{
 		var (farm, fid, owner, couple) = Which(x);
 		if (farm == null || !MayTend(x, owner, couple)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		if (ids.Count == 0 || ids.Any(id => !farm.Crops.ContainsKey(id))) return Ctx.R(Codes.FARM_BAD_FIELD);
 		foreach (int id in ids) farm.Crops.Remove(id);
 		return After(x, farm, fid);
@@ -395,7 +429,7 @@ public static class FarmApi
 		var (farm, fid, owner, couple) = Which(x);
 		if (farm == null || !MayTend(x, owner, couple)) return Ctx.R(Codes.FARM_NOT_ALLOWED);
 		var item = Master.Item(x.Int("item"));
-		var ids = x.Ints("field");
+		var ids = Fields(x, fid);
 		if (item == null || !(item.Type == 1 || item.Type == 2 || item.Type == 5)) return Ctx.R(Codes.FARM_BAD_FIELD);
 		if (ids.Count == 0 || ids.Any(id => !farm.Crops.ContainsKey(id))) return Ctx.R(Codes.FARM_BAD_FIELD);
 		if (x.Me.Items.GetValueOrDefault(item.Id) < ids.Count) return Ctx.R(Codes.FARM_NO_ITEM);

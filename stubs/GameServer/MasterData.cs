@@ -77,6 +77,11 @@ public static class Master
 	public static AvatarRow Avatar(int id) => Avatars.FirstOrDefault(a => a.Id == id);
 	public static ItemRow Item(int id) => Items.FirstOrDefault(i => i.Id == id);
 	public static FieldRow Field(int farmId, int id) => Fields.FirstOrDefault(f => f.FarmId == farmId && f.Id == id);
+	/// <summary>The field id of the row at position `pos` among this farm's farm_field rows, in the order
+	/// data.get_data sends them (AppGameData.m_appMyFarm / m_appCoupleFarm). MainFarmBase.getActionFieldId
+	/// sends these positions, not the ids, in the farm actions' "field"; -1 when there is no such row.</summary>
+	public static int FieldIdAt(int farmId, int pos) =>
+		pos < 0 ? -1 : Fields.Where(f => f.FarmId == farmId).Skip(pos).Select(f => f.Id).DefaultIfEmpty(-1).First();
 	public static IEnumerable<int> MyFieldsFor(int stage) => Fields.Where(f => f.FarmId == MY_FARM && f.Level <= stage).Select(f => f.Id);
 	public static IEnumerable<int> CoupleFieldsFor(int stage) => Fields.Where(f => f.FarmId == COUPLE_FARM && f.Level <= stage).Select(f => f.Id);
 

@@ -55,6 +55,12 @@ public static class ShopApi
 		a["billing.verify"] = x => Ctx.R(Codes.BILLING_INVALID);
 	}
 
+	/// <summary>Until when a product marked New counts as new (its new_dttm).</summary>
+	public static DateTime NewUntil(DateTime now) => now.AddDays(7);
+	/// <summary>The farm's shop_new (FarmUpGUI shows the shop badge while it is in the future): the
+	/// new_dttm of the newest product, or 1970-01-01 00:00:00 when none is new.</summary>
+	public static string NewestDttm(DateTime now) => Ctx.Dt(Products.Any(p => p.New) ? NewUntil(now) : new DateTime(1970, 1, 1));
+
 	public static string Name(int kind, int id) => kind switch {
 		Master.KIND_CROP => Master.Crop(id)?.Name + "のタネ",
 		Master.KIND_OBJECT => Master.Object(id)?.Name,
@@ -81,7 +87,7 @@ public static class ShopApi
 		r["products"] = Products.Select(p => (object)new Dictionary<string, object> {
 			["id"] = p.Id, ["payment_type"] = p.Payment, ["price"] = p.Price, ["limit_type"] = p.LimitNum > 0 ? 1 : 0, ["limit_num"] = p.LimitNum,
 			["weather"] = -1, ["st_dttm"] = Ctx.Dt(now.AddDays(-30)), ["ed_dttm"] = Ctx.Dt(now.AddDays(30)),
-			["new_dttm"] = p.New ? Ctx.Dt(now.AddDays(7)) : string.Empty, ["image_path"] = "shop/shop_" + p.Id + ".png",
+			["new_dttm"] = p.New ? Ctx.Dt(NewUntil(now)) : string.Empty, ["image_path"] = "shop/shop_" + p.Id + ".png",
 			["item_kind"] = p.Kind, ["item_id"] = p.ItemId, ["owned"] = Owned(me, p.Kind, p.ItemId),
 			["buyable"] = p.LimitNum == 0 || me.ShopBought.GetValueOrDefault(p.Id) < p.LimitNum ? 1 : 0,
 			["name"] = Name(p.Kind, p.ItemId), ["text"] = Name(p.Kind, p.ItemId) }).ToList();

@@ -25,7 +25,6 @@ public static class View
 	{
 		var now = w.Now;
 		var c = w.CoupleOf(p);
-		var partner = c == null ? null : w.ById(c.Other(p.Id));
 		var u = new Dictionary<string, object> {
 			["user_id"] = p.Id, ["name"] = p.Name, ["sex"] = p.Sex, ["level"] = p.Level, ["klevel"] = p.KLevel,
 			["exp_now"] = p.Exp, ["exp_next"] = p.ExpNext, ["kexp_now"] = p.KExp, ["kexp_next"] = p.KExpNext,
@@ -41,11 +40,7 @@ public static class View
 			["support_item_cap"] = p.ItemCap,
 			["total_assets"] = p.TotalAssets, ["economic"] = (int)Math.Min(99999, p.TotalAssets / 100), ["labor"] = p.Str,
 			["wish_type"] = p.WishType, ["divorce_num"] = p.DivorceNum,
-			["couple_idx"] = c?.Idx ?? -1, ["partner_user_id"] = partner?.Id ?? -1, ["partner_name"] = partner?.Name ?? string.Empty,
-			["partner_neglect"] = partner != null && (now - partner.LastLogin).TotalDays >= 7 ? 1 : 0,
 			["couple_love"] = c?.Level ?? 0,
-			["divorce_user_id"] = c != null ? c.DivorceBy : -1,
-			["divorce_dttm"] = c != null && c.DivorceBy >= 0 ? Ctx.Dt(c.DivorceDttm) : null,
 			["auto_date"] = 0, ["auto_proposal"] = 0, ["circle_idx"] = -1, ["circle_id"] = -1, ["circle_name"] = string.Empty, ["plaza_id"] = -1,
 			["present_num"] = p.Gifts.Count, ["circle_invitation_num"] = 0, ["circle_applicant_num"] = 0, ["received_date_num"] = 0,
 			["received_proposal_num"] = w.Proposals.Count(x => x.To == p.Id && x.Status == 1),
@@ -54,7 +49,40 @@ public static class View
 			["last_present_dttm"] = Ctx.Dt(p.PresentSent.Count > 0 ? p.PresentSent.Values.Max() : new DateTime(1970, 1, 1)),
 			["house_grade"] = p.HouseGrade, ["comment"] = p.Comment,
 		};
+		foreach (var kv in CoupleStatus(w, p)) u[kv.Key] = kv.Value;
 		return u;
+	}
+
+	public const int NEGLECT_DAYS = 7;
+
+	/// <summary>The keys AppUserData.setCoupleStatus reads (couple_idx, divorce_user_id, partner_user_id,
+	/// partner_name, partner_neglect, divorce_dttm) for `p`. partner_neglect is the unix time (seconds of the
+	/// device's local clock since 1970-01-01, as CommonFunc.getUnixTime counts) from which the partner counts
+	/// as neglecting the farm (NEGLECT_DAYS after their last login), 0 while they are not.</summary>
+	public static Dictionary<string, object> CoupleStatus(World w, Player p)
+	{
+		var c = w.CoupleOf(p);
+		var partner = c == null ? null : w.ById(c.Other(p.Id));
+		long neglect = 0;
+		if (partner != null && (w.Now - partner.LastLogin).TotalDays >= NEGLECT_DAYS)
+			neglect = (long)(partner.LastLogin.AddDays(NEGLECT_DAYS) - w.ClockOffset - new DateTime(1970, 1, 1)).TotalSeconds;
+		return new() {
+			["couple_idx"] = c?.Idx ?? -1, ["partner_user_id"] = partner?.Id ?? -1, ["partner_name"] = partner?.Name ?? string.Empty,
+			["partner_neglect"] = neglect,
+			["divorce_user_id"] = c != null ? c.DivorceBy : -1,
+			["divorce_dttm"] = c != null && c.DivorceBy >= 0 ? Ctx.Dt(c.DivorceDttm) : null,
+		};
+	}
+
+	/// <summary>The farm owner as FarmServer reads "owner" on another player's farm: the profile plus what
+	/// setFarmUser (str, int, field_max, farm_pt) and setCoupleStatus (partner_user_id ...) read.</summary>
+	public static Dictionary<string, object> FarmOwner(World w, Player viewer, Player p)
+	{
+		var d = Profile(w, viewer, p);
+		d["field_max"] = p.FieldMax;
+		d["farm_pt"] = p.Farm.FarmPt;
+		foreach (var kv in CoupleStatus(w, p)) d[kv.Key] = kv.Value;
+		return d;
 	}
 
 	/// <summary>AppUserData.setUserParam(x) reads x["user_param"], and the callers hand it reply["user_param"],
