@@ -78,7 +78,7 @@ static class Program
 			Frames(1);
 			PlayerLoop.SetPointer(x, y, false);
 			Frames(1);
-			Console.WriteLine($"tap {x} {y} done");
+			Console.WriteLine(FormattableString.Invariant($"tap {x} {y} done"));
 			break;
 		}
 		case "tapon": {
@@ -89,7 +89,7 @@ static class Program
 			}
 			// "[x,y wxh] ..."
 			string[] r = hit.Substring(1, hit.IndexOf(']') - 1).Split(new[] { ',', ' ', 'x' });
-			return Run($"tap {int.Parse(r[0]) + int.Parse(r[2]) / 2f} {int.Parse(r[1]) + int.Parse(r[3]) / 2f}".Replace(',', '.'));
+			return Run(FormattableString.Invariant($"tap {int.Parse(r[0]) + int.Parse(r[2]) / 2f} {int.Parse(r[1]) + int.Parse(r[3]) / 2f}"));
 		}
 		case "type":
 			PlayerLoop.SetKeyboardText(rest);

@@ -79,17 +79,18 @@ public sealed class GameRun : IDisposable
 
 	public bool Until(string what) => Send("until " + what).Last().Contains(": reached");
 
-	// Taps the middle of the first thing on screen whose dump line holds every part given.
-	public void TapOn(params string[] parts)
+	// Taps the middle of the first thing on screen whose dump line holds every part given; returns
+	// what the tap printed.
+	public List<string> TapOn(params string[] parts)
 	{
 		string line = Dump().FirstOrDefault(l => parts.All(l.Contains))
 			?? throw new InvalidOperationException("not on screen: " + string.Join(" ", parts) + "\n" + string.Join("\n", Dump()));
 		Match m = Regex.Match(line, @"\[(-?[\d.]+),(-?[\d.]+) ([\d.]+)x([\d.]+)\]");
 		float F(int g) => float.Parse(m.Groups[g].Value, CultureInfo.InvariantCulture);
-		Tap(F(1) + F(3) / 2, F(2) + F(4) / 2);
+		return Tap(F(1) + F(3) / 2, F(2) + F(4) / 2);
 	}
 
-	public void Tap(float x, float y) => Send(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", x, y));
+	public List<string> Tap(float x, float y) => Send(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", x, y));
 
 	// What the game printed so far that tells of an error.
 	public IEnumerable<string> Errors => output.Where(l => l.StartsWith("error"));
