@@ -1,0 +1,103 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using GameServer;
+using Xunit;
+
+// The farm (MainFarm): the farm jobs played through the player against the server stand-in, and
+// the rules they rest on.
+public class FarmTests
+{
+	// A new player on their farm with the first day's pop-ups already seen, so the farm is idle.
+	static Player Enter(GameRun game, string name)
+	{
+		StartUpTests.EnterNewPlayer(game, name);
+		var w = game.Server.World;
+		Player me;
+		lock (w) {
+			me = w.Players.Values.Single(p => p.Name == name);
+			me.Gifts.Clear();
+			foreach (var n in w.Notices) me.NoticesRead.Add(n.Id);
+			foreach (int q in me.Quests.Keys) me.NoticesReceived.Add(-q);
+			me.BonusPending = false;
+		}
+		Reload(game);
+		return me;
+	}
+
+	static void Reload(GameRun game)
+	{
+		game.Send("load MainFarm");
+		game.Send("frames 90");
+	}
+
+	// The screen point of a farm square (its id in the farm_field rows: x 9.., y 10.. on the
+	// 28-wide grid), measured from a square the dump shows: a step in x goes up-left, in y up-right.
+	static (float X, float Y) Square(GameRun game, int fieldId)
+	{
+		foreach (string l in game.Dump()) {
+			Match m = Regex.Match(l, @"\[(-?\d+),(-?\d+) 0x0\] obj=(?:fieldObj|cropObj)_(\d+)");
+			if (!m.Success) {
+				continue;
+			}
+			int no = int.Parse(m.Groups[3].Value);
+			int dx = (9 + fieldId % 10) - no % 28, dy = (10 + fieldId / 10) - no / 28;
+			return (float.Parse(m.Groups[1].Value) - 28.7f * dx + 28.7f * dy,
+				float.Parse(m.Groups[2].Value) + 14.35f * dx + 14.35f * dy);
+		}
+		throw new InvalidOperationException("no farm square on screen");
+	}
+
+	static void TapSquare(GameRun game, int fieldId)
+	{
+		var (x, y) = Square(game, fieldId);
+		game.Tap(x, y);
+		game.Send("frames 45");
+	}
+
+	// Tap a square, its action button, the squares, then decide (the info bar's button_018).
+	static void Act(GameRun game, string button, params int[] fieldIds)
+	{
+		TapSquare(game, fieldIds[0]);
+		game.TapOn(button);
+		game.Send("frames 30");
+		foreach (int f in fieldIds) {
+			TapSquare(game, f);
+		}
+		game.Send("frames 60");
+		game.TapOn("button_018_0");
+		game.Send("frames 90");
+	}
+
+	static bool Shows(GameRun game, string part) => game.Dump().Any(l => l.Contains(part));
+
+	[Fact]
+	public void PlowLandThenPlantASeedOnIt()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Nae");
+
+		Act(game, "button_000_0", 4);						// flat land 4: plow
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.plow_field" && c.ResCode == 0);
+		Assert.Equal(1, me.Farm.Land[4].Status);
+		Assert.True(Shows(game, "obj=fieldObj_293"));
+
+		TapSquare(game, 4);
+		game.TapOn("button_001_0");							// plant
+		game.Send("frames 30");
+		game.TapOn("crop_0000001_0");						// the crop menu: carrot seeds
+		game.Send("frames 30");
+		Assert.True(Shows(game, "text=\"にんじんのタネ\""));	// the detail window
+		game.TapOn("button_022_0");							// yes
+		game.Send("frames 30");
+		TapSquare(game, 4);
+		game.Send("frames 60");
+		game.TapOn("button_018_0");
+		game.Send("frames 90");
+
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.seed" && c.ResCode == 0);
+		Assert.Equal(1, me.Farm.Crops[4].CropId);
+		Assert.Equal(9, me.CropRow(1)[0]);
+		Assert.True(Shows(game, "obj=cropObj_293"));
+		Assert.Empty(game.Errors);
+	}
+}
