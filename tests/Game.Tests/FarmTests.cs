@@ -100,4 +100,93 @@ public class FarmTests
 		Assert.True(Shows(game, "obj=cropObj_293"));
 		Assert.Empty(game.Errors);
 	}
+
+	// Crops in each state, set on the server: growing (water, discard), worms, birds, ripe.
+	static void Crops(GameRun game, Player me)
+	{
+		var w = game.Server.World;
+		lock (w) {
+			var now = w.Now;
+			FarmRules.Plant(me.Farm, 0, 3, now, me.Id);
+			var worm = FarmRules.Plant(me.Farm, 1, 3, now, me.Id);
+			worm.Growth = 500;
+			worm.Worm = true;
+			var bird = FarmRules.Plant(me.Farm, 2, 3, now, me.Id);
+			bird.Growth = 700;
+			bird.WormDone = true;
+			bird.Bird = 2;
+			var ripe = FarmRules.Plant(me.Farm, 3, 1, now, me.Id);
+			ripe.Growth = 60;
+			ripe.WormDone = ripe.BirdDone = true;
+			ripe.Bird = 0;
+		}
+		Reload(game);
+	}
+
+	[Fact]
+	public void WaterRemoveWormsChaseBirdsAndDiscard()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Mio");
+		Crops(game, me);
+
+		lock (game.Server.World) {
+			me.Farm.Crops[0].Water = 0;
+		}
+		Act(game, "button_002_0", 0);						// water
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.water" && c.ResCode == 0);
+		Assert.True(me.Farm.Crops[0].Water > 3000);
+
+		Act(game, "button_003_0", 1);						// worms
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.rid_worm" && c.ResCode == 0);
+		Assert.False(me.Farm.Crops[1].Worm);
+
+		Act(game, "button_154_0", 2);						// birds: the bird result opens
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.repel_bird" && c.ResCode == 0);
+		Assert.Equal(0, me.Farm.Crops[2].Bird);
+		Assert.True(Shows(game, "text=\"被害はありませんでした。\""));
+		game.TapOn("button_193_0");							// close the bird result
+		game.Send("frames 60");
+		Assert.False(Shows(game, "―鳥追い払い情報―"));
+
+		Act(game, "button_330_0", 0);						// discard the growing crop
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.remove_crop" && c.ResCode == 0);
+		Assert.False(me.Farm.Crops.ContainsKey(0));
+		Assert.False(Shows(game, "obj=cropObj_289"));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void HarvestShowsTheResultAndSellsTheHarvest()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Yui");
+		Crops(game, me);
+
+		Act(game, "button_004_0", 3);						// harvest the ripe carrot
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.harvest" && c.ResCode == 0);
+		Assert.False(me.Farm.Crops.ContainsKey(3));
+		Assert.True(Shows(game, "text=\"倉庫へ運ばれました\""));		// the harvest result
+		Assert.Equal(2, me.CropRow(1)[2]);					// two of rank A in the warehouse
+
+		game.TapOn("button_199_0");							// sell the harvest
+		game.Send("frames 60");
+		Assert.Contains(game.Server.Log, c => c.Api == "user.sell_crop" && c.ResCode == 0);
+		Assert.Equal(0, me.CropRow(1)[2]);
+		Assert.Equal(3000 + 2 * 20 * 2, me.Money);
+
+		game.TapOn("button_203_0");							// enlarge the warehouse from there
+		game.Send("frames 30");
+		Assert.True(Shows(game, "倉庫を拡張します"));
+		game.TapOn("button_022_0");							// yes
+		game.Send("frames 60");
+		Assert.Contains(game.Server.Log, c => c.Api == "house.extend_item_capacity" && c.ResCode == 0);
+		Assert.Equal(1, me.ExCapStep);
+		Assert.Equal(90, me.Gold);
+		var screen = game.Dump();							// back on the farm, with the message
+		Assert.Contains(screen, l => l.Contains("text=\"倉庫を拡張しました\""));
+		Assert.Contains(screen, l => l.Contains("text=\"3080\""));
+		Assert.Contains(screen, l => l.Contains("text=\"90\""));
+		Assert.Empty(game.Errors);
+	}
 }
