@@ -189,4 +189,43 @@ public class FarmTests
 		Assert.Contains(screen, l => l.Contains("text=\"90\""));
 		Assert.Empty(game.Errors);
 	}
+
+	// How many texts on screen start with this (long texts wrap).
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains("text=\"" + text));
+
+	[Fact]
+	public void AMistakeGivesItsMessageOnceAndCancelSendsNothing()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Rin");
+		Crops(game, me);
+
+		TapSquare(game, 0);
+		game.TapOn("button_002_0");							// water mode
+		game.Send("frames 30");
+		TapSquare(game, 1);									// a crop with worms
+		Assert.Equal(1, Count(game, "虫が付いているので水をあげられま"));
+		game.Send("frames 60");
+		game.TapOn("button_329_0");							// cancel
+		game.Send("frames 60");
+		Assert.DoesNotContain(game.Server.Log, c => c.Api == "farm.water");
+		Assert.False(Shows(game, "button_329_0"));
+		Assert.True(me.Farm.Crops[1].Worm);
+
+		lock (game.Server.World) {
+			me.SetAp(game.Server.World.Now, 2);
+		}
+		Reload(game);
+		TapSquare(game, 4);
+		game.TapOn("button_000_0");							// plow with 2 HP: the HP window instead
+		game.Send("frames 30");
+		Assert.Equal(1, Count(game, "HP 2/41"));
+		Assert.Equal(1, Count(game, "10ダイヤで全回復！"));
+		game.TapOn("button_193_0");							// close it
+		game.Send("frames 60");
+		Assert.Equal(0, Count(game, "HP 2/41"));
+		Assert.DoesNotContain(game.Server.Log, c => c.Api == "farm.plow_field");
+		Assert.Equal(0, me.Farm.Land[4].Status);
+		Assert.Empty(game.Errors);
+	}
 }
