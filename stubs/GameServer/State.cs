@@ -235,6 +235,8 @@ public class Notice
 	public int Kind;            // NoticeKind: 0 manage, 1 play
 	public int Link;            // LinkKind
 	public string LinkParam = "0";
+	public int Banner;          // LinkKind of its banner in the room; 0 = the banner opens this notice
+	public string BannerParam = "0";
 	public bool Forced;         // shown by the farm's pop-up chain once
 	public (int Kind, int Id, int Num)[] Gift = Array.Empty<(int, int, int)>();
 	public DateTime St, Ed;

@@ -48,8 +48,8 @@ public static class UserApi
 		var r = Ctx.Ok();
 		r["present"] = View.PresentStatus(w, x.Me);
 		r["banner"] = w.Notices.Where(n => n.St <= now && now <= n.Ed).Select(n => (object)new Dictionary<string, object> {
-			["id"] = n.Id, ["image_path"] = "banner/banner_" + n.Id + ".png", ["link"] = 12, ["st_dttm"] = Ctx.Dt(n.St), ["ed_dttm"] = Ctx.Dt(n.Ed),
-			["text"] = n.Title, ["link_param"] = n.Id.ToString() }).ToList();
+			["id"] = n.Id, ["image_path"] = "banner/banner_" + n.Id + ".png", ["link"] = n.Banner == 0 ? 12 : n.Banner, ["st_dttm"] = Ctx.Dt(n.St), ["ed_dttm"] = Ctx.Dt(n.Ed),
+			["text"] = n.Title, ["link_param"] = n.Banner == 0 ? n.Id.ToString() : n.BannerParam }).ToList();
 		r["serial"] = EventApi.Campaigns(w).Any(c => c.Open(now));
 		r["sns"] = new Dictionary<string, object> { ["description"] = "農園婚活で遊んでいます", ["post_text"] = x.Me.Name + "さんの農園に遊びに来てね #農園婚活" };
 		r["user"] = View.User(w, x.Me);

@@ -1,0 +1,169 @@
+using Xunit;
+
+// The myHome scene (room, clothes, profile, warehouse), reached from the farm as a player does.
+public class MyHomeTests
+{
+	// A new player, then again as a returning player whose pop-ups of the first day are done, so the
+	// farm opens with its buttons. Both runs share the first one's server.
+	internal static (GameRun first, GameRun game, GameServer.Player me) AtFarm(string name)
+	{
+		var first = new GameRun();
+		StartUpTests.EnterNewPlayer(first, name);
+		first.Quit();
+		var me = first.Server.World.Players.Values.Single(p => p.Name == name);
+		lock (first.Server.World) {
+			me.BonusPending = false;
+			me.NoticesRead.UnionWith(first.Server.World.Notices.Select(n => n.Id));
+			foreach (int q in me.Quests.Keys) {
+				me.NoticesReceived.Add(-q);
+			}
+		}
+		var game = new GameRun(first.Server, first.DataDir);
+		Assert.True(game.Until("scene Title"));
+		game.Send("frames 10");
+		game.TapOn("button_179_0");
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 150");
+		game.TapOn("button_340_0");							// "a gift for you": close
+		game.Send("frames 30");
+		return (first, game, me);
+	}
+
+	// The farm's "my home" button opens the room.
+	static void ToRoom(GameRun game)
+	{
+		game.TapOn("button_012_0");
+		Assert.True(game.Until("scene myHome"));
+		game.Send("frames 60");
+	}
+
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains(text));
+
+	[Fact]
+	public void RoomShowsTheForecastAndTakesASerialCode()
+	{
+		var (first, game, me) = AtFarm("Mika");
+		using (first) using (game) {
+			ToRoom(game);
+			Assert.Contains(game.Server.Log, c => c.Api == "user.myroom" && c.ResCode == 0);
+
+			game.TapOn("button_095_0");								// TV
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "weather.forecast" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"今日\""));
+			Assert.Equal(1, Count(game, "text=\"明後日\""));
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 30");
+
+			game.TapOn("button_244_0");								// serial codes
+			game.Send("frames 60");
+			game.TapOn("serial_1.png");
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "はじめてキャンペーン\""));
+			game.TapOn("parts_024");
+			game.Send("type WRONGCODE");
+			game.Send("frames 5");
+			game.TapOn("button_197_0");								// send
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"不正なコードです\""));
+			Assert.Empty(me.SerialsUsed);
+			game.TapOn("button_193_0");								// back to the list
+			game.Send("frames 60");
+			game.TapOn("serial_1.png");
+			game.Send("frames 60");
+			game.TapOn("parts_024");
+			game.Send("type welcome");
+			game.Send("frames 5");
+			game.TapOn("button_197_0");
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "ギフトボックスに送られました"));
+			Assert.Contains(1, me.SerialsUsed);
+			Assert.Contains(me.Gifts, g => g.Text == "はじめてキャンペーン" && g.Num == 1000);
+			game.TapOn("button_193_0");								// success: close
+			game.Send("frames 30");
+			game.TapOn("button_193_0");								// list: close
+			game.Send("frames 30");
+
+			game.TapOn("button_094_0");								// ranking
+			Assert.True(game.Until("scene Ranking"));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void RoomBannersOpenANoticeAWebPageAndTheGiftBox()
+	{
+		var (first, game, me) = AtFarm("Nana");
+		using (first) using (game) {
+			var notices = game.Server.World.Notices;
+			notices[1].Banner = 17;									// a web page
+			notices[1].BannerParam = "event/spring";
+			notices[2].Banner = 6;									// the gift box
+			ToRoom(game);
+
+			game.TapOn("parts_083");								// the banner list
+			game.Send("frames 60");
+			game.TapOn("banner_1.png");								// notice 1
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "notice.text" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"農園婚活へようこそ\""));
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 60");
+
+			game.TapOn("parts_083");
+			game.Send("frames 60");
+			var shown = game.Send("tapon banner_2.png");
+			Assert.Contains(shown, l => l.StartsWith("WebView load") && l.Contains("event/spring"));
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 60");
+
+			game.TapOn("parts_083");
+			game.Send("frames 60");
+			game.TapOn("banner_3.png");
+			game.Send("frames 90");
+			Assert.Equal("myHome", game.Scene);
+			Assert.Contains(game.Server.Log, c => c.Api == "present.list" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "はじめてのプレゼントです"));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void RoomLeadsToTheFarmAndTheRestaurant()
+	{
+		var (first, game, me) = AtFarm("Yui");
+		using (first) using (game) {
+			ToRoom(game);
+			game.TapOn("button_096_0");								// to the farm
+			Assert.True(game.Until("scene MainFarm"));
+			game.Send("frames 90");
+			ToRoom(game);
+			game.TapOn("button_295_0");								// restaurant
+			Assert.True(game.Until("scene Friend"));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void Explore()
+	{
+		string cmds = Environment.GetEnvironmentVariable("MH_EXPLORE");
+		if (cmds == null) {
+			return;
+		}
+		var (first, game, me) = AtFarm("Mika");
+		var n = first.Server.World.Notices;
+		n[1].Banner = 17; n[1].BannerParam = "event/spring";
+		n[2].Banner = 6;
+		using var w = new StreamWriter("/tmp/mh/explore.txt");
+		foreach (string c in File.ReadAllLines(cmds)) {
+			if (c.Trim().Length == 0 || c.StartsWith("#")) continue;
+			w.WriteLine("> " + c);
+			foreach (string l in game.Send(c)) w.WriteLine(l);
+		}
+		foreach (var l in game.Server.Log.Skip(game.Server.Log.Count - 30)) w.WriteLine("log " + l);
+		foreach (var l in game.Errors) w.WriteLine(l);
+		game.Dispose();
+		first.Dispose();
+	}
+}
