@@ -37,7 +37,8 @@ public class FriendTests
 
 	static Player Me(GameRun game, string name) => game.Server.World.ByName(name);
 	static Player Seeded(GameRun game, string name) => game.Server.World.ByName(name);
-	static bool Shows(GameRun game, string text) => game.Dump().Any(l => l.Contains(text));
+	// Texts as the screen shows them, with the line breaks the windows put in taken out.
+	static bool Shows(GameRun game, string text) => Count(game, text) > 0;
 
 	[Fact]
 	public void AcceptsHanakosRequestAndListsTheNewFriend()
@@ -61,5 +62,120 @@ public class FriendTests
 		Assert.Contains(me.Id, hanako.Friends);
 		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.To == me.Id);
 		Assert.Empty(game.Errors);
+	}
+
+	static void Ask(GameRun game, Player from, Player to) =>
+		Assert.Equal(0, Convert.ToInt32(game.Server.Call("friend.request", from.Uuid, ("tuid", to.Id.ToString()))["res_code"]));
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
+
+	[Fact]
+	public void DeclinesARequest()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Mei", (w, me) => w.FriendRequests.Add((w.ByName(Seed.TARO).Id, me.Id, w.Now)));
+		var me = Me(game, "Mei");
+		var taro = Seeded(game, Seed.TARO);
+
+		game.TapOn("button_263_0");						// requests received: はなこ and たろう
+		game.Send("frames 40");
+		Assert.True(Shows(game, "2件の友達申請があります。"));
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_291_0");
+		game.Send("frames 20");
+		game.TapOn("button_031_0");						// x: decline
+		game.Send("frames 60");
+		Assert.True(Shows(game, "1件の友達申請があります。"));
+		Assert.DoesNotContain(taro.Id, me.Friends);
+		Assert.DoesNotContain(me.Id, taro.Friends);
+		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == taro.Id && r.To == me.Id);
+		Assert.Contains(game.Server.World.FriendRequests, r => r.From == Seeded(game, Seed.HANAKO).Id && r.To == me.Id);
+	}
+
+	[Fact]
+	public void SearchesWithConditionsSendsListsAndCancelsARequest()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Rin");
+		var me = Me(game, "Rin");
+		var taro = Seeded(game, Seed.TARO);
+
+		game.TapOn("button_262_0");						// look for partners
+		game.Send("frames 60");
+		game.TapOn("button_305_0");						// conditions
+		game.Send("frames 30");
+		game.TapOn("button_272_0");						// men
+		game.TapOn("button_274_0");						// not married
+		game.TapOn("button_287_0");						// search
+		game.Send("frames 60");
+		var names = game.Dump().Where(l => l.Contains("text=\"" + Seed.TARO + "\"") || l.Contains("text=\"" + Seed.KENTA + "\"")
+			|| l.Contains("text=\"" + Seed.HANAKO + "\"")).ToList();
+		Assert.Single(names);
+		Assert.Contains(Seed.TARO, names[0]);
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_312_0");						// ask to be friends
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.Contains(game.Server.World.FriendRequests, r => r.From == me.Id && r.To == taro.Id);
+		var theirs = game.Server.Call("friend.request_list", taro.Uuid, ("type", "0"));
+		Assert.Contains(me.Name, System.Text.Json.JsonSerializer.Serialize(theirs["request_users"], Server.JsonOptions));
+
+		game.TapOn("button_263_0");						// requests
+		game.Send("frames 40");
+		game.TapOn("tab_066_1");						// the ones I sent
+		game.Send("frames 40");
+		Assert.True(Shows(game, "1件の友達申請中です。"));
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_292_0");
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// yes, cancel it
+		game.Send("frames 60");
+		Assert.True(Shows(game, "0件の友達申請中です。"));
+		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == me.Id && r.To == taro.Id);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void MistakesInRequestsGiveTheCodesMessageOnce()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Yui", (w, me) => {
+			w.MakeFriends(me, w.ByName(Seed.HANAKO));
+			w.FriendRequests.Add((me.Id, w.ByName(Seed.TARO).Id, w.Now));
+		});
+		var me = Me(game, "Yui");
+		var taro = Seeded(game, Seed.TARO);
+		var hanako = Seeded(game, Seed.HANAKO);
+
+		game.TapOn("button_263_0");						// requests
+		game.Send("frames 40");
+		game.TapOn("tab_066_1");						// the ones I sent: たろう
+		game.Send("frames 40");
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_292_0");
+		game.Send("frames 20");
+		// meanwhile たろう turns it down
+		Assert.Equal(0, Convert.ToInt32(game.Server.Call("friend.reply_request", taro.Uuid, ("tuid", me.Id.ToString()), ("reply", "0"))["res_code"]));
+		game.TapOn("button_022_0");						// cancel it
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "友達申請をしていません"));
+		game.TapOn("button_193_0");						// ok
+		game.Send("frames 60");
+
+		game.TapOn("button_262_0");						// look for partners
+		game.Send("frames 60");
+		game.TapOn("avatar/s/" + hanako.Id + ".png");	// はなこ, a friend already
+		game.Send("frames 20");
+		game.TapOn("button_312_0");
+		game.Send("frames 20");
+		game.TapOn("button_022_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "相手とすでに友達です"));
+		Assert.Single(game.Server.Log, c => c.Api == "friend.request" && c.ResCode == Codes.FREQ_FRIEND);
+		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == me.Id);
 	}
 }
