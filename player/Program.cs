@@ -6,6 +6,7 @@ using UnityEngine;
 //
 //   frames N          run N frames (1/30 s each)
 //   tap X Y           pointer down at screen pixel X,Y (origin bottom-left) for a frame, up the next
+//   drag X1 Y1 X2 Y2  pointer down at X1,Y1, moved to X2,Y2 over 10 frames, then up
 //   tapon TEXT        tap the middle of the first (nearest) dump line that holds TEXT
 //   type TEXT         the open keyboard gets TEXT and is done
 //   dump              "dump: <line>" per active object with a renderer or text, then "dump end N"
@@ -79,6 +80,19 @@ static class Program
 			PlayerLoop.SetPointer(x, y, false);
 			Frames(1);
 			Console.WriteLine($"tap {x} {y} done");
+			break;
+		}
+		case "drag": {
+			// drag X1 Y1 X2 Y2: press at the first point, move to the second over 10 frames, release
+			float[] p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)
+				.Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			for (int i = 0; i <= 10; i++) {
+				PlayerLoop.SetPointer(p[0] + (p[2] - p[0]) * i / 10, p[1] + (p[3] - p[1]) * i / 10, true);
+				Frames(1);
+			}
+			PlayerLoop.SetPointer(p[2], p[3], false);
+			Frames(1);
+			Console.WriteLine(FormattableString.Invariant($"drag {rest} done"));
 			break;
 		}
 		case "tapon": {

@@ -1,0 +1,126 @@
+using System.Xml.Serialization;
+using World = GameServer.World;
+using Player = GameServer.Player;
+using Xunit;
+
+// The couple's living room (chat, present, history) and the message board, played as the seeded
+// wife さくら: her data folder holds her uuid file, as TitleBase reads it, so Title logs her in.
+public class LivingBoardTests
+{
+	// Starts the game as a seeded player and plays Title -> farm; the farm's one-off pop-ups (login
+	// bonus, forced notice, quest, a neglecting spouse) are settled in the server's state first.
+	static GameRun EnterAs(string uuid, Action<World, Player> setUp = null)
+	{
+		var server = new GameServer.Server();
+		server.Start(FreePort());
+		var w = server.World;
+		var me = w.ByUuid(uuid);
+		me.LastBonusDay = w.Now.Date;
+		me.NoticesRead.UnionWith(w.Notices.Select(n => n.Id));
+		me.Quests.Clear();
+		var spouse = w.ById(w.CoupleOf(me)?.Other(me.Id) ?? -1);
+		if (spouse != null) spouse.LastLogin = w.Now;
+		setUp?.Invoke(w, me);
+		string dir = Directory.CreateTempSubdirectory("game-").FullName;
+		using (var sw = new StreamWriter(Path.Combine(dir, "uuid"))) {
+			new XmlSerializer(typeof(string)).Serialize(sw, uuid);
+		}
+		var game = new GameRun(server, dir);
+		Assert.True(game.Until("scene Title"));
+		game.Send("frames 10");
+		game.TapOn("button_179_0");							// start
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 150");
+		return game;
+	}
+
+	static int FreePort()
+	{
+		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	static void Stop(GameRun game)
+	{
+		game.Dispose();
+		game.Server.Stop();
+	}
+
+	// Own farm -> the couple farm (FarmUpGUI couple) -> the living room (FarmUpGUI living).
+	static void GoToLiving(GameRun game)
+	{
+		game.TapOn("button_076_0");
+		game.Send("frames 150");
+		game.TapOn("button_207_0");
+		Assert.True(game.Until("scene Living"));
+		game.Send("frames 40");
+	}
+
+	// How many things on screen show the text (line breaks the layout put in do not count).
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
+
+	static int Calls(GameRun game, string api) => game.Server.Log.Count(c => c.Api == api && c.ResCode == 0);
+
+	[Fact]
+	public void LivingChatReadLikePostAndEmpty()
+	{
+		var game = EnterAs("seed-sakura", (w, me) => {
+			var c = w.CoupleOf(me);
+			for (int i = 0; i < 25; i++) {
+				c.Chat.Add(new GameServer.ChatLog { Idx = w.NewChatIdx(), UserId = i % 2 == 0 ? me.Id : c.Other(me.Id), Text = "log " + i, Created = w.Now.AddMinutes(i - 60) });
+			}
+		});
+		try {
+			var c = game.Server.World.CoupleOf(game.Server.World.ByUuid("seed-sakura"));
+			GoToLiving(game);
+			Assert.Equal(1, Calls(game, "couple.chat"));				// the room
+			Assert.Contains(game.Dump(), l => l.Contains("けんたのリビング"));
+
+			game.TapOn("button_114_0");								// chat
+			game.Send("frames 40");
+			Assert.Contains(game.Dump(), l => l.Contains("text=\"log 24\""));
+			Assert.DoesNotContain(game.Dump(), l => l.Contains("今日も水やり"));
+			for (int i = 0; i < 6 && Calls(game, "couple.chat") < 3; i++) {
+				game.Send("drag 750 150 750 500");					// scroll to the end: the next page
+				game.Send("frames 20");
+			}
+			Assert.Equal(3, Calls(game, "couple.chat"));
+			for (int i = 0; i < 8; i++) {
+				game.Send("drag 750 150 750 500");
+			}
+			game.Send("frames 20");
+			Assert.Contains(game.Dump(), l => l.Contains("今日も水やり"));		// the oldest log
+
+			game.TapOn("button_055_0");								// update: back to the newest
+			game.Send("frames 30");
+			game.TapOn("text=\"log 23\"");							// けんた's log
+			game.Send("frames 30");
+			game.TapOn("button_308_0");								// like it
+			game.Send("frames 30");
+			Assert.Contains(game.Dump(), l => l.Contains("グッドを押しました"));
+			Assert.Contains(game.Server.World.ByUuid("seed-sakura").Id, c.Chat.Single(l => l.Text == "log 23").Goods);
+
+			game.Send("frames 60");
+			game.TapOn("button_056_0");								// write
+			game.Send("type ただいま！");
+			game.Send("frames 30");
+			Assert.Equal("ただいま！", c.Chat.Last().Text);
+			Assert.Contains(game.Dump(), l => l.Contains("text=\"ただいま！\""));
+
+			game.TapOn("button_056_0");								// write nothing
+			game.Send("type ");
+			game.Send("frames 30");
+			Assert.Equal(1, Count(game, "何も入力されていません"));
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 30");
+			Assert.Equal(0, Count(game, "何も入力されていません"));
+			Assert.Equal("ただいま！", c.Chat.Last().Text);
+			Assert.Empty(game.Errors);
+		} finally {
+			Stop(game);
+		}
+	}
+}
