@@ -5,7 +5,7 @@ namespace GameServer;
 public static class ShopApi
 {
 	public record Product(int Id, int Kind, int ItemId, int Payment, int Price, int LimitNum = 0, bool New = false);
-	public record GachaProduct(int Id, int Sub, int GachaId, int Payment, int Price, int PrizeNum);
+	public record GachaProduct(int Id, int Sub, int GachaId, int Payment, int Price, int PrizeNum, int LimitNum = 0);
 	public record Prize(int Kind, int Id, int Num, int Rarity, int Weight);
 
 	/// <summary>Shop goods: payment_type 0 = マリー (the free shop), 1 = ダイヤ (the paid shop).</summary>
@@ -25,7 +25,7 @@ public static class ShopApi
 		(1, "ノーマルガチャ", 1, 1), (2, "ノーマルガチャ", 2, 1), (3, "プレミアムガチャ", 1, 0), (4, "プレミアムガチャ", 2, 0),
 	};
 	public static readonly List<GachaProduct> GachaProducts = new() {
-		new(11, 1, 1, 0, 300, 1), new(12, 2, 1, 0, 2700, 10), new(21, 1, 2, 0, 300, 1), new(22, 2, 2, 0, 2700, 10),
+		new(11, 1, 1, 0, 300, 1), new(12, 2, 1, 0, 2700, 10, LimitNum: 1), new(21, 1, 2, 0, 300, 1), new(22, 2, 2, 0, 2700, 10, LimitNum: 1),
 		new(31, 1, 3, 1, 30, 1), new(32, 2, 3, 1, 270, 10), new(41, 1, 4, 1, 30, 1), new(42, 2, 4, 1, 270, 10),
 	};
 
@@ -126,8 +126,8 @@ public static class ShopApi
 			["id"] = g.Id, ["name"] = g.Name, ["type"] = 0, ["text"] = g.Name + "：アバターアイテムが当たる", ["sex"] = g.Sex, ["special"] = g.Special,
 			["st_dttm"] = Ctx.Dt(now.AddDays(-30)), ["ed_dttm"] = Ctx.Dt(now.AddDays(30)), ["ticket_num"] = g.Special == 1 ? me.Tickets : 0,
 			["products"] = GachaProducts.Where(p => p.GachaId == g.Id).Select(p => (object)new Dictionary<string, object> {
-				["id"] = p.Id, ["sub_id"] = p.Sub, ["gacha_id"] = g.Id, ["payment_type"] = p.Payment, ["price"] = p.Price, ["limit_type"] = 0,
-				["limit_num"] = 0, ["prize_num"] = p.PrizeNum, ["buyable"] = 1, ["name"] = p.PrizeNum + "回", ["st_dttm"] = Ctx.Dt(now.AddDays(-30)),
+				["id"] = p.Id, ["sub_id"] = p.Sub, ["gacha_id"] = g.Id, ["payment_type"] = p.Payment, ["price"] = p.Price, ["limit_type"] = p.LimitNum > 0 ? 1 : 0,
+				["limit_num"] = p.LimitNum, ["prize_num"] = p.PrizeNum, ["buyable"] = p.LimitNum == 0 || me.GachaBought.GetValueOrDefault(p.Id) < p.LimitNum ? 1 : 0, ["name"] = p.PrizeNum + "回", ["st_dttm"] = Ctx.Dt(now.AddDays(-30)),
 				["ed_dttm"] = Ctx.Dt(now.AddDays(30)) }).ToList(),
 			["loop_limit_type"] = 0, ["loop_limit_num"] = 0, ["step"] = 0, ["loop_cnt"] = 0, ["step_data"] = null }).ToList();
 		var logs = w.GachaLogs.OrderByDescending(l => l.Dttm).Take(10).ToList();
@@ -153,6 +153,7 @@ public static class ShopApi
 			if (me.Tickets < qty) return Ctx.R(Codes.GACHA_NO_TICKET);
 			me.Tickets -= qty;
 		} else {
+			if (p.LimitNum > 0 && me.GachaBought.GetValueOrDefault(p.Id) + qty > p.LimitNum) return Ctx.R(Codes.GACHA_LIMIT);
 			long cost = (long)p.Price * qty;
 			if (p.Payment == 0 && me.Money < cost) return Ctx.R(Codes.GACHA_NO_MONEY);
 			if (p.Payment != 0 && me.Gold < cost) return Ctx.R(Codes.GACHA_NO_GOLD);
