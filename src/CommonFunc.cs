@@ -431,10 +431,9 @@ public class CommonFunc {
 		if (loadFlag) {
 			AppManager manager = findAppManager();
 			if (manager != null && manager.GUI != null) {
-				manager.loadAndServerObjActive(true);
-			} else {
-				loadScreenIndicator(true, IndicatorColorKind.White);
+				manager.loadMaskActive(true);
 			}
+			loadScreenIndicator(true, IndicatorColorKind.White);
 		}
 		if (viewFlag && GameObject.Find(LOADING_VIEW_NAME) == null) {
 			GameObject view = new GameObject(LOADING_VIEW_NAME);

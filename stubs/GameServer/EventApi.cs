@@ -47,7 +47,7 @@ public static class EventApi
 			["st_dttm"] = Ctx.Dt(ws), ["ed_dttm"] = Ctx.Dt(ws.AddDays(7).AddSeconds(-1)) } };
 		r["special"] = new List<object> {
 			new Dictionary<string, object> { ["id"] = RANK_AVACON, ["name"] = "アバターコンテスト", ["image_path"] = "ranking/ranking_2.png", ["status"] = 1,
-				["st_dttm"] = Ctx.Dt(ws), ["ed_dttm"] = Ctx.Dt(ws.AddDays(14)), ["result_dttm"] = Ctx.Dt(ws.AddDays(15)) },
+				["st_dttm"] = Ctx.Dt(w.AvaconStart), ["ed_dttm"] = Ctx.Dt(w.AvaconStart.AddDays(14)), ["result_dttm"] = Ctx.Dt(w.AvaconStart.AddDays(15)) },
 			new Dictionary<string, object> { ["id"] = RANK_COUPLE, ["name"] = "カップルランキング", ["image_path"] = "ranking/ranking_3.png", ["status"] = 2,
 				["st_dttm"] = Ctx.Dt(ws.AddDays(-14)), ["ed_dttm"] = Ctx.Dt(ws.AddDays(-7)), ["result_dttm"] = Ctx.Dt(ws.AddDays(-6)) },
 		};
@@ -61,15 +61,16 @@ public static class EventApi
 	static List<(Couple C, int Score)> CoupleScores(World w) =>
 		w.Couples.Values.Where(c => !c.Ended).Select(c => (c, c.Level * 100 + c.Exp)).OrderByDescending(t => t.Item2).ToList();
 
+	/// <summary>The ranking's head (setRankingSpecialData); kind is RankingInfoKind: 0 the avatar contest, 1 none.</summary>
 	static Dictionary<string, object> RankingHead(World w, int id)
 	{
 		var ws = WeekStart(w);
 		return id switch {
-			RANK_HARVEST => new() { ["name"] = "収穫ランキング", ["unit"] = 0, ["status"] = 1, ["prev_status"] = 2, ["interval"] = 0, ["kind"] = 0,
+			RANK_HARVEST => new() { ["name"] = "収穫ランキング", ["unit"] = 0, ["status"] = 1, ["prev_status"] = 2, ["interval"] = 0, ["kind"] = 1,
 				["st_dttm"] = Ctx.Dt(ws), ["ed_dttm"] = Ctx.Dt(ws.AddDays(7).AddSeconds(-1)) },
-			RANK_AVACON => new() { ["name"] = "アバターコンテスト", ["unit"] = 0, ["status"] = 1, ["prev_status"] = 0, ["interval"] = 0, ["kind"] = 1,
-				["st_dttm"] = Ctx.Dt(ws), ["ed_dttm"] = Ctx.Dt(ws.AddDays(14)) },
-			RANK_COUPLE => new() { ["name"] = "カップルランキング", ["unit"] = 1, ["status"] = 2, ["prev_status"] = 0, ["interval"] = 0, ["kind"] = 0,
+			RANK_AVACON => new() { ["name"] = "アバターコンテスト", ["unit"] = 0, ["status"] = 1, ["prev_status"] = 0, ["interval"] = 0, ["kind"] = 0,
+				["st_dttm"] = Ctx.Dt(w.AvaconStart), ["ed_dttm"] = Ctx.Dt(w.AvaconStart.AddDays(14)) },
+			RANK_COUPLE => new() { ["name"] = "カップルランキング", ["unit"] = 1, ["status"] = 2, ["prev_status"] = 0, ["interval"] = 0, ["kind"] = 1,
 				["st_dttm"] = Ctx.Dt(ws.AddDays(-14)), ["ed_dttm"] = Ctx.Dt(ws.AddDays(-7)) },
 			_ => null,
 		};
@@ -111,7 +112,7 @@ public static class EventApi
 		var head = RankingHead(x.W, RankingId(x));
 		if (head == null) return Ctx.R(Codes.RANK_NONE);
 		var r = Ctx.R(Codes.OK, "name", head["name"]);
-		r["text"] = "<p>" + head["name"] + "：期間中のスコアで順位が決まります。上位の方には報酬があります。</p>";
+		r["text"] = head["name"] + "：期間中のスコアで順位が決まります。上位の方には報酬があります。";
 		return r;
 	}
 
@@ -146,6 +147,7 @@ public static class EventApi
 		int rank = list.FindIndex(t => t.C.Husband == me.Id || t.C.Wife == me.Id) + 1;
 		int score = rank > 0 ? list[rank - 1].Score : 0;
 		var r = Ctx.Ok();
+		if (rank == 0) rank = -1;          // RankingResult.setExplain: -1 took no part
 		r["top_score"] = list.Count > 0 ? list[0].Score : 0;
 		r["ranking"] = new Dictionary<string, object> { ["name"] = head["name"], ["st_dttm"] = head["st_dttm"], ["ed_dttm"] = head["ed_dttm"] };
 		r["result"] = new Dictionary<string, object> { ["rank"] = rank, ["score"] = score };
@@ -183,9 +185,9 @@ public static class EventApi
 
 	static Dictionary<string, object> Avacon(World w)
 	{
-		var ws = WeekStart(w);
+		var ws = w.AvaconStart;
 		return new() {
-			["id"] = RANK_AVACON, ["name"] = "アバターコンテスト", ["ranking_id"] = RANK_AVACON, ["entry_item_id"] = 0, ["entry_atr"] = 0,
+			["id"] = RANK_AVACON, ["name"] = "アバターコンテスト", ["ranking_id"] = RANK_AVACON, ["entry_item_id"] = 0, ["entry_atr"] = w.AvaconEntryAtr,
 			["st_dttm"] = Ctx.Dt(ws), ["ed_dttm"] = Ctx.Dt(ws.AddDays(14)), ["entry_st_dttm"] = Ctx.Dt(ws), ["entry_ed_dttm"] = Ctx.Dt(ws.AddDays(14)),
 			["vote_st_dttm"] = Ctx.Dt(ws), ["vote_ed_dttm"] = Ctx.Dt(ws.AddDays(14)),
 		};
@@ -229,7 +231,9 @@ public static class EventApi
 	{
 		var w = x.W;
 		if (x.Has("id") && x.Int("id") != RANK_AVACON) return Ctx.R(Codes.ENTRY_NONE);
+		if (w.Now < w.AvaconStart || w.Now > w.AvaconStart.AddDays(14)) return Ctx.R(Codes.ENTRY_PERIOD);
 		if (w.Avacon.Any(e => e.UserId == x.Me.Id)) return Ctx.R(Codes.ENTRY_ALREADY);
+		if (x.Me.Atr < w.AvaconEntryAtr) return Ctx.R(Codes.ENTRY_SENSE);
 		w.Avacon.Add(new AvaconEntry { UserId = x.Me.Id });
 		return Ctx.Ok();
 	}
@@ -243,6 +247,7 @@ public static class EventApi
 		var t = x.Target("ouid");
 		var entry = t == null ? null : w.Avacon.FirstOrDefault(e => e.UserId == t.Id);
 		if (entry == null) return Ctx.R(Codes.AVACON_NO_VOTED_USER);
+		if (w.Now < w.AvaconStart || w.Now > w.AvaconStart.AddDays(14)) return Ctx.R(Codes.AVACON_ERR_PERIOD);
 		if (t == me) return Ctx.R(Codes.AVACON_SELF_VOTE);
 		if (me.Level < BEGINNER_LEVEL) return Ctx.R(Codes.AVACON_ERR_LEVEL);
 		if (VotesLeft(w, me) <= 0) return Ctx.R(Codes.AVACON_VOTE_LIMIT);
@@ -321,12 +326,14 @@ public static class EventApi
 
 	// ---- quests ----
 
-	public record Quest(int Id, int Type, string Title, int TaskKind, int Req, string Text, int Link, (int Kind, int Id, int Num)[] Reward, int Exp, int Tutorial = -1);
+	/// <summary>Days &gt; 0: a time-limited (event) quest, open that many days from today.</summary>
+	public record Quest(int Id, int Type, string Title, int TaskKind, int Req, string Text, int Link, (int Kind, int Id, int Num)[] Reward, int Exp, int Tutorial = -1, int Days = 0);
 	public static readonly List<Quest> Quests = new() {
 		new(1, 0, "畑を耕そう", 0, 3, "平地を3マス耕して畑にしよう", 1, new[] { (Master.KIND_ITEM, 1, 2) }, 10),
 		new(2, 0, "種をまこう", 1, 2, "畑に2つ種をまこう", 1, new[] { (Master.KIND_CROP, 2, 3) }, 10),
 		new(3, 0, "友達をつくろう", 2, 1, "友達を1人つくろう", 10, new[] { (Master.KIND_MONEY, 0, 500) }, 20, 0),
 		new(4, 1, "夫婦で収穫しよう", 3, 1, "カップル農園で作物を育てよう", 1, new[] { (Master.KIND_GOLD, 0, 5) }, 30),
+		new(5, 0, "収穫祭", 1, 1, "期間中に種を1つまこう", 1, new[] { (Master.KIND_MONEY, 0, 300) }, 10, -1, 7),
 	};
 
 	static int Progress(World w, Player p, Quest q) => q.TaskKind switch {
@@ -344,7 +351,7 @@ public static class EventApi
 		return new() {
 			["id"] = q.Id, ["type"] = q.Type, ["status"] = prog >= q.Req ? 2 : 1, ["started"] = state >= 1 ? 1 : 0, ["link"] = q.Link, ["review"] = 0,
 			["title"] = q.Title, ["start_text"] = q.Text, ["finish_text"] = q.Title + "をクリアしました！", ["item_text"] = string.Join("、", q.Reward.Select(i => ShopApi.Name(i.Kind, i.Id) + "×" + i.Num)),
-			["expiry_dttm"] = string.Empty, ["link_param"] = "0",
+			["expiry_dttm"] = q.Days > 0 ? Ctx.Dt(w.Now.Date.AddDays(q.Days)) : string.Empty, ["link_param"] = "0",
 			["task"] = new List<object> { new Dictionary<string, object> { ["kind"] = q.TaskKind, ["req_num"] = q.Req, ["progress"] = prog, ["charge"] = 0, ["text"] = q.Text } },
 		};
 	}
@@ -403,7 +410,7 @@ public static class EventApi
 		if (me.Quests[q.Id] == 0 || Progress(w, me, q) < q.Req) return Ctx.R(Codes.QUEST_NOT_MET);
 		me.Quests[q.Id] = 2;
 		foreach (var i in q.Reward) me.Gifts.Add(new Gift { Idx = w.NewGiftIdx(), Kind = i.Kind, ItemId = i.Id, Num = i.Num, Text = q.Title + "の報酬", Expiry = w.Now.AddDays(30) });
-		foreach (var n in Quests.Where(n => n.Id == q.Id + 1 && !me.Quests.ContainsKey(n.Id) && n.Type == 0)) me.Quests[n.Id] = 0;
+		foreach (var n in Quests.Where(n => n.Id == q.Id + 1 && !me.Quests.ContainsKey(n.Id) && n.Type == 0 && n.Days == 0)) me.Quests[n.Id] = 0;
 		var r = Ctx.Ok();
 		var lv = w.AddExp(me, q.Exp);
 		r["exp"] = q.Exp;

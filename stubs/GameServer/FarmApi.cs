@@ -204,7 +204,7 @@ public static class FarmApi
 		var steps = Enumerable.Range(1, 7).Select(i => (object)new Dictionary<string, object> {
 			["item_kind"] = Master.KIND_MONEY, ["item_id"] = 0, ["item_num"] = 100 * i, ["cond"] = i }).ToList();
 		list.Add(new Dictionary<string, object> {
-			["name"] = "ログインボーナス", ["text"] = step + "日目のボーナスです", ["step"] = step, ["type"] = 0,
+			["name"] = "ログインボーナス", ["text"] = step + "日目のボーナスです", ["step"] = step, ["type"] = 2,
 			["st_dttm"] = Ctx.Dt(today.AddDays(-30)), ["ed_dttm"] = Ctx.Dt(today.AddDays(30)),
 			["this_items"] = thisItems, ["next_items"] = nextItems, ["list"] = steps,
 		});

@@ -34,6 +34,7 @@ public static class Seed
 		t.Replies.Add(new BoardReply { Idx = w.NewReplyIdx(), Writer = hanako.Id, Text = "どういたしまして", Created = w.Now.AddDays(-2) });
 		t.Goods.Add(sakura.Id);
 
+		w.AvaconStart = w.Now.Date.AddDays(-(((int)w.Now.DayOfWeek + 6) % 7));
 		w.Avacon.Add(new AvaconEntry { UserId = hanako.Id, Score = 30 });
 		w.Avacon.Add(new AvaconEntry { UserId = sakura.Id, Score = 45 });
 		w.Avacon.Add(new AvaconEntry { UserId = taro.Id, Score = 12 });

@@ -273,6 +273,8 @@ public class World
 	public List<Notice> Notices = new();
 	public List<(int UserId, int Scene, int Idx)> Reports = new();
 	public List<AvaconEntry> Avacon = new();
+	public DateTime AvaconStart;            // the avatar contest runs 14 days from here (entries and cheers)
+	public int AvaconEntryAtr;              // the sense (atr) an entry needs
 	public Dictionary<int, HashSet<int>> AvaconVoted = new();
 	public List<(int UserId, int GachaId, int Kind, int Id, int Num, int Rarity, DateTime Dttm)> GachaLogs = new();
 	public Dictionary<string, int> SerialCodes = new();   // code -> campaign id
