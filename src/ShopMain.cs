@@ -474,8 +474,6 @@ public class ShopMain : MonoBehaviour
 		{
 			//-------------------------------------------
 		case Scene.UpdateMsk:
-			// No request ends this screen's scene change, so the loading objects go here too.
-			AppManager.GetAppManager().loadAndServerObjActive(false);
 			AppManager.GetAppManager().loadMaskActive(false);
 			// UpdateMsk runs exactly once after Init, then the screen idles in Update until a
 			// button hands off.
