@@ -228,4 +228,20 @@ public class FarmTests
 		Assert.Equal(0, me.Farm.Land[4].Status);
 		Assert.Empty(game.Errors);
 	}
+
+	[Fact]
+	public void TheFarmsButtonsLeadToTheirScenes()
+	{
+		using var game = new GameRun();
+		Enter(game, "Aoi");
+		// FarmUpGUI: home, restaurant, shop, gacha, quest, own board; FarmRightGUI: notices
+		var buttons = new[] { ("button_012_0", "myHome"), ("button_013_0", "Friend"), ("button_014_0", "Shop"),
+			("button_015_0", "Gacha"), ("button_016_0", "Quest"), ("button_084_0", "BBS"), ("button_106_0", "Notice") };
+		foreach (var (button, scene) in buttons) {
+			game.TapOn(button);
+			Assert.True(game.Until("scene " + scene), button);
+			Reload(game);
+		}
+		Assert.Empty(game.Errors);
+	}
 }
