@@ -244,4 +244,24 @@ public class FarmTests
 		}
 		Assert.Empty(game.Errors);
 	}
+
+	// The HP cost of an action (AppUserData): snow raises it, the tile percent scales it, it never
+	// falls under 1, and spending down to exactly 0 HP is allowed.
+	[Fact]
+	public void ApCostRules()
+	{
+		var u = new AppUserData();
+		int flat = AppDefine.FARM_FIELD_FROM_FLAT_AP;
+		Assert.Equal(flat, u.getApCost(flat, WeatherEnum.Sunny, 1, 1, 100));
+		Assert.Equal((int)(flat * AppDefine.FARM_SNOW_ADD_AP), u.getApCost(flat, WeatherEnum.Snow, 1, 1, 100));
+		Assert.Equal(flat / 2, u.getApCost(flat, WeatherEnum.Sunny, 1, 1, 50));
+		Assert.Equal(1, u.getApCost(flat, WeatherEnum.Sunny, 1, 1, 1));
+		u.m_user.setAp(flat);
+		Assert.True(u.checkApAction(flat, WeatherEnum.Sunny, 1, 1, 100));
+		Assert.False(u.checkApAction(flat + 1, WeatherEnum.Sunny, 1, 1, 100));
+		Assert.True(u.setSubAP(flat, WeatherEnum.Sunny, 1, 1, 100));
+		Assert.Equal(0, u.m_user.ap);
+		Assert.False(u.setSubAP(1, WeatherEnum.Sunny, 1, 1, 100));
+		Assert.Equal(0, u.m_user.ap);
+	}
 }
