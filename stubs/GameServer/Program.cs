@@ -14,6 +14,10 @@ public static class Program
 		int port = args.Length > 0 ? int.Parse(args[0]) : 18080;
 		// GAME_SERVER_LOG=1 prints every call and its result code
 		var server = new Server { Quiet = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_LOG")) };
+		// A second argument names a file that keeps the world from one run to the next.
+		if (args.Length > 1) {
+			server.Keep(args[1]);
+		}
 		server.Start(port);
 		Console.WriteLine("listening " + port);
 		Console.Out.Flush();
@@ -32,7 +36,7 @@ public static class Program
 /// </summary>
 public class Server
 {
-	public World World { get; } = new World();
+	public World World { get; private set; } = new World();
 	public int Port { get; private set; }
 	/// <summary>Every API call answered, in order: (api, uuid, res_code).</summary>
 	public List<(string Api, string Uuid, int ResCode)> Log { get; } = new();
@@ -40,6 +44,9 @@ public class Server
 
 	/// <summary>UTF-8 text as it is (no \uXXXX escapes).</summary>
 	public static readonly JsonSerializerOptions JsonOptions = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+	static readonly JsonSerializerOptions StateOptions = new() { IncludeFields = true };
+	string stateFile;
 
 	HttpListener listener;
 	Thread thread;
@@ -57,6 +64,15 @@ public class Server
 	}
 
 	public IReadOnlyCollection<string> ApiNames => apis.Keys;
+
+	/// <summary>Reads the world from this file when there is one, and writes it back after every call.</summary>
+	public void Keep(string file)
+	{
+		stateFile = file;
+		if (File.Exists(file)) {
+			World = JsonSerializer.Deserialize<World>(File.ReadAllText(file), StateOptions);
+		}
+	}
 
 	public void Start(int port)
 	{
@@ -141,6 +157,7 @@ public class Server
 			int code = Convert.ToInt32(reply["res_code"]);
 			Log.Add((api, ctx.Uuid, code));
 			if (!Quiet) Console.WriteLine(api + " -> " + code);
+			if (stateFile != null) File.WriteAllText(stateFile, JsonSerializer.Serialize(World, StateOptions));
 			return reply;
 		}
 	}

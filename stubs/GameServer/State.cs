@@ -1,5 +1,7 @@
 // Stand-in for the game's server: the in-memory state (players, farms, couples, boards, ...) and
 // the players seeded at start.
+using System.Text.Json.Serialization;
+
 namespace GameServer;
 
 public class FieldState
@@ -283,7 +285,7 @@ public class World
 	public HashSet<string> SerialUsedCodes = new();
 	public int AppRevision = 1;
 
-	int nextUser = 1000, nextCouple = 1, nextTopic = 1, nextReply = 1, nextChat = 1, nextGift = 1;
+	[JsonInclude] int nextUser = 1000, nextCouple = 1, nextTopic = 1, nextReply = 1, nextChat = 1, nextGift = 1;
 	public int NewCoupleIdx() => nextCouple++;
 	public int NewTopicIdx() => nextTopic++;
 	public int NewReplyIdx() => nextReply++;
