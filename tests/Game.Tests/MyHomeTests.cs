@@ -145,6 +145,33 @@ public class MyHomeTests
 	}
 
 	[Fact]
+	public void ClothesAreChangedSavedAndLeadToTheGacha()
+	{
+		var (first, game, me) = AtFarm("Rina");
+		using (first) using (game) {
+			ToRoom(game);
+			game.TapOn("button_093_0");								// clothes
+			game.Send("frames 90");
+			Assert.Contains(game.Server.Log, c => c.Api == "avatar.get_status" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"女の子のトップス1\""));
+			game.TapOn("avatar_00002052_0");						// another top
+			game.Send("frames 30");
+			Assert.Equal(1, Count(game, "text=\"女の子のトップス2\""));
+			game.TapOn("button_208_0");								// save
+			game.Send("frames 30");
+			game.TapOn("button_022_0");								// yes
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "avatar.change" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"着替えを保存しました\""));
+			Assert.Contains(2052, me.Wear);
+			Assert.DoesNotContain(2051, me.Wear);
+			game.TapOn("button_184_0");								// to the gacha
+			Assert.True(game.Until("scene Gacha"));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
 	public void Explore()
 	{
 		string cmds = Environment.GetEnvironmentVariable("MH_EXPLORE");
