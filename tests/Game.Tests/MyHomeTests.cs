@@ -172,6 +172,59 @@ public class MyHomeTests
 	}
 
 	[Fact]
+	public void OwnProfileEditsTheGreetingAndTheBirthdayAndShowsRankingsAndBlocks()
+	{
+		var (first, game, me) = AtFarm("Emi");
+		using (first) using (game) {
+			var taro = game.Server.World.Players.Values.Single(p => p.Name == GameServer.Seed.TARO);
+			me.Black.Add(taro.Id);
+			ToRoom(game);
+			game.TapOn("button_091_0");								// profile
+			game.Send("frames 90");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.get_profile" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"Emi\""));
+
+			game.Tap(500, 150);										// the greeting (a hit area without image)
+			game.Send("frames 60");
+			game.TapOn("parts_133");								// the comment field
+			game.Send("type ");
+			game.Send("frames 5");
+			game.TapOn("button_039_0");								// change
+			game.Send("frames 10");
+			Assert.Equal(1, Count(game, "text=\"コメントが入力されていません\""));
+			Assert.DoesNotContain(game.Server.Log, c => c.Api == "user.set_comment");
+			game.TapOn("parts_133");
+			game.Send("type よろしくね");
+			game.Send("frames 5");
+			game.TapOn("button_039_0");
+			game.Send("frames 60");
+			Assert.Equal("よろしくね", me.Comment);
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"よろしくね\""));
+
+			int birth = me.BirthPublic;
+			game.TapOn("button_322_");								// birthday public/private
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.set_birth" && c.ResCode == 0);
+			Assert.NotEqual(birth, me.BirthPublic);
+
+			game.TapOn("button_236_0");								// ranking history
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "ranking.result_list" && c.ResCode == 0);
+			game.Send("dump");
+			game.TapOn("button_193_0");
+			game.Send("frames 60");
+
+			game.TapOn("button_237_0");								// block list
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "blacklist.get" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"" + GameServer.Seed.TARO + "\""));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
 	public void Explore()
 	{
 		string cmds = Environment.GetEnvironmentVariable("MH_EXPLORE");
