@@ -113,7 +113,9 @@ public static class UserApi
 				var row = me.CropRow(id);
 				if (row[slot] < num) return Ctx.R(Codes.SELL_NOT_OWNED);
 				row[slot] -= num;
-				price = (long)num * (slot == 0 ? Math.Max(1, c.Value / 4) : c.Value * slot);
+				// the unit price the warehouse shows: value × the CROP_RATE_* of data.get_const
+				float rate = Convert.ToSingle(Master.Const()[new[] { "CROP_RATE_SEED", "CROP_RATE_B_RANK", "CROP_RATE_A_RANK", "CROP_RATE_S_RANK" }[slot]]);
+				price = (long)num * (int)(c.Value * rate);
 				break;
 			}
 			case Master.KIND_OBJECT: {

@@ -37,7 +37,8 @@ public class MyHomeTests
 		game.Send("frames 60");
 	}
 
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains(text));
+	// How many things on screen hold the text (lines the game wrapped count as one text).
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	[Fact]
 	public void RoomShowsTheForecastAndTakesASerialCode()
@@ -101,12 +102,13 @@ public class MyHomeTests
 			notices[2].Banner = 6;									// the gift box
 			ToRoom(game);
 
+			int board = Count(game, "text=\"農園婚活へようこそ\"");		// the first banner's text in the room
 			game.TapOn("parts_083");								// the banner list
 			game.Send("frames 60");
 			game.TapOn("banner_1.png");								// notice 1
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "notice.text" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"農園婚活へようこそ\""));
+			Assert.Equal(board + 1, Count(game, "text=\"農園婚活へようこそ\""));
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
 
@@ -225,25 +227,37 @@ public class MyHomeTests
 	}
 
 	[Fact]
-	public void Explore()
+	public void WarehouseSellsCropsAndSellingMoreThanOwnedGivesTheMessageOnce()
 	{
-		string cmds = Environment.GetEnvironmentVariable("MH_EXPLORE");
-		if (cmds == null) {
-			return;
+		var (first, game, me) = AtFarm("Aya");
+		using (first) using (game) {
+			ToRoom(game);
+			game.TapOn("button_092_0");								// warehouse (crops)
+			game.Send("frames 90");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.get_item" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"作物倉庫容量 3/10\""));
+			long money = me.Money;
+			game.TapOn("crop_0000001_0");							// carrot seeds, all 10
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"合計 60マリー\""));
+			game.TapOn("button_022_0");								// sell
+			game.Send("frames 10");
+			Assert.Equal(1, Count(game, "text=\"にんじんのタネを10個、売却し60マリーになりました\""));
+			Assert.Equal(0, me.CropRow(1)[0]);
+			Assert.Equal(money + 60, me.Money);
+			game.Send("frames 90");
+
+			game.TapOn("crop_0000002_0");							// 5 seeds on screen ...
+			game.Send("frames 60");
+			lock (game.Server.World) {
+				me.CropRow(2)[0] = 2;								// ... but 2 left on the server
+			}
+			game.TapOn("button_022_0");
+			game.Send("frames 30");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.sell_item" && c.ResCode == 2);
+			Assert.Equal(1, Count(game, "text=\"アイテムを所持していません\""));
+			Assert.Equal(2, me.CropRow(2)[0]);
+			Assert.Empty(game.Errors);
 		}
-		var (first, game, me) = AtFarm("Mika");
-		var n = first.Server.World.Notices;
-		n[1].Banner = 17; n[1].BannerParam = "event/spring";
-		n[2].Banner = 6;
-		using var w = new StreamWriter("/tmp/mh/explore.txt");
-		foreach (string c in File.ReadAllLines(cmds)) {
-			if (c.Trim().Length == 0 || c.StartsWith("#")) continue;
-			w.WriteLine("> " + c);
-			foreach (string l in game.Send(c)) w.WriteLine(l);
-		}
-		foreach (var l in game.Server.Log.Skip(game.Server.Log.Count - 30)) w.WriteLine("log " + l);
-		foreach (var l in game.Errors) w.WriteLine(l);
-		game.Dispose();
-		first.Dispose();
 	}
 }
