@@ -37,7 +37,8 @@ public class MyHomeTests
 		game.Send("frames 60");
 	}
 
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains(text));
+	// How many things on screen hold the text (lines the game wrapped count as one text).
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	[Fact]
 	public void RoomShowsTheForecastAndTakesASerialCode()
@@ -101,12 +102,13 @@ public class MyHomeTests
 			notices[2].Banner = 6;									// the gift box
 			ToRoom(game);
 
+			int board = Count(game, "text=\"農園婚活へようこそ\"");		// the first banner's text in the room
 			game.TapOn("parts_083");								// the banner list
 			game.Send("frames 60");
 			game.TapOn("banner_1.png");								// notice 1
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "notice.text" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"農園婚活へようこそ\""));
+			Assert.Equal(board + 1, Count(game, "text=\"農園婚活へようこそ\""));
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
 
@@ -145,25 +147,117 @@ public class MyHomeTests
 	}
 
 	[Fact]
-	public void Explore()
+	public void ClothesAreChangedSavedAndLeadToTheGacha()
 	{
-		string cmds = Environment.GetEnvironmentVariable("MH_EXPLORE");
-		if (cmds == null) {
-			return;
+		var (first, game, me) = AtFarm("Rina");
+		using (first) using (game) {
+			ToRoom(game);
+			game.TapOn("button_093_0");								// clothes
+			game.Send("frames 90");
+			Assert.Contains(game.Server.Log, c => c.Api == "avatar.get_status" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"女の子のトップス1\""));
+			game.TapOn("avatar_00002052_0");						// another top
+			game.Send("frames 30");
+			Assert.Equal(1, Count(game, "text=\"女の子のトップス2\""));
+			game.TapOn("button_208_0");								// save
+			game.Send("frames 30");
+			game.TapOn("button_022_0");								// yes
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "avatar.change" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"着替えを保存しました\""));
+			Assert.Contains(2052, me.Wear);
+			Assert.DoesNotContain(2051, me.Wear);
+			game.TapOn("button_184_0");								// to the gacha
+			Assert.True(game.Until("scene Gacha"));
+			Assert.Empty(game.Errors);
 		}
-		var (first, game, me) = AtFarm("Mika");
-		var n = first.Server.World.Notices;
-		n[1].Banner = 17; n[1].BannerParam = "event/spring";
-		n[2].Banner = 6;
-		using var w = new StreamWriter("/tmp/mh/explore.txt");
-		foreach (string c in File.ReadAllLines(cmds)) {
-			if (c.Trim().Length == 0 || c.StartsWith("#")) continue;
-			w.WriteLine("> " + c);
-			foreach (string l in game.Send(c)) w.WriteLine(l);
+	}
+
+	[Fact]
+	public void OwnProfileEditsTheGreetingAndTheBirthdayAndShowsRankingsAndBlocks()
+	{
+		var (first, game, me) = AtFarm("Emi");
+		using (first) using (game) {
+			var taro = game.Server.World.Players.Values.Single(p => p.Name == GameServer.Seed.TARO);
+			me.Black.Add(taro.Id);
+			ToRoom(game);
+			game.TapOn("button_091_0");								// profile
+			game.Send("frames 90");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.get_profile" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"Emi\""));
+
+			game.Tap(500, 150);										// the greeting (a hit area without image)
+			game.Send("frames 60");
+			game.TapOn("parts_133");								// the comment field
+			game.Send("type ");
+			game.Send("frames 5");
+			game.TapOn("button_039_0");								// change
+			game.Send("frames 10");
+			Assert.Equal(1, Count(game, "text=\"コメントが入力されていません\""));
+			Assert.DoesNotContain(game.Server.Log, c => c.Api == "user.set_comment");
+			game.TapOn("parts_133");
+			game.Send("type よろしくね");
+			game.Send("frames 5");
+			game.TapOn("button_039_0");
+			game.Send("frames 60");
+			Assert.Equal("よろしくね", me.Comment);
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"よろしくね\""));
+
+			int birth = me.BirthPublic;
+			game.TapOn("button_322_");								// birthday public/private
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.set_birth" && c.ResCode == 0);
+			Assert.NotEqual(birth, me.BirthPublic);
+
+			game.TapOn("button_236_0");								// ranking history
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "ranking.result_list" && c.ResCode == 0);
+			game.Send("dump");
+			game.TapOn("button_193_0");
+			game.Send("frames 60");
+
+			game.TapOn("button_237_0");								// block list
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "blacklist.get" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"" + GameServer.Seed.TARO + "\""));
+			Assert.Empty(game.Errors);
 		}
-		foreach (var l in game.Server.Log.Skip(game.Server.Log.Count - 30)) w.WriteLine("log " + l);
-		foreach (var l in game.Errors) w.WriteLine(l);
-		game.Dispose();
-		first.Dispose();
+	}
+
+	[Fact]
+	public void WarehouseSellsCropsAndSellingMoreThanOwnedGivesTheMessageOnce()
+	{
+		var (first, game, me) = AtFarm("Aya");
+		using (first) using (game) {
+			ToRoom(game);
+			game.TapOn("button_092_0");								// warehouse (crops)
+			game.Send("frames 90");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.get_item" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"作物倉庫容量 3/10\""));
+			long money = me.Money;
+			game.TapOn("crop_0000001_0");							// carrot seeds, all 10
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"合計 60マリー\""));
+			game.TapOn("button_022_0");								// sell
+			game.Send("frames 10");
+			Assert.Equal(1, Count(game, "text=\"にんじんのタネを10個、売却し60マリーになりました\""));
+			Assert.Equal(0, me.CropRow(1)[0]);
+			Assert.Equal(money + 60, me.Money);
+			game.Send("frames 90");
+
+			game.TapOn("crop_0000002_0");							// 5 seeds on screen ...
+			game.Send("frames 60");
+			lock (game.Server.World) {
+				me.CropRow(2)[0] = 2;								// ... but 2 left on the server
+			}
+			game.TapOn("button_022_0");
+			game.Send("frames 30");
+			Assert.Contains(game.Server.Log, c => c.Api == "user.sell_item" && c.ResCode == 2);
+			Assert.Equal(1, Count(game, "text=\"アイテムを所持していません\""));
+			Assert.Equal(2, me.CropRow(2)[0]);
+			Assert.Empty(game.Errors);
+		}
 	}
 }
