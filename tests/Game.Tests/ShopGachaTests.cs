@@ -40,14 +40,22 @@ public class ShopGachaTests
 		game.Send("frames 100");
 	}
 
-	// Buys in the list on screen: the first row, yes in the confirmation.
-	static void BuyFirstRow(GameRun game, string row)
+	// Buys in the list on screen: the first row, yes in the confirmation. Returns what was printed.
+	static List<string> BuyFirstRow(GameRun game, string row)
 	{
 		game.TapOn(row);
 		game.Send("frames 30");
 		Assert.Equal(1, Count(game, "購入しますか？"));
-		game.TapOn("button_022_0");
-		game.Send("frames 60");
+		return TapAndWatch(game, "button_022_0");
+	}
+
+	// Taps the first thing on screen holding the text (the player's tapon) and returns what the tap
+	// and the next frames printed.
+	static List<string> TapAndWatch(GameRun game, string text)
+	{
+		var printed = game.Send("tapon " + text);
+		printed.AddRange(game.Send("frames 60"));
+		return printed;
 	}
 
 	[Fact]
@@ -116,5 +124,61 @@ public class ShopGachaTests
 		game.TapOn("button_093_0");											// clothes
 		Assert.True(game.Until("scene myHome"));
 		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void DiamondsAskTheAgeGoToTheBillingStandInAndStayUnpaid()
+	{
+		using var game = OnFarm("Rin");
+		var me = Me(game, "Rin");
+
+		Open(game, "button_014_0", "Shop");
+		game.TapOn("button_130_0");											// buy ダイヤ
+		game.Send("frames 60");
+		Assert.Contains(game.Server.Log, c => c.Api == "billing.get_item" && c.ResCode == 0);
+		Assert.Equal(1, Count(game, "text=\"ダイヤ100個\""));
+		Assert.Equal(1, Count(game, "年齢の確認が必要です"));
+		game.TapOn("20歳以上");
+		game.Send("frames 60");
+		Assert.Equal(0, Count(game, "年齢の確認が必要です"));
+
+		var printed = BuyFirstRow(game, "parts_081");
+		Assert.Contains(printed, l => l.StartsWith("Billing buy diamond_010"));
+		Assert.Equal(1, Count(game, "ダイヤを購入することはできません"));		// the not-bought path
+		Assert.Equal(100, me.Gold);
+		Assert.DoesNotContain(game.Server.Log, c => c.Api == "billing.verify");
+		game.TapOn("button_023_0");											// no: back to the list
+		game.Send("frames 60");
+
+		printed = TapAndWatch(game, "button_187_0");						// 資金決済法に基づく表示
+		Assert.Contains(printed, l => l.StartsWith("WebView load") && l.Contains("/html/actOnSettlementOfFunds.html"));
+		game.TapOn("button_118_0");											// close the page
+		game.Send("frames 60");
+		// The offer wall: its button draws nothing (its animation sits on it); the stand-in has no
+		// content, so the game stays as it is.
+		printed = TapAndWatch(game, "AvatarObject(Clone)");
+		Assert.Contains(printed, l => l.Contains("content is not ready"));
+		Assert.Equal(1, Count(game, "text=\"ダイヤ100個\""));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void APendingReceiptIsSentAgainAtTheTitleAndRefused()
+	{
+		using var first = new GameRun();
+		StartUpTests.EnterNewPlayer(first, "Kei");
+		first.Quit();
+		// What the billing plug-in keeps for a purchase not yet verified: "purchaseData;signature".
+		string receipt = Path.Combine(first.DataDir, "_InAppPurchase");
+		File.WriteAllText(receipt, "{\"orderId\":\"GPA.0001\",\"productId\":\"diamond_010\"};c2lnbmF0dXJl");
+
+		using var again = new GameRun(first.Server, first.DataDir);
+		Assert.True(again.Until("scene Title"));
+		again.Send("frames 10");
+		again.TapOn("button_179_0");
+		Assert.True(again.Until("scene MainFarm"));
+		Assert.Equal(2, Assert.Single(first.Server.Log, c => c.Api == "billing.verify").ResCode);
+		Assert.False(File.Exists(receipt));
+		Assert.Equal(100, Me(first, "Kei").Gold);
 	}
 }
