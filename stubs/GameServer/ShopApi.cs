@@ -239,10 +239,10 @@ public static class ShopApi
 		int i = 0;
 		r["items"] = prizes.Select(q => (object)new Dictionary<string, object> {
 			["item_id"] = q.Id, ["item_kind"] = q.Kind, ["item_num"] = q.Num, ["rarity"] = q.Rarity, ["priority"] = i++,
-			["rate"] = (q.Weight * 100 / total).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "%",
+			["rate"] = (q.Weight * 100 / total).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
 			["new_st_dttm"] = "1970-01-01 00:00:00", ["new_ed_dttm"] = "1970-01-01 00:00:00" }).ToList();
 		r["rarities"] = prizes.GroupBy(q => q.Rarity).OrderByDescending(g => g.Key).Select(g => (object)new Dictionary<string, object> {
-			["rarity"] = g.Key, ["rate"] = (g.Sum(q => q.Weight) * 100 / total).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "%" }).ToList();
+			["rarity"] = g.Key, ["rate"] = (g.Sum(q => q.Weight) * 100 / total).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) }).ToList();
 		return r;
 	}
 

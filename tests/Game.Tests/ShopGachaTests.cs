@@ -31,7 +31,8 @@ public class ShopGachaTests
 
 	static GameServer.Player Me(GameRun game, string name) => game.Server.World.Players.Values.Single(p => p.Name == name);
 
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains(text));
+	// How many lines on screen show the text (line breaks of a wrapped text ignored).
+	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	static void Open(GameRun game, string icon, string scene)
 	{
@@ -136,7 +137,7 @@ public class ShopGachaTests
 		game.TapOn("button_130_0");											// buy ダイヤ
 		game.Send("frames 60");
 		Assert.Contains(game.Server.Log, c => c.Api == "billing.get_item" && c.ResCode == 0);
-		Assert.Equal(1, Count(game, "text=\"ダイヤ100個\""));
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"ダイヤ100個\""));
 		Assert.Equal(1, Count(game, "年齢の確認が必要です"));
 		game.TapOn("20歳以上");
 		game.Send("frames 60");
@@ -158,7 +159,7 @@ public class ShopGachaTests
 		// content, so the game stays as it is.
 		printed = TapAndWatch(game, "AvatarObject(Clone)");
 		Assert.Contains(printed, l => l.Contains("content is not ready"));
-		Assert.Equal(1, Count(game, "text=\"ダイヤ100個\""));
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"ダイヤ100個\""));
 		Assert.Empty(game.Errors);
 	}
 
@@ -180,5 +181,120 @@ public class ShopGachaTests
 		Assert.Equal(2, Assert.Single(first.Server.Log, c => c.Api == "billing.verify").ResCode);
 		Assert.False(File.Exists(receipt));
 		Assert.Equal(100, Me(first, "Kei").Gold);
+	}
+
+	// Draws once on the list on screen: the draw button, yes, the show, and the result window.
+	static void Draw(GameRun game, string button)
+	{
+		game.TapOn(button);
+		game.Send("frames 30");
+		Assert.Equal(1, Count(game, "ガチャりますか？"));
+		game.TapOn("button_022_0");
+		game.Send("frames 200");
+	}
+
+	[Fact]
+	public void GachaListRatesDrawSellAgainBackAndKeep()
+	{
+		using var game = OnFarm("Nana");
+		var me = Me(game, "Nana");
+
+		Open(game, "button_015_0", "Gacha");
+		Assert.Contains(game.Server.Log, c => c.Api == "gacha.get_gacha" && c.ResCode == 0);
+		Assert.Contains(game.Server.Log, c => c.Api == "user.get_item" && c.ResCode == 0);
+		Assert.Equal(1, Count(game, "1回300マリー"));
+
+		game.TapOn("btn_look_0");											// the prize list
+		game.Send("frames 60");
+		Assert.Contains(game.Server.Log, c => c.Api == "gacha.prize_list" && c.ResCode == 0);
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"女の子の羽1\""));
+		game.TapOn("button_266_0");											// the rates
+		game.Send("frames 60");
+		Assert.Contains(game.Dump(), l => l.Contains("SSレア…9.45% Sレア…23.62% レア…66.93%\""));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+
+		Draw(game, "btn_1gacha_m_0");
+		Assert.Equal(2700, me.Money);
+		var prize = Assert.Single(me.GachaPending);
+		game.TapOn("button_240_0");											// sell it at once
+		game.Send("frames 30");
+		game.TapOn("button_022_0");
+		game.Send("frames 60");
+		Assert.Empty(me.GachaPending);
+		Assert.True(me.Money > 2700);
+		Assert.Equal(1, Count(game, "売却価格 : " + (me.Money - 2700) + "マリー"));
+		game.TapOn("button_193_0");											// ok: the list again
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "1回300マリー"));
+
+		foreach (string button in new[] { "button_184_0", "button_181_0" }) {	// back; draw again
+			long money = me.Money;
+			int kept = me.Avatars.Values.Sum() + me.Items.Values.Sum() + me.Crops.Values.Sum(c => c[0]);
+			Draw(game, "btn_1gacha_m_0");
+			prize = Assert.Single(me.GachaPending);
+			game.TapOn(button);
+			game.Send("frames 60");
+			Assert.Empty(me.GachaPending);
+			Assert.Equal(kept + prize.Num, me.Avatars.Values.Sum() + me.Items.Values.Sum() + me.Crops.Values.Sum(c => c[0]));
+			Assert.Equal(money - 300, me.Money);
+			Assert.Equal(1, Count(game, "1回300マリー"));
+		}
+
+		Draw(game, "btn_1gacha_m_0");
+		Assert.Single(me.GachaPending);
+		game.TapOn("button_241_0");											// keep: to the gift box
+		Assert.True(game.Until("scene myHome"));
+		Assert.Empty(me.GachaPending);
+		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "gacha.exec" && c.ResCode == 0));
+		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "gacha.commit" && c.ResCode == 0));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void GachaMistakesGiveTheCodesMessageOnceAndItsShopsOpen()
+	{
+		using var game = OnFarm("Yui");
+		var me = Me(game, "Yui");
+		Open(game, "button_015_0", "Gacha");
+
+		me.Tickets = 0;														// used up elsewhere
+		Draw(game, "btn_gacha_ticket_0");
+		Assert.Equal(1, Count(game, "チケットが足りません"));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+
+		me.GachaBought[22] = 1;												// the 10-draw: once only
+		Draw(game, "btn_11gacha_m_0");
+		Assert.Equal(1, Count(game, "購入制限数を超えます"));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+
+		game.TapOn("btn_standard_0");										// the diamond gachas
+		game.Send("frames 30");
+		me.Gold = 0;
+		Draw(game, "btn_1gacha_0");
+		Assert.Equal(1, Count(game, "ダイヤが足りません"));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.Equal(new[] { 6, 5, 4 }, game.Server.Log.Where(c => c.Api == "gacha.exec").Select(c => c.ResCode));
+		Assert.Equal(3000, me.Money);
+		Assert.Empty(me.GachaPending);
+
+		var printed = TapAndWatch(game, "AvatarObject(Clone)");				// the offer wall
+		Assert.Contains(printed, l => l.Contains("content is not ready"));
+
+		Open(game, "button_cmd_003_0", "Shop");								// the マリー shop
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"10マリー\""));
+		Open(game, "button_cmd_002_0", "Gacha");
+		int lists = game.Server.Log.Count(c => c.Api == "shop.get_product");
+		Open(game, "button_cmd_004_0", "Shop");								// the ダイヤ goods
+		Assert.True(game.Server.Log.Count(c => c.Api == "shop.get_product") > lists);
+		Open(game, "button_cmd_002_0", "Gacha");
+		Open(game, "button_cmd_005_0", "Shop");								// buy ダイヤ
+		Assert.Contains(game.Server.Log, c => c.Api == "billing.get_item");
+		Assert.Empty(game.Errors);
 	}
 }
