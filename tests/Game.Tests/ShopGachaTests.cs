@@ -4,7 +4,7 @@ using Xunit;
 // and the Gacha, reached from the farm's icons as a player does.
 public class ShopGachaTests
 {
-	// A new player on the farm, its start pop-ups (login bonus, notice, quests, presents) closed.
+	// A new player on the farm, its start pop-ups (login bonus, notice, quests: taken, presents) closed.
 	static GameRun OnFarm(string name)
 	{
 		var game = new GameRun();
@@ -113,6 +113,8 @@ public class ShopGachaTests
 		Assert.Equal(5, me.Money);
 		game.TapOn("button_193_0");											// ok: the shop again
 		game.Send("frames 100");
+		var printed = TapAndWatch(game, "AvatarObject(Clone)");				// the offer wall
+		Assert.Contains(printed, l => l.Contains("content is not ready"));
 
 		game.TapOn("button_cmd_004_0");										// the ダイヤ goods
 		game.Send("frames 60");
