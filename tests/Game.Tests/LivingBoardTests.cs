@@ -123,4 +123,68 @@ public class LivingBoardTests
 			Stop(game);
 		}
 	}
+
+	[Fact]
+	public void LivingReportDeletePresentAndHistory()
+	{
+		var game = EnterAs("seed-sakura");
+		try {
+			var w = game.Server.World;
+			var me = w.ByUuid("seed-sakura");
+			var kenta = w.ByUuid("seed-kenta");
+			var c = w.CoupleOf(me);
+			GoToLiving(game);
+			game.TapOn("button_114_0");								// chat
+			game.Send("frames 40");
+
+			game.TapOn("今日も水やり");								// けんた's log: report it
+			game.Send("frames 30");
+			game.TapOn("button_311_0");
+			game.Send("frames 30");
+			game.TapOn("button_022_0");								// yes
+			game.Send("frames 30");
+			Assert.Contains((me.Id, 2, c.Chat[0].Idx), w.Reports);
+			game.TapOn("button_193_0");								// end
+			game.Send("frames 30");
+
+			game.TapOn("ありがとう！");								// own log: delete it
+			game.Send("frames 30");
+			game.TapOn("button_310_0");
+			game.Send("frames 30");
+			game.TapOn("button_022_0");								// yes
+			game.Send("frames 40");
+			Assert.True(c.Chat[1].Deleted);
+			game.TapOn("button_193_0");								// end
+			game.Send("frames 30");
+			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+
+			int before = me.FriendshipWith(kenta.Id);
+			game.TapOn("button_080_0");								// present
+			game.Send("frames 40");
+			Assert.Equal(1, Count(game, "けんたさんに何を贈りますか？"));
+			game.TapOn("crop_0000002_1");							// トマトB
+			game.Send("frames 30");
+			game.TapOn("button_022_0");								// yes
+			game.Send("frames 40");
+			Assert.Equal(1, Count(game, "けんたさんにプレゼントを贈りました"));
+			Assert.Equal(7, me.CropRow(2)[1]);
+			Assert.Contains(kenta.Gifts, g => g.Sender == me.Id && g.ItemId == 2);
+			Assert.True(me.FriendshipWith(kenta.Id) > before);
+
+			game.Send("frames 60");
+			game.TapOn("button_153_0");								// back to the room
+			game.Send("frames 40");
+			game.TapOn("button_137_0");								// the couple farm
+			Assert.True(game.Until("scene MainFarm"));
+			game.Send("frames 150");
+			game.TapOn("button_331_0");								// couple history
+			Assert.True(game.Until("scene Living"));
+			game.Send("frames 40");
+			Assert.Equal(1, Calls(game, "couple.history"));
+			Assert.Equal(1, Count(game, "さくらさんとけんたさんが結婚しました"));
+			Assert.Empty(game.Errors);
+		} finally {
+			Stop(game);
+		}
+	}
 }
