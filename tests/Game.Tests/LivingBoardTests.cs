@@ -187,4 +187,68 @@ public class LivingBoardTests
 			Stop(game);
 		}
 	}
+
+	// Own farm -> own board (FarmUpGUI board button).
+	static void GoToBoard(GameRun game)
+	{
+		game.TapOn("button_084_0");
+		Assert.True(game.Until("scene BBS"));
+		game.Send("frames 40");
+	}
+
+	[Fact]
+	public void BoardReadPostPhraseAndGreeting()
+	{
+		var game = EnterAs("seed-sakura", (w, me) => {
+			var kenta = w.ByUuid("seed-kenta");
+			for (int i = 0; i < 12; i++) {
+				w.Topics.Add(new GameServer.BoardTopic { Idx = w.NewTopicIdx(), Owner = me.Id, Writer = kenta.Id, Text = "topic " + i, Created = w.Now.AddMinutes(i - 60) });
+			}
+		});
+		try {
+			var w = game.Server.World;
+			var me = w.ByUuid("seed-sakura");
+			GoToBoard(game);
+			Assert.Equal(1, Count(game, "さくらの掲示板"));
+			Assert.Equal(1, Count(game, "topic 11"));
+			for (int i = 0; i < 8 && Calls(game, "board.topic_list") < 2; i++) {
+				game.Send("drag 700 150 700 500");					// to the end: the next page
+				game.Send("frames 20");
+			}
+			Assert.Equal(2, Calls(game, "board.topic_list"));
+			for (int i = 0; i < 6; i++) {
+				game.Send("drag 700 150 700 500");
+			}
+			game.Send("frames 20");
+			Assert.Equal(1, Count(game, "結婚記念日おめでとう"));	// the oldest topic, on page 2
+
+			game.TapOn("button_056_0");								// write
+			game.Send("type 畑のトマトが赤くなりました");
+			game.Send("frames 40");
+			Assert.Contains(w.Topics, t => t.Owner == me.Id && t.Writer == me.Id && t.Text == "畑のトマトが赤くなりました");
+			Assert.Equal(1, Count(game, "畑のトマトが赤くなりました"));
+
+			game.TapOn("button_166_0");								// fixed phrases
+			game.Send("frames 40");
+			game.TapOn("おはようございます！");
+			game.Send("frames 10");
+			game.TapOn("button_056_0");								// write this one
+			game.Send("frames 60");
+			Assert.Contains(w.Topics, t => t.Owner == me.Id && t.Writer == me.Id && t.Text == "おはようございます！");
+
+			game.Send("frames 60");
+			game.TapOn("結婚しました！");								// the greeting
+			game.Send("frames 30");
+			game.TapOn("parts_133");								// the text: keyboard
+			game.Send("type 毎日水やりしています");
+			game.Send("frames 5");
+			game.TapOn("button_039_0");								// change it
+			game.Send("frames 30");
+			Assert.Equal("毎日水やりしています", me.Comment);
+			Assert.Contains(game.Dump(), l => l.Replace("\\n", "").Contains("毎日水やりしています"));
+			Assert.Empty(game.Errors);
+		} finally {
+			Stop(game);
+		}
+	}
 }
