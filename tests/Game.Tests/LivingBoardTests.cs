@@ -251,4 +251,107 @@ public class LivingBoardTests
 			Stop(game);
 		}
 	}
+
+	[Fact]
+	public void BoardLikeReplyWhoLikedDeleteAndReport()
+	{
+		var game = EnterAs("seed-sakura", (w, me) => {
+			var kenta = w.ByUuid("seed-kenta");
+			var own = new GameServer.BoardTopic { Idx = w.NewTopicIdx(), Owner = me.Id, Writer = me.Id, Text = "今日は雨でした", Created = w.Now.AddHours(-2) };
+			own.Goods.Add(kenta.Id);
+			w.Topics.Add(own);
+			w.Topics.Single(t => t.Text == "結婚記念日おめでとう").Replies.Add(new GameServer.BoardReply { Idx = w.NewReplyIdx(), Writer = kenta.Id, Text = "これからもよろしく", Created = w.Now.AddHours(-1) });
+		});
+		try {
+			var w = game.Server.World;
+			var me = w.ByUuid("seed-sakura");
+			var gift = w.Topics.Single(t => t.Text == "結婚記念日おめでとう");
+			var own = w.Topics.Single(t => t.Text == "今日は雨でした");
+			GoToBoard(game);
+
+			game.TapOn("結婚記念日おめでとう");						// けんた's topic: like it
+			game.Send("frames 30");
+			game.TapOn("button_308_0");
+			game.Send("frames 40");
+			Assert.Contains(me.Id, gift.Goods);
+
+			game.Send("frames 60");
+			game.TapOn("今日は雨でした");								// own topic: who liked it
+			game.Send("frames 30");
+			game.TapOn("button_309_0");
+			game.Send("frames 40");
+			Assert.Equal(1, Calls(game, "board.topic_good_list"));
+			Assert.Equal(1, Count(game, "text=\"けんた\""));
+			game.TapOn("button_193_0");								// close: back to the topic
+			game.Send("frames 30");
+			game.TapOn("button_193_0");								// close the topic
+			game.Send("frames 40");
+
+			game.TapOn("結婚記念日おめでとう");						// reply to けんた's topic
+			game.Send("frames 30");
+			game.TapOn("button_306_0");
+			game.Send("type ありがとう、けんた");
+			game.Send("frames 60");
+			Assert.Contains(gift.Replies, r => r.Writer == me.Id && r.Text == "ありがとう、けんた");
+			Assert.Equal(1, Calls(game, "board.topic"));				// the thread opens
+			Assert.Equal(1, Count(game, "ありがとう、けんた"));
+			var theirs = gift.Replies.Single(r => r.Text == "これからもよろしく");
+			var mine = gift.Replies.Single(r => r.Writer == me.Id);
+
+			game.Send("frames 60");
+			game.TapOn("これからもよろしく");							// like けんた's reply
+			game.Send("frames 30");
+			game.TapOn("button_308_0");
+			game.Send("frames 40");
+			Assert.Contains(me.Id, theirs.Goods);
+
+			game.Send("frames 60");
+			game.TapOn("これからもよろしく");							// report it
+			game.Send("frames 30");
+			game.TapOn("button_311_0");
+			game.Send("frames 30");
+			game.TapOn("button_022_0");
+			game.Send("frames 30");
+			Assert.Contains((me.Id, 1, theirs.Idx), w.Reports);
+			game.TapOn("button_193_0");
+			game.Send("frames 30");
+
+			game.TapOn("ありがとう、けんた");							// delete own reply
+			game.Send("frames 30");
+			game.TapOn("button_310_0");
+			game.Send("frames 30");
+			game.TapOn("button_022_0");
+			game.Send("frames 40");
+			Assert.True(mine.Deleted);
+			game.TapOn("button_193_0");
+			game.Send("frames 40");
+			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+
+			game.TapOn("button_115_0");								// back to the board
+			game.Send("frames 40");
+			game.TapOn("結婚記念日おめでとう");						// report けんた's topic
+			game.Send("frames 30");
+			game.TapOn("button_311_0");
+			game.Send("frames 30");
+			game.TapOn("button_022_0");
+			game.Send("frames 30");
+			Assert.Contains((me.Id, 0, gift.Idx), w.Reports);
+			game.TapOn("button_193_0");
+			game.Send("frames 30");
+
+			game.TapOn("今日は雨でした");								// delete own topic
+			game.Send("frames 30");
+			game.TapOn("button_310_0");
+			game.Send("frames 30");
+			game.TapOn("button_022_0");
+			game.Send("frames 40");
+			Assert.True(own.Deleted);
+			game.TapOn("button_193_0");
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+			Assert.Empty(game.Errors);
+		} finally {
+			Stop(game);
+		}
+	}
 }
