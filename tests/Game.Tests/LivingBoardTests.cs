@@ -253,7 +253,7 @@ public class LivingBoardTests
 	}
 
 	[Fact]
-	public void BoardLikeReplyWhoLikedDeleteAndReport()
+	public void BoardLikeReplyWhoLikedDeleteReportAndProfile()
 	{
 		var game = EnterAs("seed-sakura", (w, me) => {
 			var kenta = w.ByUuid("seed-kenta");
@@ -349,6 +349,54 @@ public class LivingBoardTests
 			game.TapOn("button_193_0");
 			game.Send("frames 60");
 			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+
+			game.TapOn("結婚記念日おめでとう");						// the author's profile
+			game.Send("frames 30");
+			game.TapOn("button_271_0");
+			Assert.True(game.Until("scene myHome"));
+			Assert.Empty(game.Errors);
+		} finally {
+			Stop(game);
+		}
+	}
+
+	[Fact]
+	public void BoardFarmFriendsRefusedReplyAndNoLikeOnOwnTopic()
+	{
+		var game = EnterAs("seed-sakura", (w, me) => {
+			w.Topics.Add(new GameServer.BoardTopic { Idx = w.NewTopicIdx(), Owner = me.Id, Writer = me.Id, Text = "今日は雨でした", Created = w.Now.AddHours(-2) });
+		});
+		try {
+			var w = game.Server.World;
+			var me = w.ByUuid("seed-sakura");
+			var gift = w.Topics.Single(t => t.Text == "結婚記念日おめでとう");
+			GoToBoard(game);
+			game.TapOn("button_096_0");								// the farm
+			Assert.True(game.Until("scene MainFarm"));
+			game.Send("frames 150");
+			GoToBoard(game);
+
+			game.TapOn("今日は雨でした");								// own topic: no like button
+			game.Send("frames 30");
+			Assert.DoesNotContain(game.Dump(), l => l.Contains("button_308_0"));
+			game.TapOn("button_193_0");
+			game.Send("frames 40");
+
+			// けんた deletes his topic meanwhile; a reply to it is refused (BOARD_TOPIC_REPLY_WRITE_TOPIC_ALREADY_DELETED)
+			game.Server.Call("board.delete_topic", "seed-kenta", ("topic", gift.Idx.ToString()));
+			game.TapOn("結婚記念日おめでとう");
+			game.Send("frames 30");
+			game.TapOn("button_306_0");
+			game.Send("type おめでとう");
+			game.Send("frames 40");
+			Assert.Equal(1, Count(game, "投稿元がすでに削除されています"));
+			Assert.Empty(gift.Replies);
+			game.TapOn("button_193_0");
+			game.Send("frames 60");
+			Assert.Equal(0, Count(game, "投稿元がすでに削除されています"));
+
+			game.TapOn("button_295_0");								// friends
+			Assert.True(game.Until("scene Friend"));
 			Assert.Empty(game.Errors);
 		} finally {
 			Stop(game);
