@@ -25,10 +25,20 @@ public class RankingNoticeQuestHelpTests
 		return game.Server.World.Players.Values.Single(p => p.Name == name);
 	}
 
+	// Taps the middle of the first thing on screen holding every part; what the game said meanwhile.
 	static List<string> Tap(GameRun game, params string[] parts)
 	{
-		game.TapOn(parts);
-		return game.Send("frames 60");
+		string line = game.Dump().FirstOrDefault(l => parts.All(l.Contains))
+			?? throw new InvalidOperationException("not on screen: " + string.Join(" ", parts));
+		float[] r = Rect(line);
+		return TapAt(game, r[0] + r[2] / 2, r[1] + r[3] / 2);
+	}
+
+	static List<string> TapAt(GameRun game, float x, float y)
+	{
+		var said = game.Send(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", x, y));
+		said.AddRange(game.Send("frames 60"));
+		return said;
 	}
 
 	static float[] Rect(string line)
@@ -43,8 +53,7 @@ public class RankingNoticeQuestHelpTests
 		var screen = game.Dump();
 		float[] t = Rect(screen.First(l => l.Contains("text=\"" + text)));
 		float[] r = screen.Where(l => l.Contains(rowTex)).Select(Rect).First(b => b[1] <= t[1] && t[1] <= b[1] + b[3]);
-		game.Tap(r[0] + 10, r[1] + r[3] / 2);
-		return game.Send("frames 60");
+		return TapAt(game, r[0] + 10, r[1] + r[3] / 2);
 	}
 
 	static int OnScreen(GameRun game, string text) => game.Dump().Count(l => l.Contains(text));
@@ -52,8 +61,9 @@ public class RankingNoticeQuestHelpTests
 	static List<string> Menu(GameRun game, string button)
 	{
 		Tap(game, "button_085_0");
-		game.TapOn(button);
-		return game.Send("frames 120");
+		var said = Tap(game, button);
+		said.AddRange(game.Send("frames 60"));
+		return said;
 	}
 
 	[Fact]
@@ -92,6 +102,66 @@ public class RankingNoticeQuestHelpTests
 		TapRow(game, "parts_news_frame", "ショップに新商品");
 		Tap(game, "button_170_0");								// its link: the shop
 		Assert.True(game.Until("scene Shop"));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void QuestsReadStartFinishAndTheThreeLists()
+	{
+		using var game = new GameRun();
+		var said = new List<string>();
+		var me = ToFarm(game, "Kumiko", said);
+		// The farm offered each new quest with its page in the web view; starting one answers the
+		// tutorial tasks (quest 3 asks for the friend-entry tutorial).
+		Assert.Contains(said, l => l == "WebView load https://api.nkon.example/nkon/?api=quest.view&qid=1");
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { me.Quests[1], me.Quests[2], me.Quests[3] });
+		Assert.Equal(new[] { 0 }, me.Tasks);
+		me.Quests[5] = 0;										// an event (time-limited) quest opens
+
+		Menu(game, "button_150_0");
+		Assert.Equal("Quest", game.Scene);
+		Assert.Equal(1, OnScreen(game, "text=\"畑を耕そう\""));
+		Assert.Equal(1, OnScreen(game, "平地を3マス耕して畑にしよう 3/3"));
+		Assert.Equal(0, OnScreen(game, "収穫祭"));
+
+		said = TapRow(game, "parts_057", "畑を耕そう");				// read it
+		Assert.Contains(said, l => l == "WebView load https://api.nkon.example/nkon/?api=quest.view&qid=1");
+		Tap(game, "button_118_0");								// done: finish and take the reward
+		Assert.Equal(2, me.Quests[1]);
+		Assert.Contains(me.Gifts, g => g.Text == "畑を耕そうの報酬");
+		Assert.Equal(0, OnScreen(game, "畑を耕そう"));
+		Assert.Equal(1, OnScreen(game, "text=\"種をまこう\""));
+
+		Tap(game, "tab_061_1");									// couple quests
+		Assert.Equal(1, OnScreen(game, "現在進行中のカップルクエストはありません。"));
+		Tap(game, "tab_060_1");									// event quests
+		Assert.Equal(1, OnScreen(game, "text=\"収穫祭\""));
+		Assert.Equal(0, OnScreen(game, "種をまこう"));
+		TapRow(game, "parts_057", "収穫祭");
+		Tap(game, "button_118_0");								// start it
+		Assert.Equal(1, me.Quests[5]);
+		Assert.Contains(game.Server.Log, c => c.Api == "quest.start" && c.ResCode == 0);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void HelpPagesFromTheMasterDataAndTheSupportSite()
+	{
+		using var game = new GameRun();
+		var said = new List<string>();
+		ToFarm(game, "Hiromi", said);
+		Menu(game, "button_151_0");
+		Assert.Equal("Help", game.Scene);
+		Assert.Equal(1, OnScreen(game, "text=\"農園の遊び方\""));		// a chapter
+		Assert.Equal(1, OnScreen(game, "text=\"畑を耕す\""));			// its page
+
+		said = TapRow(game, "parts_072_0", "畑を耕す");
+		Assert.Contains(said, l => l.StartsWith("WebView html") && l.Contains("平地をタップして")
+			&& l.Contains("http://game-data.example/content/") && !l.Contains("__DATA_PATH__"));
+		Tap(game, "button_118_0");								// back to the list
+
+		said = Tap(game, "button_188_0");							// the support site
+		Assert.Contains("OpenURL: https://support.example/help/", said);
 		Assert.Empty(game.Errors);
 	}
 }
