@@ -56,7 +56,8 @@ public class RankingNoticeQuestHelpTests
 		return TapAt(game, r[0] + 10, r[1] + r[3] / 2);
 	}
 
-	static int OnScreen(GameRun game, string text) => game.Dump().Count(l => l.Contains(text));
+	// How many things on screen hold the text (a text's line breaks left out).
+	static int OnScreen(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	static List<string> Menu(GameRun game, string button)
 	{
@@ -162,6 +163,59 @@ public class RankingNoticeQuestHelpTests
 
 		said = Tap(game, "button_188_0");							// the support site
 		Assert.Contains("OpenURL: https://support.example/help/", said);
+		Assert.Empty(game.Errors);
+	}
+
+	// From the home room's ranking button.
+	static void ToRankings(GameRun game)
+	{
+		Menu(game, "button_144_0");								// home
+		Tap(game, "button_094_0");								// rankings
+		game.Send("frames 60");
+		Assert.Equal("Ranking", game.Scene);
+	}
+
+	[Fact]
+	public void RankingTableTabsRulesPrizesAndOnesResultShared()
+	{
+		using var game = new GameRun();
+		var said = new List<string>();
+		var me = ToFarm(game, "Mayumi", said);
+		var w = game.Server.World;
+		w.Marry(me, w.ByName("たろう"));							// a couple: in the couples' ranking
+		ToRankings(game);
+		Assert.Equal(1, OnScreen(game, "ranking/ranking_2.png"));		// the avatar contest (running)
+		Assert.Equal(1, OnScreen(game, "ranking/ranking_3.png"));		// the couples' ranking (ended)
+		Assert.Contains(game.Server.Log, c => c.Api == "ranking.list" && c.ResCode == 0);
+
+		Tap(game, "ranking/ranking_2.png");						// its table
+		Assert.Equal(1, OnScreen(game, "text=\"さくら\""));
+		Assert.Equal(1, OnScreen(game, "text=\"45\""));
+		int tables = game.Server.Log.Count(c => c.Api == "ranking.ranking" && c.ResCode == 0);
+		Tap(game, "tab_063_1");									// another tab
+		Assert.Equal(tables + 1, game.Server.Log.Count(c => c.Api == "ranking.ranking" && c.ResCode == 0));
+		Assert.Equal(1, OnScreen(game, "tab_063_0"));
+
+		Tap(game, "button_210_0");								// the rules
+		Assert.Equal(1, OnScreen(game, "ルール説明"));
+		Assert.Equal(1, OnScreen(game, "期間中のスコアで順位が決まります。"));
+		Tap(game, "button_209_0");
+		Tap(game, "button_211_0");								// the prizes
+		Assert.Equal(1, OnScreen(game, "賞品一覧"));
+		Assert.Equal(1, OnScreen(game, "text=\"1位\""));
+		Assert.Equal(1, OnScreen(game, "text=\"30ダイヤ\""));
+		Tap(game, "button_209_0");
+		Tap(game, "button_213_0");								// back to the list
+
+		Tap(game, "ranking/ranking_3.png");
+		Tap(game, "button_204_0");								// one's result
+		Assert.Equal(1, OnScreen(game, "text=\"結果発表\""));
+		Assert.Equal(1, OnScreen(game, "報酬を受け取りました"));
+		Assert.Equal(1, OnScreen(game, "text=\"ダイヤ 10ダイヤ\""));		// the prize of ranks 2 and 3
+		Assert.Contains(me.Gifts, g => g.Text == "カップルランキングの報酬");
+		Tap(game, "button_251_0");								// share it
+		said = Tap(game, "button_252");
+		Assert.Contains(said, l => l.StartsWith("SNS ") && l.Contains("カップルランキングで賞品もらっちゃった"));
 		Assert.Empty(game.Errors);
 	}
 }
