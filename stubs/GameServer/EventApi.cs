@@ -205,7 +205,12 @@ public static class EventApi
 		var w = x.W;
 		var me = x.Me;
 		if (x.Has("id") && x.Int("id") != RANK_AVACON) return Ctx.R(Codes.AVACON_NONE);
-		IEnumerable<Player> list = w.Avacon.Select(e => w.ById(e.UserId)).Where(p => p != null);
+		// The newest entries first; disp 1 (VoteKind.Voted): those the caller cheered today.
+		IEnumerable<Player> list = w.Avacon.AsEnumerable().Reverse().Select(e => w.ById(e.UserId)).Where(p => p != null);
+		if (x.Int("disp") == 1) {
+			var voted = w.AvaconVoted.TryGetValue(me.Id * 1000 + w.Now.DayOfYear, out var set) ? set.Select(v => v % 100000).ToHashSet() : new HashSet<int>();
+			list = list.Where(p => voted.Contains(p.Id));
+		}
 		if (x.Has("name") || x.Has("code")) {
 			var found = x.Has("code") ? w.ById(x.Int("code", -1)) : w.Registered.FirstOrDefault(p => p.Name == x.Str("name").Trim());
 			if (found == null) return Ctx.R(Codes.AVACON_NO_USER);

@@ -218,4 +218,81 @@ public class RankingNoticeQuestHelpTests
 		Assert.Contains(said, l => l.StartsWith("SNS ") && l.Contains("カップルランキングで賞品もらっちゃった"));
 		Assert.Empty(game.Errors);
 	}
+
+	// Cheers the entrant shown under the name: the vote button nearest below it, then yes.
+	static List<string> Cheer(GameRun game, string name)
+	{
+		var screen = game.Dump();
+		float[] n = Rect(screen.First(l => l.Contains("text=\"" + name + "\"")));
+		float[] b = screen.Where(l => l.Contains("button_216_0")).Select(Rect).OrderBy(r => Math.Abs(r[0] - n[0] - n[2] / 2)).First();
+		TapAt(game, b[0] + b[2] / 2, b[1] + b[3] / 2);
+		return Tap(game, "button_022_0");
+	}
+
+	// From the ranking list: the avatar contest's table, then its entrants.
+	static void ToContest(GameRun game)
+	{
+		Tap(game, "ranking/ranking_2.png");
+		Tap(game, "button_335_0");
+	}
+
+	[Fact]
+	public void AvatarContestBrowseSearchVoteAndEnter()
+	{
+		using var game = new GameRun();
+		var said = new List<string>();
+		var me = ToFarm(game, "Sayaka", said);
+		var w = game.Server.World;
+		me.Level = 3;											// cheering starts at farm level 3
+		Menu(game, "button_143_0");								// the farm again: the level arrives
+		ToRankings(game);
+		ToContest(game);
+		Assert.Equal(1, OnScreen(game, "text=\"たろう\""));
+		Assert.Equal(1, OnScreen(game, "text=\"さくら\""));
+		Assert.Contains(game.Server.Log, c => c.Api == "avacon.get_entrant" && c.ResCode == 0);
+
+		Cheer(game, "たろう");
+		Assert.Equal(1, OnScreen(game, "エールを送りました！"));
+		Assert.Equal(1, OnScreen(game, "たろう「エールありがとう！」"));
+		Assert.Equal(13, w.Avacon.Single(e => e.UserId == w.ByName("たろう").Id).Score);
+		Tap(game, "button_193_0");
+		game.Send("frames 60");
+
+		Tap(game, "button_219_0");								// search a user
+		Tap(game, "ここをタップして名前入力");
+		game.Send("type さくら");
+		game.Send("frames 5");
+		Tap(game, "button_230_0");
+		Assert.Equal(1, OnScreen(game, "text=\"さくら\""));
+		Assert.Equal(0, OnScreen(game, "text=\"たろう\""));
+
+		w.AvaconEntryAtr = 9999;								// enter with too little sense: the code's message
+		Tap(game, "button_214_0");
+		Tap(game, "button_022_0");
+		Assert.Equal(1, OnScreen(game, "エントリーに必要なセンス値を満たしていません"));
+		Assert.DoesNotContain(w.Avacon, e => e.UserId == me.Id);
+		Tap(game, "button_193_0");								// OK: back to the ranking list
+		game.Send("frames 60");
+		ToContest(game);
+		w.AvaconEntryAtr = 0;									// enter
+		Tap(game, "button_214_0");
+		Tap(game, "button_022_0");
+		Assert.Equal(1, OnScreen(game, "アバターコンテストにエントリーしました"));
+		Assert.Contains(w.Avacon, e => e.UserId == me.Id);
+		Assert.Equal(1, OnScreen(game, "button_218_0"));				// entered
+
+		Tap(game, "button_055_0");								// refresh: one's own entry first
+		Cheer(game, "Sayaka");									// cheer oneself: the code's message
+		Assert.Equal(1, OnScreen(game, "自分にエールすることはできません"));
+		Assert.Equal(0, w.Avacon.Single(e => e.UserId == me.Id).Score);
+		Tap(game, "button_193_0");								// OK: the entrants again
+		game.Send("frames 60");
+
+		w.ClockOffset = TimeSpan.FromDays(15);					// the cheering period ends meanwhile
+		Cheer(game, "たろう");
+		Assert.Equal(1, OnScreen(game, "エール期間外です"));
+		Assert.Equal(13, w.Avacon.Single(e => e.UserId == w.ByName("たろう").Id).Score);
+		Assert.Contains(game.Server.Log, c => c.Api == "avacon.vote" && c.ResCode == 2);
+		Assert.Empty(game.Errors);
+	}
 }
