@@ -257,6 +257,11 @@ public class RankingNoticeQuestHelpTests
 		Assert.Equal(13, w.Avacon.Single(e => e.UserId == w.ByName("たろう").Id).Score);
 		Tap(game, "button_193_0");
 		game.Send("frames 60");
+		Tap(game, "button_336_0");								// those cheered today
+		Assert.Equal(1, OnScreen(game, "text=\"たろう\""));
+		Assert.Equal(0, OnScreen(game, "text=\"さくら\""));
+		Tap(game, "button_337_0");								// all entrants again
+		Assert.Equal(1, OnScreen(game, "text=\"さくら\""));
 
 		Tap(game, "button_219_0");								// search a user
 		Tap(game, "ここをタップして名前入力");
