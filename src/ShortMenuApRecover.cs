@@ -787,10 +787,11 @@ public class ShortMenuApRecover : MonoBehaviour {
 
         CommonFunc.Instance().loadScreenIndicator( false, IndicatorColorKind.White );
 
-        // Code 0 means success. The reply is parsed, but nothing from it is used here.
+        // Code 0 means success. The reply's user (HP and diamonds) replaces the player's status.
         if( SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == 0 )
         {
             IDictionary dic = (IDictionary)Json.Deserialize( result.text );
+            AppFunc.Instance().getUserData().setUserStatus( (IDictionary)dic["user"] );
             
             SingletonAudio<SoundPlayer>.instance.playSE("recover");
             AppManager.GetAppManager().loadAndServerObjActive( false );

@@ -456,6 +456,7 @@ public class ShortMenuApRecItemDetail : MonoBehaviour {
 		// general error message.
 		if( SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == 0 ){	// 成功
 			var jsonData = (IDictionary)MiniJSON.Json.Deserialize(result.text);
+			AppFunc.Instance().getUserData().setUserStatus( (IDictionary)jsonData["user"] );
 			
 			AppManager.GetAppManager().loadAndServerObjActive(false);
 			CommonFunc.Instance().loadScreenIndicator( true, IndicatorColorKind.White );

@@ -1,0 +1,114 @@
+using Xunit;
+
+public class MenuSettingsTests
+{
+	// A new player on a quiet farm: the day's bonus and its gift, the notices and the first quest are marked seen on the
+	// server, so the farm's pop-up chain has nothing to show when the farm is loaded again.
+	internal static GameServer.Player QuietFarm(GameRun game, string name, Action<GameServer.Player> setUp = null)
+	{
+		StartUpTests.EnterNewPlayer(game, name);
+		var me = game.Server.World.Players.Values.Single(p => p.Name == name);
+		setUp?.Invoke(me);
+		me.BonusPending = false;
+		me.LastBonusDay = game.Server.World.Now;
+		me.Gifts.Clear();
+		foreach (var n in game.Server.World.Notices) {
+			me.NoticesRead.Add(n.Id);
+		}
+		foreach (int q in me.Quests.Keys) {
+			me.NoticesReceived.Add(-q);
+		}
+		game.Send("load MainFarm");
+		game.Send("frames 150");
+		return me;
+	}
+
+	// The navi button shows the farm's diary text; each scene button of the menu loads its scene.
+	[Fact]
+	public void NaviAndMenuSceneButtons()
+	{
+		using var game = new GameRun();
+		QuietFarm(game, "Naho");
+		game.TapOn("button_086_0");								// navi
+		game.Send("frames 10");
+		Assert.Contains(game.Dump(), l => l.Contains("ここはあなたの農園です"));
+		game.TapOn("button_011_0");								// close the navi
+		game.Send("frames 10");
+		var buttons = new[] { ("button_145_0", "Friend"), ("button_144_0", "myHome"), ("button_250_0", "myHome"),
+			("button_150_0", "Quest"), ("button_149_0", "Gacha"), ("button_248_0", "Shop"), ("button_151_0", "Help"),
+			("button_143_0", "MainFarm") };
+		foreach (var (button, scene) in buttons) {
+			game.TapOn("button_085_0");							// the menu
+			game.Send("frames 10");
+			game.TapOn(button);
+			Assert.True(game.Until("scene " + scene), button);
+			game.Send("load MainFarm");
+			game.Send("frames 150");
+		}
+	}
+
+	// HP back to full for 10 diamonds, then (HP spent again) 20 HP from a drink chosen in the item list.
+	[Fact]
+	public void RecoverHpWithDiamondsAndWithAnItem()
+	{
+		using var game = new GameRun();
+		var me = QuietFarm(game, "Rina", p => { p.SetAp(game.Server.World.Now, 5); p.Items[1] = 2; });
+		game.Tap(340, 30);										// the HP figure on the status bar
+		game.Send("frames 10");
+		game.TapOn("button_159_0");								// 10 diamonds
+		game.Send("frames 10");
+		game.TapOn("button_022_0");								// yes
+		game.Send("frames 30");
+		var screen = game.Dump();
+		Assert.Contains(screen, l => l.Contains("ダイヤでHPを回復しました"));
+		Assert.Contains(screen, l => l.Contains("text=\"41/41\""));
+		Assert.Contains(screen, l => l.Contains("text=\"90\""));
+		Assert.Equal(90, me.Gold);
+
+		me.SetAp(game.Server.World.Now, 5);
+		game.Send("load MainFarm");
+		game.Send("frames 150");
+		game.Tap(340, 30);
+		game.Send("frames 10");
+		game.Tap(779, 334);										// use an item
+		game.Send("frames 30");
+		game.TapOn("item_0000001");								// the drink in the list
+		game.Send("frames 20");
+		Assert.Contains(game.Dump(), l => l.Contains("HPを20回復"));
+		game.TapOn("button_022_0");								// yes
+		game.Send("frames 30");
+		screen = game.Dump();
+		Assert.Contains(screen, l => l.Contains("アイテムでHPを回復しました"));
+		Assert.Contains(screen, l => l.Contains("text=\"25/41\""));
+		Assert.Equal(1, me.Items[1]);
+		Assert.Equal(25, me.Ap(game.Server.World.Now));
+		Assert.Empty(game.Errors);
+	}
+
+	// BGM/SE off is written to its file at once; a changed farm-animation setting is written when
+	// the settings close, and the game starts again from Title.
+	[Fact]
+	public void SoundAndAnimationSettings()
+	{
+		using var game = new GameRun();
+		QuietFarm(game, "Yui");
+		OpenSettings(game);
+		game.Tap(732, 569);										// BGM/SE: off
+		game.Send("frames 5");
+		Assert.Contains(game.Dump(), l => l.Contains("button_088_0"));
+		Assert.Contains("<bgmFlag>false</bgmFlag>", File.ReadAllText(Path.Combine(game.DataDir, "bgmSeSetting")));
+		game.Tap(732, 563);										// animations: off
+		game.Send("frames 5");
+		game.TapOn("button_193_0");								// close
+		Assert.True(game.Until("scene Title"));
+		Assert.Contains("<animationFlag>0</animationFlag>", File.ReadAllText(Path.Combine(game.DataDir, "farmAnimationSetting")));
+	}
+
+	static void OpenSettings(GameRun game)
+	{
+		game.TapOn("button_085_0");								// the menu
+		game.Send("frames 10");
+		game.TapOn("button_247_0");								// settings
+		game.Send("frames 20");
+	}
+}
