@@ -212,8 +212,7 @@ public static class UserApi
 		int err = StartApi.NameError(name);
 		if (err != 0) return Ctx.R(Codes.NAME_BAD, "name_error", err);
 		if (name == x.Me.Name) return Ctx.R(Codes.NAME_TAKEN, "name", name);
-		var other = x.W.ByName(name);
-		if (other != null && other != x.Me) return Ctx.R(Codes.NAME_BAD, "name_error", Codes.NAME_ERR_NG);
+		// the name may be another player's too (ChangeConfirmName says so)
 		x.Me.Name = name;
 		return Ctx.R(Codes.OK, "name", name);
 	}

@@ -104,6 +104,36 @@ public class MenuSettingsTests
 		Assert.Contains("<animationFlag>0</animationFlag>", File.ReadAllText(Path.Combine(game.DataDir, "farmAnimationSetting")));
 	}
 
+	// An empty name and a name with an NG word each give the code's message once; another
+	// player's name is taken (ChangeConfirmName tells the player names may be shared).
+	[Fact]
+	public void ChangeName()
+	{
+		using var game = new GameRun();
+		var me = QuietFarm(game, "Saki");
+		string other = game.Server.World.Players.Values.First(p => p.Registered && p != me).Name;
+		OpenSettings(game);
+		game.Tap(732, 550);										// change name
+		game.Send("frames 10");
+		game.TapOn("button_rename_001_0");						// nothing typed
+		game.Send("frames 10");
+		Assert.Single(game.Dump(), l => l.Contains("名前が入力されていません"));
+		game.Tap(390, 257);										// the new-name field
+		game.Send("type ばかもの");
+		game.TapOn("button_rename_001_0");
+		game.Send("frames 20");
+		Assert.Single(game.Dump(), l => l.Contains("NGワードが含まれて"));
+		game.TapOn("button_193_0");								// close the message
+		game.Send("frames 10");
+		game.Tap(390, 257);
+		game.Send("type " + other);
+		game.TapOn("button_rename_001_0");
+		game.Send("frames 20");
+		Assert.Single(game.Dump(), l => l.Contains("名前を変更しました"));
+		Assert.Equal(other, me.Name);
+		Assert.Equal(new[] { 2, 0 }, game.Server.Log.Where(c => c.Api == "user.change_name").Select(c => c.ResCode));
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		game.TapOn("button_085_0");								// the menu
