@@ -430,11 +430,12 @@ public class CommonFunc {
 		debugLog("changeScene:" + sceneName);
 		if (loadFlag) {
 			AppManager manager = findAppManager();
+			// the mask and the indicator (the next scene hides them: TitleBase UpdateMsk, *Base Start);
+			// loadAndServerObj's backing would keep taking taps on a scene that never hides it (Title)
 			if (manager != null && manager.GUI != null) {
-				manager.loadAndServerObjActive(true);
-			} else {
-				loadScreenIndicator(true, IndicatorColorKind.White);
+				manager.loadMaskActive(true);
 			}
+			loadScreenIndicator(true, IndicatorColorKind.White);
 		}
 		if (viewFlag && GameObject.Find(LOADING_VIEW_NAME) == null) {
 			GameObject view = new GameObject(LOADING_VIEW_NAME);

@@ -134,6 +134,71 @@ public class MenuSettingsTests
 		Assert.Equal(new[] { 2, 0 }, game.Server.Log.Where(c => c.Api == "user.change_name").Select(c => c.ResCode));
 	}
 
+	// A take-over code: showing it before one is issued, issuing and showing it, this device's own
+	// code and a wrong code each give the code's message once; then another install enters it,
+	// its files go, Title comes back, and its start logs in as the adopted player.
+	[Fact]
+	public void TakeOverCodeIssuedAndEnteredOnAnotherInstall()
+	{
+		using var first = new GameRun();
+		var aoi = QuietFarm(first, "Aoi");
+		OpenSettings(first);
+		first.Tap(568, 533);									// show the code
+		first.Send("frames 20");
+		Assert.Single(first.Dump(), l => l.Contains("コードがまだ発行さ"));
+		first.TapOn("button_193_0");							// close the message
+		first.Send("frames 10");
+		first.Tap(404, 533);									// issue a code
+		first.Send("frames 10");
+		first.TapOn("button_195_0");							// yes
+		first.Send("frames 20");
+		var screen = first.Dump();
+		Assert.Contains(screen, l => l.Contains("text=\"" + aoi.TransferCode + "\""));
+		Assert.Contains(screen, l => l.Contains("text=\"" + aoi.Id + "\""));
+		first.TapOn("button_193_0");							// close
+		first.Send("frames 10");
+		first.Tap(732, 533);									// enter a code
+		first.Send("frames 10");
+		EnterCode(first, aoi.Id, aoi.TransferCode);				// this device's own code
+		Assert.Single(first.Dump(), l => l.Contains("引き継ぎ元と同じ"));
+		first.TapOn("button_193_0");
+		first.Send("frames 10");
+		first.Tap(390, 320);
+		first.Send("type XXXXXXXX");
+		first.Tap(703, 124);
+		first.Send("frames 20");
+		Assert.Single(first.Dump(), l => l.Contains("データの引き継ぎに"));
+		first.Quit();
+
+		using var second = new GameRun(first.Server);
+		var bea = QuietFarm(second, "Bea");
+		File.WriteAllText(Path.Combine(second.DataDir, "popupData"), "");
+		OpenSettings(second);
+		second.Tap(732, 533);									// enter a code
+		second.Send("frames 10");
+		EnterCode(second, aoi.Id, aoi.TransferCode);
+		second.TapOn("button_193_0");							// the take-over is done: to Title
+		Assert.True(second.Until("scene Title"));
+		Assert.False(File.Exists(Path.Combine(second.DataDir, "popupData")));
+		second.Send("frames 10");
+		second.TapOn("button_179_0");							// start
+		Assert.True(second.Until("scene MainFarm"));
+		second.Send("frames 60");
+		Assert.StartsWith("moved-", bea.Uuid);
+		Assert.Equal(aoi.Uuid, first.Server.Log.Last(c => c.Api == "user.mypage").Uuid);
+		Assert.Equal(new[] { 2, 1, 0 }, first.Server.Log.Where(c => c.Api == "transfer").Select(c => c.ResCode));
+	}
+
+	static void EnterCode(GameRun game, int id, string code)
+	{
+		game.Tap(390, 432);										// the id field
+		game.Send("type " + id);
+		game.Tap(390, 320);										// the code field
+		game.Send("type " + code);
+		game.Tap(703, 124);										// yes
+		game.Send("frames 20");
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		game.TapOn("button_085_0");								// the menu
