@@ -427,6 +427,14 @@ public class CommonFunc {
 	//loadFlag：ロード用オブジェクト(マスク・インジケータ)を出す
 	//viewFlag：ロード画面(Loading)を出す。次のシーンがdestroyLoadingViewで消す
 	public void changeScene(string sceneName, bool loadFlag = true, bool viewFlag = true) {
+		// 婚活(Friend)の前に: 残ったチュートリアル(m_tutoKinds)はTutorial、婚活制限中(restriction 1)はMarriageError
+		if (sceneName == "Friend") {
+			if (AppFunc.Instance().getGameData().m_tutoKinds.Exists(k => k != TutorialKind.Tuto_None)) {
+				sceneName = "Tutorial";
+			} else if (checkRestriction(1)) {
+				sceneName = "MarriageError";
+			}
+		}
 		debugLog("changeScene:" + sceneName);
 		if (loadFlag) {
 			AppManager manager = findAppManager();

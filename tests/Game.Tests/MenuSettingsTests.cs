@@ -199,6 +199,62 @@ public class MenuSettingsTests
 		game.Send("frames 20");
 	}
 
+	// A pending tutorial (the mypage reply's task) turns the way to the restaurant into the
+	// Tutorial scene, which starts the first pending kind.
+	[Fact]
+	public void PendingTutorialOpensTheTutorialScene()
+	{
+		using var game = new GameRun();
+		QuietFarm(game, "Emi", p => p.Tasks.Add(0));
+		game.TapOn("button_085_0");								// the menu
+		game.Send("frames 10");
+		game.TapOn("button_145_0");								// the restaurant
+		Assert.True(game.Until("scene Tutorial"));
+		game.Send("frames 60");
+		Assert.Contains(game.Dump(), l => l.Contains("まず、友達候補ボタンを押して"));
+		Assert.Empty(game.Errors);
+	}
+
+	// While matchmaking is locked (restriction bit 1) the restaurant shows MarriageError, whose
+	// buttons lead to the farm, the room and the board.
+	[Fact]
+	public void LockedMatchmakingShowsMarriageError()
+	{
+		using var game = new GameRun();
+		QuietFarm(game, "Kana", p => p.Restriction = true);
+		game.TapOn("button_085_0");
+		game.Send("frames 10");
+		game.TapOn("button_145_0");
+		Assert.True(game.Until("scene MarriageError"));
+		game.Send("frames 10");
+		Assert.Contains(game.Dump(), l => l.Contains("婚活はまだできません"));
+		foreach (var (button, scene) in new[] { ("button_096_0", "MainFarm"), ("button_097_0", "myHome"), ("button_314_0", "BBS") }) {
+			game.Send("load MarriageError");
+			game.Send("frames 10");
+			game.TapOn(button);
+			Assert.True(game.Until("scene " + scene), button);
+		}
+	}
+
+	// Debug and SandBox are loaded by name (nothing in the code loads them): the debug screen asks
+	// debug.get_status (DebugMain.setList builds no rows: src has no row code); the sandbox's tap
+	// area goes back to Title.
+	[Fact]
+	public void DebugListAndSandBox()
+	{
+		using var game = new GameRun();
+		QuietFarm(game, "Nao");
+		game.Send("load Debug");
+		game.Send("frames 30");
+		var me = game.Server.World.Players.Values.Single(p => p.Name == "Nao");
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"Nao\\n" + me.Id + "\""));	// the debug screen's header
+		Assert.Contains(game.Server.Log, c => c.Api == "debug.get_status" && c.ResCode == 0);
+		game.Send("load SandBox");
+		game.Send("frames 10");
+		game.Tap(568, 320);
+		Assert.True(game.Until("scene Title"));
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		game.TapOn("button_085_0");								// the menu
