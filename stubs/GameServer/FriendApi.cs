@@ -73,13 +73,18 @@ public static class FriendApi
 		var me = x.Me;
 		var c = w.CoupleOf(me);
 		var friends = me.Friends.Select(w.ById).Where(p => p != null).ToList();
+		// sort = FriendSortCategoryBKind (0 last login, 1 friendship, 2 order of becoming friends, 3 farm
+		// level, 4 konkatsu level); sex and married (FriendSortCategoryAKind) narrow the list
 		int sort = x.Int("sort");
 		friends = sort switch {
-			1 => friends.OrderByDescending(p => p.Level).ToList(),
-			2 => friends.OrderByDescending(p => p.FriendshipWith(me.Id)).ToList(),
-			3 => friends.OrderBy(p => p.Name, StringComparer.Ordinal).ToList(),
+			1 => friends.OrderByDescending(p => p.FriendshipWith(me.Id)).ToList(),
+			2 => friends,
+			3 => friends.OrderByDescending(p => p.Level).ToList(),
+			4 => friends.OrderByDescending(p => p.KLevel).ToList(),
 			_ => friends.OrderByDescending(p => p.LastLogin).ToList(),
 		};
+		if (x.Has("sex")) friends = friends.Where(p => p.Sex == x.Int("sex")).ToList();
+		if (x.Has("married")) friends = friends.Where(p => (w.CoupleOf(p) != null) == (x.Int("married") == 1)).ToList();
 		if (c != null) { var sp = friends.FirstOrDefault(p => p.Id == c.Other(me.Id)); if (sp != null) { friends.Remove(sp); friends.Insert(0, sp); } }
 		friends.Insert(0, me);
 		var pg = x.Page(friends);
@@ -90,7 +95,7 @@ public static class FriendApi
 		r["user_param"] = View.UserParam(w, me);
 		r["friends"] = View.Summaries(w, me, pg.Items);
 		r["next_friend_space"] = me.FriendSpaceGrade >= SPACE_MAX_GRADE ? null : new Dictionary<string, object> {
-			["grade"] = me.FriendSpaceGrade + 1, ["cap"] = 5, ["price"] = SPACE_PRICE };
+			["grade"] = me.FriendSpaceGrade + 1, ["cap"] = me.FriendCap + 5, ["price"] = SPACE_PRICE };   // cap: the total after buying
 		// wedding: my own (not attended yet), else a friend's of the last 7 days that I have not blessed
 		if (c != null && !c.WeddingAttended.Contains(me.Id)) r["wedding"] = Wedding(w, c);
 		else {
@@ -528,7 +533,7 @@ public static class FriendApi
 				int slot = kind == Master.KIND_CROP ? 0 : kind - Master.KIND_CROP_B + 1;
 				if (me.CropRow(id)[slot] < 1) return Ctx.R(Codes.PRESENT_NOT_OWNED);
 				me.CropRow(id)[slot]--;
-				friendship = c.Friendship * (slot + 1);
+				friendship = (int)(c.Friendship * Master.CropRate[slot]);
 				name = c.Name;
 				break;
 			}

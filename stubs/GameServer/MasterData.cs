@@ -188,13 +188,17 @@ public static class Master
 		return t;
 	}
 
+	/// <summary>CROP_RATE_SEED, _B_RANK, _A_RANK, _S_RANK: the game gives a crop present's friendship as the
+	/// crop's friendship times the rate of its rank (FriendPresentConfirm).</summary>
+	public static readonly double[] CropRate = { 0.3, 0.6, 0.3, 0.1 };
+
 	/// <summary>data.get_const "const": the keys AppGameData.setConstData reads.</summary>
 	public static Dictionary<string, object> Const() => new() {
 		["PLAYER_MAX_LEVEL"] = 999, ["PLAYER_MAX_STR"] = 999, ["PLAYER_MAX_INT"] = 999,
 		["FARM_COST_PLOW"] = World.FARM_COST, ["FARM_COST_SEED"] = World.FARM_COST, ["FARM_COST_WATER"] = World.FARM_COST,
 		["FARM_COST_RID_WARM"] = World.FARM_COST, ["FARM_COST_REPEL_BIRD"] = World.FARM_COST, ["FARM_COST_HARVEST"] = World.FARM_COST,
 		["FARM_SNOW_COST_RATE"] = 1.5, ["FARM_WATER_ADD_WATER"] = 3600, ["FARM_MAX_WATER"] = 3600,
-		["CROP_RATE_SEED"] = 0.3, ["CROP_RATE_B_RANK"] = 0.6, ["CROP_RATE_A_RANK"] = 0.3, ["CROP_RATE_S_RANK"] = 0.1,
+		["CROP_RATE_SEED"] = CropRate[0], ["CROP_RATE_B_RANK"] = CropRate[1], ["CROP_RATE_A_RANK"] = CropRate[2], ["CROP_RATE_S_RANK"] = CropRate[3],
 		["HOUSE_ADDITIONAL_ITEM_CAPACITY_PER_STEP"] = World.ADD_WAREHOUSE_NUM, ["HOUSE_ADDITIONAL_FARM_FIELD_PER_STEP"] = World.ADD_FIELD_NUM,
 		["HOUSE_EXTEND_ITEM_CAPACITY_COST"] = World.HOUSE_EXTEND_COST, ["HOUSE_EXTEND_FARM_FIELD_COST"] = World.HOUSE_EXTEND_COST,
 		["HOUSE_EXTEND_ITEM_CAPACITY_REQUIRED_LEVEL_PER_STEP"] = World.HOUSE_LEVEL_PER_STEP, ["HOUSE_EXTEND_FARM_FIELD_REQUIRED_LEVEL_PER_STEP"] = World.HOUSE_LEVEL_PER_STEP,

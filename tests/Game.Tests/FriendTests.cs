@@ -178,4 +178,156 @@ public class FriendTests
 		Assert.Single(game.Server.Log, c => c.Api == "friend.request" && c.ResCode == Codes.FREQ_FRIEND);
 		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == me.Id);
 	}
+
+	// Another player who has been through the entry, for friends beyond the seeded ones.
+	static Player Extra(World w, string name, int sex)
+	{
+		var p = w.NewPlayer(null);
+		p.Name = name;
+		p.Sex = sex;
+		p.Wear = Master.InitialWear(sex);
+		w.StartPlayer(p);
+		return p;
+	}
+	static bool Row(GameRun game, string name) => game.Dump().Any(l => l.Contains("text=\"" + name + "\""));
+
+	[Fact]
+	public void ListsFriendsByPagesAndSortsThem()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Saki", (w, me) => {
+			for (int i = 1; i <= 11; i++) {
+				var f = Extra(w, "F" + i.ToString("00"), 1);
+				f.LastLogin = w.Now.AddMinutes(-i);		// F01 came last
+				w.MakeFriends(me, f, i);				// F11 is the closest
+			}
+		});
+		Assert.True(Shows(game, "(11 / 20人)"));
+		Assert.True(Shows(game, "1 / 2"));
+		Assert.True(Row(game, "F01"));
+		Assert.False(Row(game, "F11"));
+		game.TapOn("button_260_0");						// next page
+		game.Send("frames 60");
+		Assert.True(Shows(game, "2 / 2"), string.Join("\n", game.Dump()));
+		Assert.True(Row(game, "F10") && Row(game, "F11"));
+		Assert.False(Row(game, "F01"));
+
+		game.TapOn("button_258_0");						// sort
+		game.Send("frames 30");
+		game.TapOn("button_283_0");						// by friendship
+		game.TapOn("button_296_0");						// sort
+		game.Send("frames 60");
+		Assert.True(Shows(game, "好感度が高い順"));
+		Assert.True(Row(game, "F11"));
+		Assert.False(Row(game, "F01"));
+		Assert.Equal(3, game.Server.Log.Count(c => c.Api == "friend.list" && c.ResCode == 0));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void AFullListStopsARequestAndMoreSlotsAreBought()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Nana", (w, me) => {
+			for (int i = 1; i <= 20; i++) {
+				var f = Extra(w, "G" + i.ToString("00"), 0);
+				f.LastLogin = w.Now.AddDays(-100);
+				w.MakeFriends(me, f);
+			}
+		});
+		var me = Me(game, "Nana");
+		var taro = Seeded(game, Seed.TARO);
+		Assert.True(Shows(game, "(20 / 20人)"));
+
+		game.TapOn("button_262_0");						// look for partners
+		game.Send("frames 60");
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_312_0");						// ask to be friends
+		game.Send("frames 5");
+		Assert.Equal(1, Count(game, "自分の友達数が上限に達しています"));
+		Assert.DoesNotContain(game.Server.Log, c => c.Api == "friend.request");
+		game.TapOn("button_193_0");						// close
+		game.Send("frames 30");
+		game.TapOn("button_295_0");						// back to the list
+		game.Send("frames 60");
+		game.TapOn("button_261_0");						// more friend slots
+		game.Send("frames 30");
+		Assert.True(Shows(game, "友達リストの5枠を購入しますか?"));
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.True(Shows(game, "(20 / 25人)"));
+		Assert.Equal(1, me.FriendSpaceGrade);
+		Assert.Equal(100 - FriendApi.SPACE_PRICE, me.Gold);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void SendsAFriendAPresent()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Hina", (w, me) => w.MakeFriends(me, w.ByName(Seed.HANAKO)));
+		var me = Me(game, "Hina");
+		var hanako = Seeded(game, Seed.HANAKO);
+
+		game.TapOn("avatar/s/" + hanako.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_270_0");						// a present
+		game.Send("frames 60");
+		Assert.True(Shows(game, "はなこさんに何を贈りますか？"));
+		game.TapOn("crop_0000002_0");					// tomato seeds
+		game.Send("frames 20");
+		Assert.True(Shows(game, "好感度が 1 あがります"));
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.True(Shows(game, "はなこさんにプレゼントを贈りました"));
+		Assert.Equal(4, me.CropRow(2)[0]);
+		Assert.Contains(hanako.Gifts, g => g.Sender == me.Id && g.Kind == Master.KIND_CROP && g.ItemId == 2);
+		Assert.Equal(1, me.FriendshipWith(hanako.Id));
+		Assert.Equal(1, hanako.FriendshipWith(me.Id));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void RemovesAFriendFromTheProfile()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Emi", (w, me) => w.MakeFriends(me, w.ByName(Seed.HANAKO)));
+		var me = Me(game, "Emi");
+		var hanako = Seeded(game, Seed.HANAKO);
+
+		game.TapOn("avatar/s/" + hanako.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_271_0");						// profile
+		Assert.True(game.Until("scene myHome"));
+		game.Send("frames 60");
+		game.TapOn("button_317_0");						// no longer friends
+		game.Send("frames 20");
+		Assert.True(Shows(game, "はなこさんと友達を辞めて、友達リストから削除します"));
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.DoesNotContain(hanako.Id, me.Friends);
+		Assert.DoesNotContain(me.Id, hanako.Friends);
+		Assert.Contains(game.Server.Log, c => c.Api == "friend.leave" && c.ResCode == 0);
+		Assert.Empty(game.Errors);
+	}
+
+	[Theory]
+	[InlineData("button_267_0", "MainFarm")]			// help on the friend's farm
+	[InlineData("button_268_0", "BBS")]					// the friend's board
+	[InlineData("button_271_0", "myHome")]				// the friend's profile
+	public void OpensAFriendsFarmBoardOrProfile(string button, string scene)
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Kana", (w, me) => w.MakeFriends(me, w.ByName(Seed.HANAKO)));
+		var hanako = Seeded(game, Seed.HANAKO);
+
+		game.TapOn("avatar/s/" + hanako.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn(button);
+		Assert.True(game.Until("scene " + scene));
+		game.Send("frames 90");
+		Assert.True(Shows(game, Seed.HANAKO));
+		Assert.Empty(game.Errors);
+	}
 }
