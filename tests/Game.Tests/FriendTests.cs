@@ -330,4 +330,68 @@ public class FriendTests
 		Assert.True(Shows(game, Seed.HANAKO));
 		Assert.Empty(game.Errors);
 	}
+
+	static int Call(GameRun game, string api, Player who, params (string, string)[] args) =>
+		Convert.ToInt32(game.Server.Call(api, who.Uuid, args)["res_code"]);
+
+	[Fact]
+	public void ProposesThenWithdrawsTheProposal()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Miki", (w, me) => {
+			w.MakeFriends(me, w.ByName(Seed.TARO), 10);
+			me.AdviceChecked.Add(w.ByName(Seed.TARO).Id);
+		});
+		var me = Me(game, "Miki");
+		var taro = Seeded(game, Seed.TARO);
+		var w = game.Server.World;
+
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_269_0");						// propose
+		game.Send("frames 20");
+		Assert.True(Shows(game, "プロポーズしますか？"));
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 30");
+		Assert.Contains(w.Proposals, p => p.From == me.Id && p.To == taro.Id && p.Status == 1);
+		Assert.Single((System.Collections.IList)game.Server.Call("friend.proposal_list", taro.Uuid)["recv"]);
+		// the engagement show plays and ends by itself, back to the list
+		game.Send("frames 300");
+		Assert.Contains(game.Server.Log, c => c.Api == "friend.list" && c.Uuid == me.Uuid && c.ResCode == 0);
+		Assert.True(Row(game, Seed.TARO));
+
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_294_0");						// withdraw the proposal
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.DoesNotContain(w.Proposals, p => p.From == me.Id);
+		Assert.Empty((System.Collections.IList)game.Server.Call("friend.proposal_list", taro.Uuid)["recv"]);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void ProposingWhileEngagedGivesTheCodesMessageOnce()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Aya", (w, me) => {
+			var sho = Extra(w, "Sho", 0);
+			w.MakeFriends(me, sho, 10);
+			w.MakeFriends(me, w.ByName(Seed.TARO), 10);
+			w.Proposals.Add(new Proposal { From = me.Id, To = sho.Id, Expiry = w.Now.AddDays(1) });
+			me.AdviceChecked.Add(sho.Id);
+			me.AdviceChecked.Add(w.ByName(Seed.TARO).Id);
+		});
+		var taro = Seeded(game, Seed.TARO);
+
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_269_0");						// propose to たろう as well
+		game.Send("frames 20");
+		game.TapOn("button_022_0");
+		game.Send("frames 30");
+		Assert.Equal(1, Count(game, "あなたはすでにプロポーズをしています"));
+		Assert.DoesNotContain(game.Server.World.Proposals, p => p.To == taro.Id);
+	}
 }
