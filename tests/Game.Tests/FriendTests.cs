@@ -394,4 +394,81 @@ public class FriendTests
 		Assert.Equal(1, Count(game, "あなたはすでにプロポーズをしています"));
 		Assert.DoesNotContain(game.Server.World.Proposals, p => p.To == taro.Id);
 	}
+
+	// たろう, a close friend, has asked the new player to marry him.
+	static void ProposedToBy(World w, Player me, string name)
+	{
+		var him = w.ByName(name);
+		w.MakeFriends(me, him, 10);
+		me.AdviceChecked.Add(him.Id);
+		w.Proposals.Add(new Proposal { From = him.Id, To = me.Id, Expiry = w.Now.AddDays(1) });
+	}
+
+	[Fact]
+	public void SaysYesWatchesTheEngagementAndSharesIt()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Chie", (w, me) => ProposedToBy(w, me, Seed.TARO));
+		var me = Me(game, "Chie");
+		var taro = Seeded(game, Seed.TARO);
+		var w = game.Server.World;
+
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_293_0");						// answer the proposal
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 30");
+		Assert.Contains(game.Server.Log, l => l.Api == "friend.reply_proposal" && l.ResCode == 0);
+		var c = w.CoupleOf(me);
+		Assert.NotNull(c);
+		Assert.Same(c, w.CoupleOf(taro));
+		Assert.DoesNotContain(w.Proposals, p => p.From == taro.Id && p.To == me.Id);
+		game.Send("frames 600");							// the engagement
+		game.TapOn("button_295_0");
+		game.Send("frames 30");
+		var shared = game.Send("tapon button_252");			// share it
+		Assert.Contains(shared, l => l.StartsWith("SNS ") && l.Contains("たろうさんと結婚したよ！"));
+		game.TapOn("button_193_0");
+		Assert.True(game.Until("scene Friend"));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void SaysNoListsProposalsAndClosesOneThatEnded()
+	{
+		Player sho = null;
+		using var first = new GameRun();
+		using var game = Open(first, "Ran", (w, me) => {
+			ProposedToBy(w, me, Seed.TARO);
+			sho = Extra(w, "Sho", 0);
+			w.MakeFriends(me, sho, 10);
+			me.AdviceChecked.Add(sho.Id);
+			w.Proposals.Add(new Proposal { From = me.Id, To = sho.Id, Status = 3, Expiry = w.Now.AddDays(1) });	// Sho said no
+		});
+		var me = Me(game, "Ran");
+		var taro = Seeded(game, Seed.TARO);
+		var w = game.Server.World;
+
+		game.TapOn("avatar/s/" + taro.Id + ".png");
+		game.Send("frames 20");
+		game.TapOn("button_293_0");						// answer the proposal
+		game.Send("frames 20");
+		game.TapOn("button_031_0");						// no
+		game.Send("frames 60");
+		Assert.Contains(w.Proposals, p => p.From == taro.Id && p.To == me.Id && p.Status == 3);
+		Assert.Null(w.CoupleOf(me));
+		var his = (IDictionary<string, object>)game.Server.Call("friend.list", taro.Uuid)["send_proposal"];
+		Assert.Equal(3, Convert.ToInt32(his["status"]));
+
+		game.TapOn("button_289_0");						// proposals
+		game.Send("frames 60");
+		Assert.True(Row(game, "Sho"));
+		game.TapOn("avatar/s/" + sho.Id + ".png");		// the one Sho turned down
+		game.Send("frames 60");
+		Assert.True(Shows(game, "プロポーズが断られました……"));
+		Assert.DoesNotContain(w.Proposals, p => p.From == me.Id);
+		Assert.Contains(game.Server.Log, l => l.Api == "friend.close_proposal" && l.ResCode == 0);
+		Assert.Empty(game.Errors);
+	}
 }
