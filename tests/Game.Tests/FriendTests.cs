@@ -471,4 +471,152 @@ public class FriendTests
 		Assert.Contains(game.Server.Log, l => l.Api == "friend.close_proposal" && l.ResCode == 0);
 		Assert.Empty(game.Errors);
 	}
+
+	[Fact]
+	public void AttendsTheirOwnWedding()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Mao", (w, me) => {
+			var taro = w.ByName(Seed.TARO);
+			w.MakeFriends(me, taro, 10);
+			w.Marry(taro, me).WeddingAttended.Add(taro.Id);		// たろう said yes to her proposal
+			taro.LastLogin = w.Now;								// (not a neglecting spouse)
+		});
+		var me = Me(game, "Mao");
+		var taro = Seeded(game, Seed.TARO);
+		var c = game.Server.World.CoupleOf(me);
+
+		// the list sees the wedding not attended yet and goes to it by itself
+		Assert.Contains(me.Id, c.WeddingAttended);
+		Assert.Contains(taro.Id, c.WeddingAttended);
+		Assert.Contains(game.Server.Log, l => l.Api == "friend.attend_wedding" && l.Uuid == me.Uuid && l.ResCode == 0);
+		game.Send("frames 600");							// the ceremony
+		game.TapOn("button_295_0");
+		game.Send("frames 30");
+		Assert.True(Shows(game, "たろうさんと結婚できたことをみんなに自慢しましょう！"));
+		game.TapOn("button_193_0");
+		Assert.True(game.Until("scene Friend"));
+		game.Send("frames 60");
+		Assert.Single(game.Server.Log, l => l.Api == "friend.attend_wedding");
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void BlessesAFriendsWedding()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Sae", (w, me) => {
+			w.MakeFriends(me, w.ByName(Seed.SAKURA), 10);
+			w.CoupleOf(w.ByName(Seed.SAKURA)).Married = w.Now.AddDays(-1);
+		});
+		var me = Me(game, "Sae");
+		var sakura = Seeded(game, Seed.SAKURA);
+		var c = game.Server.World.CoupleOf(sakura);
+
+		Assert.True(Shows(game, Seed.KENTA));				// the blessing asks about けんた and さくら's wedding
+		game.TapOn("button_022_0");						// clap
+		game.Send("frames 30");
+		Assert.True(Shows(game, "拍手して2人の前途を祝福しました！"));
+		Assert.Equal(1, c.Bless[me.Id]);
+		Assert.Equal(15, me.FriendshipWith(sakura.Id));
+		Assert.Equal(15, sakura.FriendshipWith(me.Id));
+		Assert.Contains(c.History, h => h.UserId == me.Id);
+		Assert.Empty(game.Errors);
+	}
+
+	// The new player married to たろう, the wedding behind them.
+	static void MarriedTo(World w, Player me, string name)
+	{
+		var him = w.ByName(name);
+		w.MakeFriends(me, him, 10);
+		var c = w.Marry(him, me);
+		c.WeddingAttended.Add(him.Id);
+		c.WeddingAttended.Add(me.Id);
+		him.LastLogin = w.Now;
+	}
+
+	[Fact]
+	public void AsksForADivorceThenCancelsIt()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Kei", (w, me) => MarriedTo(w, me, Seed.TARO));
+		var me = Me(game, "Kei");
+		var taro = Seeded(game, Seed.TARO);
+		var c = game.Server.World.CoupleOf(me);
+		int DivorceAsker() => Convert.ToInt32(((IDictionary<string, object>)game.Server.Call("friend.list", taro.Uuid)["status"])["divorce_user_id"]);
+
+		game.TapOn("button_298_0");						// ask for a divorce
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.Equal(me.Id, c.DivorceBy);
+		Assert.Equal(me.Id, DivorceAsker());				// たろう sees her request
+		Assert.False(c.Ended);
+
+		game.TapOn("button_304_0");						// take the request back
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// yes
+		game.Send("frames 60");
+		Assert.Equal(-1, c.DivorceBy);
+		Assert.Equal(-1, DivorceAsker());
+		Assert.Contains(game.Dump(), l => l.Contains("button_298_0"));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void AcceptsAPartnersDivorceAndAcknowledgesIt()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Rui", (w, me) => {
+			MarriedTo(w, me, Seed.TARO);
+			var c = w.CoupleOf(me);
+			c.DivorceBy = w.ByName(Seed.TARO).Id;					// たろう has asked for a divorce
+			c.DivorceDttm = w.Now.AddDays(FriendApi.DIVORCE_DAYS);
+		});
+		var me = Me(game, "Rui");
+		var taro = Seeded(game, Seed.TARO);
+		var w = game.Server.World;
+		var c = w.CoupleOf(me);
+		long money = me.Money;
+
+		game.TapOn("button_303_0");						// his request
+		game.Send("frames 20");
+		game.TapOn("button_022_0");						// agree
+		game.Send("frames 60");
+		Assert.True(c.Ended);
+		Assert.Null(w.CoupleOf(me));
+		Assert.Null(w.CoupleOf(taro));
+		Assert.Equal(c.Idx, taro.DivorceToConfirm);		// his side waits for him
+		Assert.Equal(c.Idx, me.DivorceToConfirm);
+		Assert.True(game.Until("scene Friend"));
+		game.Send("frames 60");
+		Assert.True(Shows(game, Seed.TARO));				// the divorce told
+		game.TapOn("button_193_0");
+		game.Send("frames 30");
+		Assert.True(Shows(game, "離婚してしまったことをみんなに報告する？"));
+		Assert.Contains(game.Send("tapon button_252"), l => l.StartsWith("SNS "));
+		game.TapOn("button_193_0");						// done: the divorce acknowledged
+		game.Send("frames 60");
+		Assert.Equal(-1, me.DivorceToConfirm);
+		Assert.Equal(money + 500, me.Money);
+		Assert.Contains(game.Server.Log, l => l.Api == "couple.confirm_divorce" && l.ResCode == 0);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void AcknowledgesTheAdviceAboutAPartner()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Noa", (w, me) => w.MakeFriends(me, w.ByName(Seed.TARO), 10));
+		var me = Me(game, "Noa");
+		var taro = Seeded(game, Seed.TARO);
+
+		Assert.True(Shows(game, "たろうさんとずいぶん仲がいいね！そろそろプロポーズとか！？"));
+		game.TapOn("button_118_0");
+		game.Send("frames 30");
+		Assert.Contains(taro.Id, me.AdviceChecked);
+		Assert.False(Shows(game, "そろそろプロポーズとか"));
+		Assert.Null(game.Server.Call("friend.list", me.Uuid).GetValueOrDefault("advice"));
+		Assert.Empty(game.Errors);
+	}
 }
