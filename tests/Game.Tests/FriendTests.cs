@@ -619,4 +619,20 @@ public class FriendTests
 		Assert.Null(game.Server.Call("friend.list", me.Uuid).GetValueOrDefault("advice"));
 		Assert.Empty(game.Errors);
 	}
+
+	[Fact]
+	public void WithoutDiamondsMoreSlotsLeadToTheShop()
+	{
+		using var first = new GameRun();
+		using var game = Open(first, "Ako", (w, me) => me.Gold = FriendApi.SPACE_PRICE - 1);
+		var me = Me(game, "Ako");
+
+		game.TapOn("button_261_0");						// more friend slots
+		game.Send("frames 30");
+		Assert.True(Shows(game, "ダイヤが足りません、ダイヤを購入しますか？"));
+		game.TapOn("button_022_0");						// to the shop
+		Assert.True(game.Until("scene Shop"));
+		Assert.DoesNotContain(game.Server.Log, l => l.Api == "friend.upgrade_space");
+		Assert.Equal(0, me.FriendSpaceGrade);
+	}
 }
