@@ -196,7 +196,7 @@ public class Couple
 public class Proposal
 {
 	public int From, To;
-	public int Status = 1;      // 1 pending, 3 accepted, 4 refused
+	public int Status = 1;      // 1 pending, 3 refused, 4 expired
 	public DateTime Expiry;
 	public bool Closed;
 	public bool ItemsGiven;
