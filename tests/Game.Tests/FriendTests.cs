@@ -61,11 +61,13 @@ public class FriendTests
 		Assert.Contains(hanako.Id, me.Friends);
 		Assert.Contains(me.Id, hanako.Friends);
 		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.To == me.Id);
+		game.TapOn("button_295_0");						// back to the list
+		game.Send("frames 60");
+		Assert.True(Shows(game, "(1 / 20人)"));
+		Assert.True(Row(game, Seed.HANAKO));
 		Assert.Empty(game.Errors);
 	}
 
-	static void Ask(GameRun game, Player from, Player to) =>
-		Assert.Equal(0, Convert.ToInt32(game.Server.Call("friend.request", from.Uuid, ("tuid", to.Id.ToString()))["res_code"]));
 	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	[Fact]
