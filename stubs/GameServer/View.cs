@@ -175,8 +175,9 @@ public static class View
 		["last_dttm"] = Ctx.Dt(p.Gifts.Count > 0 ? p.Gifts.Max(g => g.Expiry).AddDays(-30) : new DateTime(1970, 1, 1)),
 	};
 
+	/// <summary>A gift box row (setGift); the game's own gifts carry sender -1, which opens no thank-you window.</summary>
 	public static Dictionary<string, object> Gift(Gift g) => new() {
-		["idx"] = g.Idx, ["sender_user_id"] = g.Sender, ["item_kind"] = g.Kind, ["item_id"] = g.ItemId, ["item_num"] = g.Num,
+		["idx"] = g.Idx, ["sender_user_id"] = g.Sender == 0 ? -1 : g.Sender, ["item_kind"] = g.Kind, ["item_id"] = g.ItemId, ["item_num"] = g.Num,
 		["text"] = g.Text, ["expiry_dttm"] = Ctx.Dt(g.Expiry),
 	};
 

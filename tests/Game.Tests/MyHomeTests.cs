@@ -30,7 +30,7 @@ public class MyHomeTests
 	}
 
 	// The farm's "my home" button opens the room.
-	static void ToRoom(GameRun game)
+	internal static void ToRoom(GameRun game)
 	{
 		game.TapOn("button_012_0");
 		Assert.True(game.Until("scene myHome"));
@@ -38,7 +38,7 @@ public class MyHomeTests
 	}
 
 	// How many things on screen hold the text (lines the game wrapped count as one text).
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
+	internal static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	[Fact]
 	public void RoomShowsTheForecastAndTakesASerialCode()
