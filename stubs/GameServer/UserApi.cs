@@ -123,7 +123,7 @@ public static class UserApi
 				if (o == null || o.Unsalable == 1) return Ctx.R(Codes.SELL_UNSALABLE);
 				if (me.Objects.GetValueOrDefault(id) < num) return Ctx.R(Codes.SELL_NOT_OWNED);
 				me.Objects[id] -= num;
-				price = (long)num * o.Value / 2;
+				price = (long)num * o.Value;			// the sale price the warehouse shows (myHomeWarehouseObject)
 				break;
 			}
 			case Master.KIND_AVATAR: {
@@ -132,7 +132,7 @@ public static class UserApi
 				int have = me.Avatars.GetValueOrDefault(id) - (me.Wear.Contains(id) ? 1 : 0);
 				if (have < num) return Ctx.R(Codes.SELL_NOT_OWNED);
 				me.Avatars[id] -= num;
-				price = (long)num * av.Value / 2;
+				price = (long)num * av.Value;		// the sale price the warehouse shows (myHomeWarehouseAvatar)
 				break;
 			}
 			case Master.KIND_ITEM: {
