@@ -19,6 +19,26 @@ public class MyHomeMoreTests
 
 	static GameServer.Player Seeded(GameRun game, string name) => game.Server.World.Players.Values.Single(p => p.Name == name);
 
+	// The shortest way to another player's profile: the short menu's restaurant (the friend list), the
+	// player's row, the profile button of the window that opens.
+	static void ToRestaurant(GameRun game)
+	{
+		game.TapOn("button_085_0");								// the short menu
+		game.Send("frames 10");
+		game.TapOn("button_145_0");								// the restaurant
+		Assert.True(game.Until("scene Friend"));
+		game.Send("frames 60");
+	}
+
+	static void ToProfile(GameRun game, GameServer.Player who)
+	{
+		game.TapOn("avatar/s/" + who.Id + ".png");
+		game.Send("frames 30");
+		game.TapOn("button_271_0");								// profile
+		Assert.True(game.Until("scene myHome"));
+		game.Send("frames 90");
+	}
+
 	[Fact]
 	public void GiftBoxGivesAFriendsGiftWithAThankYouThenAllTheRest()
 	{
@@ -121,6 +141,121 @@ public class MyHomeMoreTests
 			Assert.Equal(1, Count(game, "text=\"HPドリンクを使用しました\""));
 			Assert.Equal(2, me.Items[1]);
 			Assert.Equal(30, me.Ap(game.Server.World.Now));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void AFriendsProfileTakesOneLikeADayBlocksUnblocksAndClosesARefusedProposal()
+	{
+		var (first, game, me) = AtFarm("Mao");
+		using (first) using (game) {
+			var w = game.Server.World;
+			var taro = Seeded(game, GameServer.Seed.TARO);
+			lock (w) {
+				w.MakeFriends(me, taro);
+				w.Proposals.Add(new GameServer.Proposal { From = me.Id, To = taro.Id, Status = 3, Expiry = w.Now });
+			}
+			ToRestaurant(game);
+			ToProfile(game, taro);
+			Assert.Contains(game.Server.Log, c => c.Api == "user.get_profile" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"野菜づくりが好きです\""));
+
+			game.TapOn("button_321_0");								// like the avatar
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "アバターをグッドしました"));
+			Assert.Equal(1, taro.GoodNum);
+			Assert.Equal(0, Count(game, "button_321_0"));			// once a day
+
+			game.TapOn("button_238_0");								// block
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "たろうさんをブラックリストに載せますか？"));
+			game.TapOn("button_022_0");
+			game.Send("frames 90");
+			Assert.Contains(taro.Id, me.Black);
+			game.TapOn("button_242_0");								// unblock
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "たろうさんをブラックリストから外しますか？"));
+			game.TapOn("button_022_0");
+			game.Send("frames 90");
+			Assert.Empty(me.Black);
+			Assert.Equal(1, Count(game, "button_238_0"));
+
+			game.TapOn("button_206_0");								// the refused proposal: close it
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"プロポーズが断られました……\""));
+			Assert.DoesNotContain(w.Proposals, p => p.From == me.Id);
+			Assert.Equal(0, Count(game, "button_206_0"));
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void AFriendsProfileOpensTheProposalRemovalAndPresentWindows()
+	{
+		var (first, game, me) = AtFarm("Hina");
+		using (first) using (game) {
+			var w = game.Server.World;
+			var taro = Seeded(game, GameServer.Seed.TARO);
+			lock (w) {
+				w.MakeFriends(me, taro, 900);						// enough to propose ...
+				me.KLevel = 10;										// ... at this konkatsu level
+			}
+			ToRestaurant(game);
+			game.TapOn("button_118_0");								// "you two get on well": close
+			game.Send("frames 30");
+			ToProfile(game, taro);
+
+			game.TapOn("button_069_0");								// propose
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"−プロポーズ申請−\""));
+			game.TapOn("button_023_0");								// no
+			game.Send("frames 60");
+			game.TapOn("button_317_0");								// remove from friends
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"−友達削除−\""));
+			game.TapOn("button_023_0");
+			game.Send("frames 60");
+			game.TapOn("button_223_0");								// a present
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "たろうさんに何を贈りますか？"));
+			Assert.Empty(w.Proposals);
+			Assert.Contains(taro.Id, me.Friends);
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void OtherPlayersProfilesOpenTheFriendRequestWindows()
+	{
+		var (first, game, me) = AtFarm("Yuna");
+		using (first) using (game) {
+			var taro = Seeded(game, GameServer.Seed.TARO);
+			ToRestaurant(game);
+			game.TapOn("button_263_0");								// requests: はなこ asked
+			game.Send("frames 40");
+			game.TapOn("parts_130 ");
+			game.Send("frames 20");
+			game.TapOn("button_271_0");
+			Assert.True(game.Until("scene myHome"));
+			game.Send("frames 90");
+			Assert.Equal(1, Count(game, "text=\"お花を育てています。よろしくね！\""));
+			game.TapOn("button_319_0");								// answer her request
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"−友達申請承認確認−\""));
+			game.TapOn("button_030_0");								// back
+			game.Send("frames 60");
+
+			game.TapOn("button_290_0");								// back to the requests
+			Assert.True(game.Until("scene Friend"));
+			game.Send("frames 60");
+			game.TapOn("button_262_0");								// look for partners
+			game.Send("frames 60");
+			ToProfile(game, taro);
+			game.TapOn("button_320_0");								// ask to be friends
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"−友達申請確認−\""));
+			Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == me.Id);
 			Assert.Empty(game.Errors);
 		}
 	}
