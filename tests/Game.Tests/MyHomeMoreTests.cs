@@ -259,4 +259,85 @@ public class MyHomeMoreTests
 			Assert.Empty(game.Errors);
 		}
 	}
+
+	[Fact]
+	public void AFullWarehouseSaysSoOnceAndOnceEnlargedTakesTheGift()
+	{
+		var (first, game, me) = AtFarm("Rena");
+		using (first) using (game) {
+			lock (game.Server.World) {
+				me.Gifts.RemoveAll(g => g.Text != "はじめてのプレゼントです");	// strawberry seeds
+				me.Crops[1] = new[] { 1, 1, 1, 1 };					// 10 kinds of crops: full
+				me.Crops[2] = new[] { 1, 1, 1, 1 };
+				me.Crops[4] = new[] { 1, 1, 0, 0 };
+			}
+			ToWarehouse(game);
+			Assert.Equal(1, Count(game, "text=\"作物倉庫容量 10/10\""));
+			game.TapOn("tab_038");
+			game.Send("frames 60");
+			game.TapOn("parts_044");
+			game.Send("frames 60");
+			game.TapOn("button_022_0");								// receive
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "倉庫がいっぱいで受け取れませんでした"));
+			Assert.Single(me.Gifts);
+			game.TapOn("button_193_0");								// close
+			game.Send("frames 60");
+			Assert.Equal(0, Count(game, "倉庫がいっぱいで受け取れませんでした"));
+
+			long gold = me.Gold;
+			game.TapOn("button_255_0");								// enlarge the warehouse
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "拡張するには10ダイヤ 必要です"));
+			game.TapOn("button_022_0");
+			game.Send("frames 60");
+			Assert.Contains(game.Server.Log, c => c.Api == "house.extend_item_capacity" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"倉庫を拡張しました\""));
+			Assert.Equal(1, me.ExCapStep);
+			Assert.Equal(gold - 10, me.Gold);
+
+			game.TapOn("parts_044");
+			game.Send("frames 60");
+			game.TapOn("button_022_0");
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"プレゼントを受け取りました\""));
+			Assert.Empty(me.Gifts);
+			Assert.Equal(3, me.CropRow(3)[0]);
+			Assert.Empty(game.Errors);
+		}
+	}
+
+	[Fact]
+	public void ValuablesAreReceivedOneThenAll()
+	{
+		var (first, game, me) = AtFarm("Miku");
+		using (first) using (game) {
+			var w = game.Server.World;
+			lock (w) {
+				me.Saved.Add(new GameServer.Gift { Idx = w.NewGiftIdx(), Kind = 1, ItemId = 3, Num = 1, Text = "カップル農園の花壇", Expiry = w.Now.AddDays(365) });
+			}
+			ToWarehouse(game, "tab_039");							// valuables
+			Assert.Contains(game.Server.Log, c => c.Api == "saved_item.list" && c.ResCode == 0);
+			Assert.Equal(1, Count(game, "text=\"カップル農園の花壇\""));
+			Assert.Equal(1, Count(game, "text=\"大切なアイテム\""));
+			game.TapOn("parts_044");								// the newest: the flower bed
+			game.Send("frames 60");
+			game.TapOn("button_022_0");								// receive
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"アイテムを受け取りました\""));
+			Assert.Equal(2, me.Objects[3]);
+			Assert.Equal(0, Count(game, "text=\"カップル農園の花壇\""));
+			game.Send("frames 60");
+
+			game.TapOn("button_256_0");								// receive all
+			game.Send("frames 60");
+			game.TapOn("button_022_0");
+			game.Send("frames 60");
+			Assert.Equal(1, Count(game, "text=\"アイテムを1件受け取りました\""));
+			Assert.Empty(me.Saved);
+			Assert.Equal(4, me.Items[1]);
+			Assert.Equal(1, Count(game, "現在は何もありません。"));
+			Assert.Empty(game.Errors);
+		}
+	}
 }
