@@ -301,6 +301,7 @@ public class MyHomeMoreTests
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
 			Assert.Equal(1, Count(game, "text=\"プレゼントを受け取りました\""));
+			Assert.Equal(0, Count(game, "お礼を書きましょう"));			// the game's own gift: nobody to thank
 			Assert.Empty(me.Gifts);
 			Assert.Equal(3, me.CropRow(3)[0]);
 			Assert.Empty(game.Errors);
