@@ -23,17 +23,27 @@ public static class FarmRules
 	}
 
 	/// <summary>Brings a crop up to `now`: growth counts seconds (up to growth_max), water runs down,
-	/// worms come at half growth (unless guarded), birds at 70% (unless a scarecrow stands).</summary>
+	/// worms come at half growth (unless guarded) and stop its growth there until removed (the
+	/// client's calcCropGrow), birds at 70% (unless a scarecrow stands).</summary>
 	public static void Settle(Farm f, PutCrop c, DateTime now)
 	{
 		var row = Master.Crop(c.CropId);
 		int max = row?.GrowthMax ?? 60;
 		double dt = Math.Max(0, (now - c.Updated).TotalSeconds);
-		c.Growth = Math.Min(max, c.Growth + dt);
+		Grow(c, dt);
 		c.Water = Math.Max(0, c.Water - dt);
 		c.Updated = now;
 		if (!c.WormDone && !c.Guard && c.Growth >= max * 0.5) c.Worm = true;
 		if (!c.BirdDone && c.Growth >= max * 0.7 && f.ScarecrowUntil <= now) c.Bird = 2;
+	}
+
+	/// <summary>A worm is still to come or there: growth stops at half (worm_breed).</summary>
+	public static bool WormPending(PutCrop c) => c.Worm || (!c.WormDone && !c.Guard);
+
+	public static void Grow(PutCrop c, double seconds)
+	{
+		int max = Master.Crop(c.CropId)?.GrowthMax ?? 60;
+		c.Growth = Math.Min(WormPending(c) ? Math.Max(c.Growth, max * 0.5) : max, c.Growth + seconds);
 	}
 
 	public static bool Ripe(Farm f, PutCrop c, DateTime now)
@@ -438,8 +448,8 @@ public static class FarmApi
 		foreach (int id in ids) {
 			var c = farm.Crops[id];
 			FarmRules.Settle(farm, c, now);
-			if (item.Type == 2) c.Growth = Math.Min(Master.Crop(c.CropId)?.GrowthMax ?? 60, c.Growth + item.EffQty);
-			if (item.Type == 1) { c.Guard = true; c.Worm = false; c.WormDone = true; }
+			if (item.Type == 2) { FarmRules.Grow(c, item.EffQty); FarmRules.Settle(farm, c, now); }
+			if (item.Type == 1) { c.Guard = true; c.Worm = false; c.WormDone = true; c.GuardUntil = now.AddSeconds(item.EffQty); }
 			if (item.Type == 5) c.Rank = Math.Clamp(item.EffQty, 1, 3);
 		}
 		return After(x, farm, fid);

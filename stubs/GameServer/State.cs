@@ -22,6 +22,7 @@ public class PutCrop
 	public int RepeatRem;
 	public int Rank;            // CropRankEnum fixed by an item, 0 = none
 	public bool Guard;          // weed/worm guard used
+	public DateTime GuardUntil;  // the guard's end (care_time)
 	public int Planter;         // user id of who planted it
 }
 

@@ -201,9 +201,9 @@ public static class View
 			crops.Add(new Dictionary<string, object> {
 				["field_id"] = kv.Key, ["crop_id"] = c.CropId, ["growth"] = Math.Round(c.Growth, 2), ["growth_max"] = row?.GrowthMax ?? 60,
 				["water"] = Math.Round(c.Water, 2), ["dry_time"] = Math.Round(Math.Max(0, (row?.GrowthMax ?? 60) - c.Growth), 2),
-				["worm_flag"] = c.Worm, ["worm_breed"] = c.Worm ? new List<object> { 0.5 } : new List<object>(),
+				["worm_flag"] = c.Worm, ["worm_breed"] = FarmRules.WormPending(c) ? new List<object> { (row?.GrowthMax ?? 60) * 0.5 } : new List<object>(),
 				["wither_flag"] = false, ["harvest"] = 0, ["harvest_num"] = FarmRules.HarvestNum(f, kv.Key, c),
-				["repeat_rem"] = c.RepeatRem, ["bird_status"] = c.Bird, ["care_time"] = 0, ["rank"] = c.Rank,
+				["repeat_rem"] = c.RepeatRem, ["bird_status"] = c.Bird, ["care_time"] = c.GuardUntil > now ? (int)(c.GuardUntil - now).TotalSeconds : 0, ["rank"] = c.Rank,
 			});
 		}
 		var objects = f.Objects.OrderBy(kv => kv.Key).Select(kv => {

@@ -8,7 +8,7 @@ using Xunit;
 public class FarmTests
 {
 	// A new player on their farm with the first day's pop-ups already seen, so the farm is idle.
-	static Player Enter(GameRun game, string name)
+	internal static Player Enter(GameRun game, string name)
 	{
 		StartUpTests.EnterNewPlayer(game, name);
 		var w = game.Server.World;
@@ -24,7 +24,7 @@ public class FarmTests
 		return me;
 	}
 
-	static void Reload(GameRun game)
+	internal static void Reload(GameRun game)
 	{
 		game.Send("load MainFarm");
 		game.Send("frames 90");
@@ -32,7 +32,7 @@ public class FarmTests
 
 	// The screen point of a farm square (its id in the farm_field rows: x 9.., y 10.. on the
 	// 28-wide grid), measured from a square the dump shows: a step in x goes up-left, in y up-right.
-	static (float X, float Y) Square(GameRun game, int fieldId)
+	internal static (float X, float Y) Square(GameRun game, int fieldId)
 	{
 		foreach (string l in game.Dump()) {
 			Match m = Regex.Match(l, @"\[(-?\d+),(-?\d+) 0x0\] obj=(?:fieldObj|cropObj)_(\d+)");
@@ -47,7 +47,7 @@ public class FarmTests
 		throw new InvalidOperationException("no farm square on screen");
 	}
 
-	static void TapSquare(GameRun game, int fieldId)
+	internal static void TapSquare(GameRun game, int fieldId)
 	{
 		var (x, y) = Square(game, fieldId);
 		game.Tap(x, y);
@@ -55,7 +55,7 @@ public class FarmTests
 	}
 
 	// Tap a square, its action button, the squares, then decide (the info bar's button_018).
-	static void Act(GameRun game, string button, params int[] fieldIds)
+	internal static void Act(GameRun game, string button, params int[] fieldIds)
 	{
 		TapSquare(game, fieldIds[0]);
 		game.TapOn(button);
@@ -68,7 +68,7 @@ public class FarmTests
 		game.Send("frames 90");
 	}
 
-	static bool Shows(GameRun game, string part) => game.Dump().Any(l => l.Contains(part));
+	internal static bool Shows(GameRun game, string part) => game.Dump().Any(l => l.Contains(part));
 
 	[Fact]
 	public void PlowLandThenPlantASeedOnIt()
@@ -102,7 +102,7 @@ public class FarmTests
 	}
 
 	// Crops in each state, set on the server: growing (water, discard), worms, birds, ripe.
-	static void Crops(GameRun game, Player me)
+	internal static void Crops(GameRun game, Player me)
 	{
 		var w = game.Server.World;
 		lock (w) {
@@ -191,7 +191,7 @@ public class FarmTests
 	}
 
 	// How many texts on screen start with this (long texts wrap).
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains("text=\"" + text));
+	internal static int Count(GameRun game, string text) => game.Dump().Count(l => l.Contains("text=\"" + text));
 
 	[Fact]
 	public void AMistakeGivesItsMessageOnceAndCancelSendsNothing()
