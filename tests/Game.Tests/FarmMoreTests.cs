@@ -86,4 +86,98 @@ public class FarmMoreTests
 		Assert.True(Shows(game, "text=\"23:59\""));			// the scarecrow's time left
 		Assert.Empty(game.Errors);
 	}
+
+	// The house's menu (tap the house), one of its buttons, yes.
+	static void HouseMenu(GameRun game, string button)
+	{
+		game.Tap(342, 30);									// the house
+		game.Send("frames 45");
+		game.TapOn(button);
+		game.Send("frames 30");
+	}
+
+	[Fact]
+	public void TheHouseEnlargesTheWarehouseAddsFieldsAndBuysAFarmStage()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Kao");
+		lock (game.Server.World) {
+			me.Level = 3;
+		}
+		Reload(game);
+
+		HouseMenu(game, "button_157_0");					// the warehouse
+		Assert.True(Shows(game, "拡張するには\\n10ダイヤ 必要です"));
+		game.TapOn("button_022_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "倉庫を拡張しました"));
+		Assert.Equal(1, me.ExCapStep);
+
+		HouseMenu(game, "button_156_0");					// more fields
+		Assert.True(Shows(game, "畑を増やしますか？"));
+		game.TapOn("button_022_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "畑を増やしました"));
+		Assert.Equal(1, me.ExFieldStep);
+
+		HouseMenu(game, "button_302_0");					// a farm stage for diamonds
+		Assert.True(Shows(game, "10ダイヤで拡張で"));
+		game.TapOn("button_022_0");
+		game.Send("frames 180");
+		Assert.Equal(1, Count(game, "農園の広さが\\n2段階目になりました"));
+		Assert.Equal(1, me.Farm.Level);
+		Assert.Equal(25, me.Farm.Land.Count);				// five squares more
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.True(Shows(game, "text=\"70\""));			// 100 - 3 x 10 diamonds
+		Assert.Equal(70, me.Gold);
+		Assert.Equal(new[] { "house.extend_item_capacity", "house.extend_farm_field", "farm.levelup" },
+			game.Server.Log.Where(c => c.Api.StartsWith("house.") || c.Api == "farm.levelup").Select(c => c.Api));
+		Assert.Empty(game.Errors);
+	}
+
+	// A harvest lifts the farm level: the level-up show, its bonus points window (left for later);
+	// the farm point it brought widens the farm by itself as the farm reloads; the bonus button
+	// spends the points.
+	[Fact]
+	public void ALevelUpShowsItsPointsAreSpentAndTheFarmWidensByItself()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Nao");
+		Crops(game, me);
+		lock (game.Server.World) {
+			me.Exp = me.ExpNext - 1;
+		}
+
+		Act(game, "button_004_0", 3);						// harvest: experience
+		game.TapOn("button_183_0");							// close the harvest result
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "農園レベルが2に上"));
+		Assert.Equal(1, Count(game, "HPが全回復しました"));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "残り 3 pt"));			// StatusDivide
+		game.TapOn("button_023_0");							// not now
+		game.Send("frames 180");
+		Assert.DoesNotContain(game.Server.Log, c => c.Api == "user.up_status");
+		// the farm reloads; the farm point the level brought: farm.levelup by itself
+		Assert.Equal(1, Count(game, "農園の広さが\\n2段階目になりました"));
+		Assert.Equal((2, 3, 1, 0), (me.Level, me.StatusPt, me.Farm.Level, me.Farm.FarmPt));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+
+		game.TapOn("button_107_0");							// FarmRightGUI: bonus points
+		game.Send("frames 40");
+		game.TapOn("button_142_0");							// cultivation + 2
+		game.TapOn("button_142_0");
+		var skill = game.Dump().Where(l => l.Contains("button_142_0")).ToList();
+		game.TapOn("button_142_0", skill[1].Split(' ')[1]);				// object skill + 1 (the second plus)
+		game.Send("frames 10");
+		Assert.Equal(1, Count(game, "残り 0 pt"));
+		game.TapOn("button_022_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "ポイントを振り分けました"));
+		Assert.Equal((7, 6, 0), (me.StrBase, me.IntBase, me.StatusPt));
+		Assert.Empty(game.Errors);
+	}
 }
