@@ -129,7 +129,8 @@ public class Player
 	public int KExpNext => KLevel * 50;
 	public int FieldMax => 6 + ExFieldStep * World.ADD_FIELD_NUM + (Level - 1) / 2;
 	public int CropCap => 10 + ExCapStep * World.ADD_WAREHOUSE_NUM;
-	public int ObjectCap => 10 + ExCapStep * World.ADD_WAREHOUSE_NUM;
+	public int ObjectCapBase = 10;                    // the object warehouse before extensions
+	public int ObjectCap => ObjectCapBase + ExCapStep * World.ADD_WAREHOUSE_NUM;
 	public int AvatarCap => 40 + ExCapStep * World.ADD_WAREHOUSE_NUM;
 	public int ItemCap => 10 + ExCapStep * World.ADD_WAREHOUSE_NUM;
 	public int FriendCap => 20 + FriendSpaceGrade * 5;

@@ -180,4 +180,69 @@ public class FarmMoreTests
 		Assert.Equal((7, 6, 0), (me.StrBase, me.IntBase, me.StatusPt));
 		Assert.Empty(game.Errors);
 	}
+
+	// An object's mode (from its menu), then the squares, then decide.
+	static void ObjectAct(GameRun game, string button, int fieldId, int target)
+	{
+		TapSquare(game, fieldId);
+		game.TapOn(button);
+		game.Send("frames 30");
+		TapSquare(game, target);
+		game.Send("frames 60");
+		game.TapOn("button_018_0");
+		game.Send("frames 90");
+	}
+
+	[Fact]
+	public void PlaceMoveFlipAndStoreAnObjectEnlargingTheFullWarehouse()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Yuki");
+
+		TapSquare(game, 4);									// flat land: objects
+		game.TapOn("button_008_0");
+		game.Send("frames 30");
+		game.TapOn("object_0000001");						// a fence
+		game.Send("frames 30");
+		Assert.True(Shows(game, "text=\"木の柵\""));
+		game.TapOn("button_022_0");
+		game.Send("frames 30");
+		TapSquare(game, 4);
+		game.Send("frames 60");
+		game.TapOn("button_018_0");
+		game.Send("frames 90");
+		Assert.Equal(1, me.Farm.Objects[4].ObjectId);
+		Assert.Equal(2, me.Objects[1]);
+		Assert.True(Shows(game, "obj=objObj_293"));
+
+		ObjectAct(game, "button_083_0", 4, 5);				// move it one square on
+		Assert.Equal(new[] { 5 }, me.Farm.Objects.Keys);
+		Assert.True(Shows(game, "obj=objObj_294"));
+		Assert.False(Shows(game, "obj=objObj_293"));
+
+		ObjectAct(game, "button_009_0", 5, 5);				// flip it
+		Assert.True(me.Farm.Objects[5].Reverse);
+
+		lock (game.Server.World) {							// no fence left in a full warehouse
+			me.Objects[1] = 0;
+			me.ObjectCapBase = 1;
+			me.Level = 3;
+		}
+		Reload(game);
+		TapSquare(game, 5);
+		game.TapOn("button_006_0");							// store: the warehouse is full
+		game.Send("frames 30");
+		Assert.Equal(1, Count(game, "オブジェ倉庫がいっぱいです"));
+		Assert.True(Shows(game, "倉庫を拡張します"));
+		game.TapOn("button_022_0");							// enlarge it
+		game.Send("frames 90");
+		Assert.Equal(1, me.ExCapStep);
+		Assert.True(Shows(game, "text=\"90\""));
+		ObjectAct(game, "button_006_0", 5, 5);				// now store it
+		Assert.Empty(me.Farm.Objects);
+		Assert.Equal(1, me.Objects[1]);
+		Assert.False(Shows(game, "obj=objObj_"));
+		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "farm.set_object" && c.ResCode == 0));
+		Assert.Empty(game.Errors);
+	}
 }
