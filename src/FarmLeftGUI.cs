@@ -303,8 +303,9 @@ public class FarmLeftGUI : MonoBehaviour
 		AppGameData gameData = AppFunc.Instance().getGameData();
 		AppUserData userData = AppFunc.Instance().getUserData();
 
-		// The bonuses button is always hidden here. setEventStastus can turn it back on.
+		// The bonuses button is hidden here; setEventStastus turns it back on while one runs.
 		eventStatusBtn.SetActive( false );
+		setEventStastus( eventStatusBtn );
 
 		if( parentFarm.isTroutViewFlag ){
 			troutBtn.GetComponent<GUI3DTextureBase>().ChangeTexture( 1 );

@@ -181,7 +181,7 @@ public static class FarmApi
 		if (owner == me || member) {
 			// the pop-up chain (CheckFarmPopup) reads these for the caller's own farm
 			r["login_bonus"] = LoginBonus(w, me);
-			r["typhoon"] = new Dictionary<string, object> { ["num"] = 0, ["guard"] = 0, ["result"] = 0, ["use"] = 0 };
+			r["typhoon"] = Typhoon(w, me);
 			var forced = w.Notices.FirstOrDefault(n => n.Forced && !me.NoticesRead.Contains(n.Id) && n.St <= now && now <= n.Ed);
 			r["notice_id"] = forced?.Id ?? -1;
 			r["notice_yet"] = w.Notices.Count(n => !me.NoticesRead.Contains(n.Id));
@@ -196,6 +196,22 @@ public static class FarmApi
 			r["proposal_num"] = w.Proposals.Count(p => p.To == me.Id && p.Status == 1);
 		}
 		return r;
+	}
+
+	/// <summary>The typhoons that struck (setTyphoonInfo), reported once: each is stopped by a charm (item
+	/// type 4) if one is left, else blows a crop away; players under the beginner level are spared (result 2).</summary>
+	static Dictionary<string, object> Typhoon(World w, Player me)
+	{
+		int num = me.TyphoonNum, use = 0, result = num > 0 ? 1 : 0;
+		me.TyphoonNum = 0;
+		var charm = Master.Items.First(i => i.Type == 4);
+		if (num > 0 && me.Level < EventApi.BEGINNER_LEVEL) result = 2;
+		else if (num > 0) {
+			use = Math.Min(num, me.Items.GetValueOrDefault(charm.Id));
+			me.Items[charm.Id] = me.Items.GetValueOrDefault(charm.Id) - use;
+			foreach (int f in me.Farm.Crops.Keys.OrderBy(k => k).Take(num - use).ToList()) me.Farm.Crops.Remove(f);
+		}
+		return new Dictionary<string, object> { ["num"] = num, ["guard"] = use, ["result"] = result, ["use"] = use };
 	}
 
 	/// <summary>The login bonus of the day (setLoginBonusInfo), given once a day; the items go to the gift box.</summary>

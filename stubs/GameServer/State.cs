@@ -114,6 +114,7 @@ public class Player
 	public DateTime LastBonusDay = DateTime.MinValue;
 	public int BonusDays;
 	public bool BonusPending;
+	public int TyphoonNum;                            // typhoons that struck and wait to be reported on the farm
 	public int MachicomStatus;                        // 0 none, 1 achieved (reward waiting), 2 received
 	public int AvaconVotes;
 	public bool Restriction;

@@ -245,4 +245,74 @@ public class FarmMoreTests
 		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "farm.set_object" && c.ResCode == 0));
 		Assert.Empty(game.Errors);
 	}
+
+	// A typhoon struck twice with one charm: the report on arrival, a crop blown away; then the
+	// forecast (FarmRightGUI's weather icon) for the next three days.
+	[Fact]
+	public void ATyphoonIsReportedAndTheWeatherForecastShows()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Umi");
+		lock (game.Server.World) {
+			me.Level = EventApi.BEGINNER_LEVEL;
+			me.TyphoonNum = 2;
+			me.Items[5] = 1;
+		}
+		Crops(game, me);
+		Assert.True(Shows(game, "text=\"-台風による被害-\""));
+		Assert.True(Shows(game, "text=\"2回\""));
+		Assert.True(Shows(game, "text=\"1個\""));
+		Assert.Equal(1, Count(game, "おまもりは持っていまし"));
+		Assert.Equal((0, 3), (me.Items[5], me.Farm.Crops.Count));
+		game.TapOn("button_118_0");							// close
+		game.Send("frames 60");
+		Assert.False(Shows(game, "台風による被害"));
+
+		game.TapOn("icon_012_");							// the weather icon
+		game.Send("frames 60");
+		Assert.Contains(game.Server.Log, c => c.Api == "weather.forecast" && c.ResCode == 0);
+		string[] names = { "晴れ", "曇り", "雨", "雪" };
+		var days = FarmApi.WeatherList(game.Server.World);
+		var screen = game.Dump();
+		foreach (var (day, i) in new[] { ("今日", 0), ("明日", 1), ("明後日", 2) }) {
+			Assert.Contains(screen, l => l.Contains("text=\"" + day + "\""));
+			Assert.Contains(screen, l => l.Contains("text=\"" + names[days[i]] + "\""));
+		}
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.False(Shows(game, "text=\"明後日\""));
+		Assert.Empty(game.Errors);
+	}
+
+	// FarmLeftGUI: the bonuses button shows while one runs (a flower bed's harvest bonus) and opens
+	// their list; the overlay button shows each square's level and hides it again.
+	[Fact]
+	public void EventBuffsAndTheTileLevelOverlay()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Rei");
+		Assert.False(Shows(game, "button_up_000_0"));		// no bonus: no button
+		lock (game.Server.World) {
+			me.Farm.Objects[4] = new PutObject { ObjectId = 3, Owner = me.Id };
+			me.Farm.Land[0].Level = 12;
+		}
+		Reload(game);
+		game.TapOn("button_up_000_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "オブジェ効果により収穫量1.005倍"));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.Equal(0, Count(game, "オブジェ効果により"));
+
+		int Levels() => game.Dump().Count(l => l.Contains("num_000_12"));	// "Lv" before each level
+		Assert.Equal(0, Levels());
+		game.TapOn("button_323_0");
+		game.Send("frames 30");
+		Assert.Equal(me.Farm.Land.Count, Levels());
+		Assert.Contains(game.Dump(), l => l.Contains("num_000_02"));		// the level 12 square
+		game.TapOn("button_323_1");
+		game.Send("frames 30");
+		Assert.Equal(0, Levels());
+		Assert.Empty(game.Errors);
+	}
 }
