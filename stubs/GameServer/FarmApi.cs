@@ -170,6 +170,7 @@ public static class FarmApi
 			r["is_friend"] = member || me.Friends.Contains(shown.Id);
 			r["couple"] = View.Couple(w, couple);
 			r["couple_farm"] = new Dictionary<string, object> { ["level"] = couple.Farm.Level };
+			if (member) couple.SavingsExp = couple.SavingsMoney = 0;   // the spouse's harvest, reported once
 		} else {
 			r["owners"] = View.Owners(w, owner);
 			r["owner"] = View.FarmOwner(w, me, owner);

@@ -115,6 +115,7 @@ public class Player
 	public int BonusDays;
 	public bool BonusPending;
 	public int TyphoonNum;                            // typhoons that struck and wait to be reported on the farm
+	public int CircleIdx = -1;                        // a circle (machicom's pop-up is for members); none can be joined here
 	public int MachicomStatus;                        // 0 none, 1 achieved (reward waiting), 2 received
 	public int AvaconVotes;
 	public bool Restriction;

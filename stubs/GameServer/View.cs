@@ -41,7 +41,7 @@ public static class View
 			["total_assets"] = p.TotalAssets, ["economic"] = (int)Math.Min(99999, p.TotalAssets / 100), ["labor"] = p.Str,
 			["wish_type"] = p.WishType, ["divorce_num"] = p.DivorceNum,
 			["couple_love"] = c?.Level ?? 0,
-			["auto_date"] = 0, ["auto_proposal"] = 0, ["circle_idx"] = -1, ["circle_id"] = -1, ["circle_name"] = string.Empty, ["plaza_id"] = -1,
+			["auto_date"] = 0, ["auto_proposal"] = 0, ["circle_idx"] = p.CircleIdx, ["circle_id"] = -1, ["circle_name"] = string.Empty, ["plaza_id"] = -1,
 			["present_num"] = p.Gifts.Count, ["circle_invitation_num"] = 0, ["circle_applicant_num"] = 0, ["received_date_num"] = 0,
 			["received_proposal_num"] = w.Proposals.Count(x => x.To == p.Id && x.Status == 1),
 			["recv_proposal"] = w.Proposals.Count(x => x.To == p.Id && x.Status == 1),

@@ -315,4 +315,88 @@ public class FarmMoreTests
 		Assert.Equal(0, Levels());
 		Assert.Empty(game.Errors);
 	}
+
+	// On arrival, one after another: the login bonus, the forced notice (notice.text), the machicom
+	// reward (for a circle member) whose button leads to the gift box.
+	[Fact]
+	public void ThePopUpChainOnArrival()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Hina");
+		lock (game.Server.World) {
+			me.BonusPending = true;
+			me.NoticesRead.Remove(1);
+			me.MachicomStatus = 1;
+			me.CircleIdx = 1;
+		}
+		Reload(game);
+		Assert.Equal(1, Count(game, "1日目のボーナスです"));
+		Assert.True(Shows(game, "text=\"100マリー\""));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+
+		Assert.Contains(game.Server.Log, c => c.Api == "notice.text" && c.ResCode == 0);
+		Assert.Equal(1, Count(game, "農園婚活へようこそ"));	// the notice's title over its page
+		Assert.Contains(1, me.NoticesRead);
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+
+		Assert.Contains(game.Server.Log, c => c.Api == "machicom.achieve" && c.ResCode == 0);
+		Assert.Equal(1, Count(game, "街コンの条件を達成しました"));
+		Assert.Equal(2, me.MachicomStatus);
+		Assert.Contains(me.Gifts, g => g.Text == "街コン達成のごほうび");
+		game.TapOn("button_241_0");							// to the gift box
+		Assert.True(game.Until("scene myHome"));
+		Assert.Empty(game.Errors);
+	}
+
+	// Married to a spouse who has not come for 8 days: the neglect notice; on the couple farm the
+	// spouse's harvest, once; the divorce that then took effect: its notice, the SNS share, confirmed.
+	[Fact]
+	public void TheSpousesPopUpsNeglectHarvestAndDivorce()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Aya");
+		var w = game.Server.World;
+		Couple couple;
+		lock (w) {
+			var taro = w.Players.Values.Single(p => p.Name == Seed.TARO);
+			couple = w.Marry(me, taro);
+			taro.LastLogin = w.Now.AddDays(-8);
+			couple.SavingsExp = 10;
+			couple.SavingsMoney = 100;
+		}
+		Reload(game);
+		Assert.Equal(1, Count(game, "たろうの姿、"));
+		game.TapOn("button_022_0");
+		game.Send("frames 60");
+
+		game.TapOn("button_076_0");							// FarmUpGUI: the couple farm
+		game.Send("frames 150");
+		Assert.Equal(1, Count(game, "たろうが\\n作物を収穫しました"));
+		Assert.Equal(1, Count(game, "100マリーを獲得しました"));
+		Assert.Equal((0, 0), (couple.SavingsExp, couple.SavingsMoney));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.Equal(0, Count(game, "100マリーを獲得しました"));
+
+		lock (w) {
+			w.Divorce(couple);
+		}
+		game.TapOn("button_079_0");							// back to the own farm
+		game.Send("frames 150");
+		Assert.Equal(1, Count(game, "-離婚成立-"));
+		Assert.Equal(1, Count(game, "カップル農園は売却され"));
+		game.TapOn("button_193_0");
+		game.Send("frames 60");
+		Assert.Equal(1, Count(game, "たろうと\\n離婚してしまったことを"));
+		Assert.Contains(game.TapOn("button_252"), l => l.Contains("SNS twitter: たろうと離婚しちゃった"));
+		game.Send("frames 30");
+		game.TapOn("button_193_0");
+		game.Send("frames 90");
+		Assert.Contains(game.Server.Log, c => c.Api == "couple.confirm_divorce" && c.ResCode == 0);
+		Assert.Equal(-1, me.DivorceToConfirm);
+		Assert.False(Shows(game, "離婚してしまったことを"));
+		Assert.Empty(game.Errors);
+	}
 }
