@@ -399,4 +399,81 @@ public class FarmMoreTests
 		Assert.False(Shows(game, "離婚してしまったことを"));
 		Assert.Empty(game.Errors);
 	}
+
+	// Married to たろう (also a friend): on the couple farm a harvest is sold and halved (the couple's
+	// harvest result); on たろう's own farm (FarmUpGUI's partner button) his wormy tomato is tended.
+	[Fact]
+	public void TheCoupleFarmAndThePartnersFarm()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Mai");
+		var w = game.Server.World;
+		Player taro;
+		lock (w) {
+			taro = w.Players.Values.Single(p => p.Name == Seed.TARO);
+			var couple = w.Marry(me, taro);
+			w.MakeFriends(me, taro, 10);
+			taro.LastLogin = w.Now;							// no neglect notice
+			var ripe = FarmRules.Plant(couple.Farm, 3, 1, w.Now, taro.Id);	// a ripe carrot
+			ripe.Growth = 60;
+			ripe.WormDone = ripe.BirdDone = true;
+			ripe.Bird = 0;
+		}
+		Reload(game);
+		game.TapOn("button_076_0");							// the couple farm
+		game.Send("frames 150");
+		Assert.Equal(1, Count(game, "Maiと\\nたろうの農園"));
+		Act(game, "button_004_0", 3);
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.harvest" && c.ResCode == 0);
+		Assert.Equal(1, Count(game, "カップル農園での収入は夫婦で折半です\\n40マリーを獲得しました"));
+		Assert.Equal(3040, me.Money);
+		Assert.Empty(w.CoupleOf(me).Farm.Crops);
+		game.TapOn("button_183_0");
+		game.Send("frames 60");
+
+		game.TapOn("button_077_0");							// たろう's farm
+		game.Send("frames 150");
+		Assert.Equal(1, Count(game, "たろうの農園"));
+		var tomato = taro.Farm.Crops[taro.Farm.Crops.Keys.Min()];
+		Assert.True(tomato.Worm);
+		Act(game, "button_003_0", taro.Farm.Crops.Keys.Min());
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.rid_worm" && c.ResCode == 0);
+		Assert.False(tomato.Worm);
+		Assert.True(me.Friendship[taro.Id] > 10);
+		Assert.Empty(game.Errors);
+	}
+
+	// A friend's farm from the restaurant's friend list: はなこ's farm loads, her tomato's worms go.
+	[Fact]
+	public void AFriendsFarmFromTheFriendList()
+	{
+		using var game = new GameRun();
+		var me = Enter(game, "Saki");
+		var w = game.Server.World;
+		Player hanako;
+		lock (w) {
+			hanako = w.Players.Values.Single(p => p.Name == Seed.HANAKO);
+			w.MakeFriends(me, hanako, 10);
+		}
+		game.TapOn("button_085_0");							// the short menu
+		game.Send("frames 10");
+		game.TapOn("button_145_0");							// the restaurant
+		Assert.True(game.Until("scene Friend"));
+		game.Send("frames 60");
+		game.TapOn("parts_130 ");							// はなこ's row
+		game.Send("frames 20");
+		game.TapOn("button_267_0");							// her farm
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 120");
+		Assert.Equal(1, Count(game, "はなこの農園"));
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.get_farm" && c.ResCode == 0);
+
+		int square = hanako.Farm.Crops.Keys.Min();
+		Act(game, "button_003_0", square);					// her wormy tomato
+		Assert.Contains(game.Server.Log, c => c.Api == "farm.rid_worm" && c.ResCode == 0);
+		Assert.False(hanako.Farm.Crops[square].Worm);
+		Assert.True(me.Friendship[hanako.Id] > 10);
+		Assert.True(Shows(game, "はなこの農園"));
+		Assert.Empty(game.Errors);
+	}
 }
