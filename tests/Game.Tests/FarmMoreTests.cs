@@ -1,3 +1,4 @@
+using System.Collections;
 using GameServer;
 using Xunit;
 using static FarmTests;
@@ -475,5 +476,87 @@ public class FarmMoreTests
 		Assert.True(me.Friendship[hanako.Id] > 10);
 		Assert.True(Shows(game, "はなこの農園"));
 		Assert.Empty(game.Errors);
+	}
+
+	// The game data the AppUserData checks look up (AppFunc.getGameData finds "AppManager").
+	static void GameData()
+	{
+		if (UnityEngine.GameObject.Find("AppManager") == null) {
+			var manager = new UnityEngine.GameObject("AppManager").AddComponent<AppManager>();
+			manager.appGameData = new AppGameData();
+		}
+	}
+
+	static UserPutCrop PutCrop(int fieldId, float growth, float max)
+	{
+		var c = new UserPutCrop();
+		c.setFieldId(fieldId);
+		c.setGrowth(growth);
+		c.setMaxGrowth(max);
+		return c;
+	}
+
+	// Growth (AppUserData): the share grown counts the time since the farm loaded and reaches a
+	// threshold at exactly it; only the square's first crop counts; worms and birds are read from
+	// that crop too (birds only when there).
+	[Fact]
+	public void GrowthRules()
+	{
+		GameData();
+		var u = new AppUserData();
+		var crops = new List<UserPutCrop> { PutCrop(3, 30, 100), PutCrop(3, 100, 100) };
+		Assert.True(u.checkCropGrowth(3, 0.5f, 20, crops));
+		Assert.False(u.checkCropGrowth(3, 0.5f, 19, crops));
+		Assert.False(u.checkCropGrowth(3, 1f, 69, crops));	// the second crop on square 3 is not read
+		Assert.True(u.checkCropGrowth(3, 1f, 70, crops));
+		Assert.False(u.checkCropGrowth(4, 0f, 0, crops));	// no crop there
+
+		Assert.False(u.checkCropWarm(3, crops));
+		crops[0].setWarmFlag(true);
+		Assert.True(u.checkCropWarm(3, crops));
+		crops[0].setBirdStatus(BirdStateEnum.Yet);
+		crops[1].setBirdStatus(BirdStateEnum.Existing);
+		Assert.False(u.checkCropBird(3, crops));
+		crops[0].setBirdStatus(BirdStateEnum.Existing);
+		Assert.True(u.checkCropBird(3, crops));
+	}
+
+	// Level thresholds and caps (AppUserData): a level-up without "blevel" shows no change, status
+	// points and the field cap come with it; one more field only under the cap; a full object
+	// warehouse takes an object back only onto a stack of its own.
+	[Fact]
+	public void LevelAndCapRules()
+	{
+		GameData();
+		var u = new AppUserData();
+		u.m_user.setLevel(4);
+		u.setUserLevelUp(new Hashtable { ["level"] = 5, ["status_pt"] = 3, ["field_max"] = 2 });
+		Assert.Equal((5, 5, 3, 2), (u.m_user.level, u.m_user.beforeLevel, u.m_user.statusPt, u.m_user.farmMax));
+		u.setUserLevelUp(new Hashtable { ["level"] = 6, ["blevel"] = 5 });
+		Assert.Equal((6, 5, 0, 0), (u.m_user.level, u.m_user.beforeLevel, u.m_user.statusPt, u.m_user.farmMax));
+		u.setUserLevelUp(new Hashtable { ["field_max"] = 2 });
+		Assert.Equal((6, 6), (u.m_user.level, u.m_user.beforeLevel));
+
+		var fields = new List<UserField>();
+		foreach (var state in new[] { FieldEnum.Arable, FieldEnum.Flat }) {
+			var f = new UserField();
+			f.setState(state);
+			fields.Add(f);
+		}
+		Assert.True(u.checkFarmFieldOver(fields));			// 1 field of 2
+		fields[1].setState(FieldEnum.Arable);
+		Assert.False(u.checkFarmFieldOver(fields));			// 2 of 2
+
+		var stock = new List<UserHaveObject>();
+		foreach (var (id, num) in new[] { (1, 2), (3, 0) }) {
+			var o = new UserHaveObject();
+			o.setObjectId(id);
+			o.setNum(num);
+			stock.Add(o);
+		}
+		Assert.True(u.checkRemoveObject(5, 3, stock));		// room for a third stack
+		Assert.False(u.checkRemoveObject(5, 2, stock));		// full: a new stack
+		Assert.True(u.checkRemoveObject(1, 2, stock));		// full, onto its own stack
+		Assert.False(u.checkRemoveObject(3, 2, stock));		// an empty entry still counts, but is no stack
 	}
 }
