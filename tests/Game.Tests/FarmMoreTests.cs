@@ -85,6 +85,17 @@ public class FarmMoreTests
 		Assert.True(me.Farm.ScarecrowUntil > game.Server.World.Now.AddHours(23));
 		Assert.Equal(1, me.Farm.Crops[2].Bird);				// the bird on the strawberry went
 		Assert.True(Shows(game, "text=\"23:59\""));			// the scarecrow's time left
+
+		lock (game.Server.World) {							// more than a day left: the menu stays shut
+			me.Items[4] = 1;
+			me.Farm.ScarecrowUntil = game.Server.World.Now.AddHours(30);
+		}
+		Reload(game);
+		Assert.True(Shows(game, "text=\"1日\""));
+		game.TapOn("icon_013_0");
+		game.Send("frames 30");
+		Assert.False(Shows(game, "item_0000004"));
+		Assert.Single(game.Server.Log, c => c.Api == "farm.use_farm_item");
 		Assert.Empty(game.Errors);
 	}
 
