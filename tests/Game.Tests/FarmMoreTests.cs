@@ -412,8 +412,9 @@ public class FarmMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// Married to たろう (also a friend): on the couple farm a harvest is sold and halved (the couple's
-	// harvest result); on たろう's own farm (FarmUpGUI's partner button) his wormy tomato is tended.
+	// Married to たろう (also a friend): the couple farm widens by its farm point (farm.levelup cp=1),
+	// a harvest there is sold and halved (the couple's harvest result); on たろう's own farm
+	// (FarmUpGUI's partner button) his wormy tomato is tended.
 	[Fact]
 	public void TheCoupleFarmAndThePartnersFarm()
 	{
@@ -430,10 +431,15 @@ public class FarmMoreTests
 			ripe.Growth = 60;
 			ripe.WormDone = ripe.BirdDone = true;
 			ripe.Bird = 0;
+			couple.Farm.FarmPt = 1;
 		}
 		Reload(game);
-		game.TapOn("button_076_0");							// the couple farm
+		game.TapOn("button_076_0");							// the couple farm: its farm point widens it
 		game.Send("frames 150");
+		Assert.Equal(1, Count(game, "農園の広さが\\n2段階目になりました"));
+		Assert.Equal((1, 0), (w.CoupleOf(me).Farm.Level, w.CoupleOf(me).Farm.FarmPt));
+		game.TapOn("button_193_0");
+		game.Send("frames 90");
 		Assert.Equal(1, Count(game, "Maiと\\nたろうの農園"));
 		Act(game, "button_004_0", 3);
 		Assert.Contains(game.Server.Log, c => c.Api == "farm.harvest" && c.ResCode == 0);
