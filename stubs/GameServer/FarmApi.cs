@@ -23,17 +23,27 @@ public static class FarmRules
 	}
 
 	/// <summary>Brings a crop up to `now`: growth counts seconds (up to growth_max), water runs down,
-	/// worms come at half growth (unless guarded), birds at 70% (unless a scarecrow stands).</summary>
+	/// worms come at half growth (unless guarded) and stop its growth there until removed (the
+	/// client's calcCropGrow), birds at 70% (unless a scarecrow stands).</summary>
 	public static void Settle(Farm f, PutCrop c, DateTime now)
 	{
 		var row = Master.Crop(c.CropId);
 		int max = row?.GrowthMax ?? 60;
 		double dt = Math.Max(0, (now - c.Updated).TotalSeconds);
-		c.Growth = Math.Min(max, c.Growth + dt);
+		Grow(c, dt);
 		c.Water = Math.Max(0, c.Water - dt);
 		c.Updated = now;
 		if (!c.WormDone && !c.Guard && c.Growth >= max * 0.5) c.Worm = true;
 		if (!c.BirdDone && c.Growth >= max * 0.7 && f.ScarecrowUntil <= now) c.Bird = 2;
+	}
+
+	/// <summary>A worm is still to come or there: growth stops at half (worm_breed).</summary>
+	public static bool WormPending(PutCrop c) => c.Worm || (!c.WormDone && !c.Guard);
+
+	public static void Grow(PutCrop c, double seconds)
+	{
+		int max = Master.Crop(c.CropId)?.GrowthMax ?? 60;
+		c.Growth = Math.Min(WormPending(c) ? Math.Max(c.Growth, max * 0.5) : max, c.Growth + seconds);
 	}
 
 	public static bool Ripe(Farm f, PutCrop c, DateTime now)
@@ -160,6 +170,7 @@ public static class FarmApi
 			r["is_friend"] = member || me.Friends.Contains(shown.Id);
 			r["couple"] = View.Couple(w, couple);
 			r["couple_farm"] = new Dictionary<string, object> { ["level"] = couple.Farm.Level };
+			if (member) couple.SavingsExp = couple.SavingsMoney = 0;   // the spouse's harvest, reported once
 		} else {
 			r["owners"] = View.Owners(w, owner);
 			r["owner"] = View.FarmOwner(w, me, owner);
@@ -171,7 +182,7 @@ public static class FarmApi
 		if (owner == me || member) {
 			// the pop-up chain (CheckFarmPopup) reads these for the caller's own farm
 			r["login_bonus"] = LoginBonus(w, me);
-			r["typhoon"] = new Dictionary<string, object> { ["num"] = 0, ["guard"] = 0, ["result"] = 0, ["use"] = 0 };
+			r["typhoon"] = Typhoon(w, me);
 			var forced = w.Notices.FirstOrDefault(n => n.Forced && !me.NoticesRead.Contains(n.Id) && n.St <= now && now <= n.Ed);
 			r["notice_id"] = forced?.Id ?? -1;
 			r["notice_yet"] = w.Notices.Count(n => !me.NoticesRead.Contains(n.Id));
@@ -186,6 +197,22 @@ public static class FarmApi
 			r["proposal_num"] = w.Proposals.Count(p => p.To == me.Id && p.Status == 1);
 		}
 		return r;
+	}
+
+	/// <summary>The typhoons that struck (setTyphoonInfo), reported once: each is stopped by a charm (item
+	/// type 4) if one is left, else blows a crop away; players under the beginner level are spared (result 2).</summary>
+	static Dictionary<string, object> Typhoon(World w, Player me)
+	{
+		int num = me.TyphoonNum, use = 0, result = num > 0 ? 1 : 0;
+		me.TyphoonNum = 0;
+		var charm = Master.Items.First(i => i.Type == 4);
+		if (num > 0 && me.Level < EventApi.BEGINNER_LEVEL) result = 2;
+		else if (num > 0) {
+			use = Math.Min(num, me.Items.GetValueOrDefault(charm.Id));
+			me.Items[charm.Id] = me.Items.GetValueOrDefault(charm.Id) - use;
+			foreach (int f in me.Farm.Crops.Keys.OrderBy(k => k).Take(num - use).ToList()) me.Farm.Crops.Remove(f);
+		}
+		return new Dictionary<string, object> { ["num"] = num, ["guard"] = use, ["result"] = result, ["use"] = use };
 	}
 
 	/// <summary>The login bonus of the day (setLoginBonusInfo), given once a day; the items go to the gift box.</summary>
@@ -438,8 +465,8 @@ public static class FarmApi
 		foreach (int id in ids) {
 			var c = farm.Crops[id];
 			FarmRules.Settle(farm, c, now);
-			if (item.Type == 2) c.Growth = Math.Min(Master.Crop(c.CropId)?.GrowthMax ?? 60, c.Growth + item.EffQty);
-			if (item.Type == 1) { c.Guard = true; c.Worm = false; c.WormDone = true; }
+			if (item.Type == 2) { FarmRules.Grow(c, item.EffQty); FarmRules.Settle(farm, c, now); }
+			if (item.Type == 1) { c.Guard = true; c.Worm = false; c.WormDone = true; c.GuardUntil = now.AddSeconds(item.EffQty); }
 			if (item.Type == 5) c.Rank = Math.Clamp(item.EffQty, 1, 3);
 		}
 		return After(x, farm, fid);

@@ -24,6 +24,7 @@ public class PutCrop
 	public int RepeatRem;
 	public int Rank;            // CropRankEnum fixed by an item, 0 = none
 	public bool Guard;          // weed/worm guard used
+	public DateTime GuardUntil;  // the guard's end (care_time)
 	public int Planter;         // user id of who planted it
 }
 
@@ -115,6 +116,8 @@ public class Player
 	public DateTime LastBonusDay = DateTime.MinValue;
 	public int BonusDays;
 	public bool BonusPending;
+	public int TyphoonNum;                            // typhoons that struck and wait to be reported on the farm
+	public int CircleIdx = -1;                        // a circle (machicom's pop-up is for members); none can be joined here
 	public int MachicomStatus;                        // 0 none, 1 achieved (reward waiting), 2 received
 	public int AvaconVotes;
 	public bool Restriction;
@@ -130,7 +133,8 @@ public class Player
 	public int KExpNext => KLevel * 50;
 	public int FieldMax => 6 + ExFieldStep * World.ADD_FIELD_NUM + (Level - 1) / 2;
 	public int CropCap => 10 + ExCapStep * World.ADD_WAREHOUSE_NUM;
-	public int ObjectCap => 10 + ExCapStep * World.ADD_WAREHOUSE_NUM;
+	public int ObjectCapBase = 10;                    // the object warehouse before extensions
+	public int ObjectCap => ObjectCapBase + ExCapStep * World.ADD_WAREHOUSE_NUM;
 	public int AvatarCap => 40 + ExCapStep * World.ADD_WAREHOUSE_NUM;
 	public int ItemCap => 10 + ExCapStep * World.ADD_WAREHOUSE_NUM;
 	public int FriendCap => 20 + FriendSpaceGrade * 5;

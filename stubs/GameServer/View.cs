@@ -41,7 +41,7 @@ public static class View
 			["total_assets"] = p.TotalAssets, ["economic"] = (int)Math.Min(99999, p.TotalAssets / 100), ["labor"] = p.Str,
 			["wish_type"] = p.WishType, ["divorce_num"] = p.DivorceNum,
 			["couple_love"] = c?.Level ?? 0,
-			["auto_date"] = 0, ["auto_proposal"] = 0, ["circle_idx"] = -1, ["circle_id"] = -1, ["circle_name"] = string.Empty, ["plaza_id"] = -1,
+			["auto_date"] = 0, ["auto_proposal"] = 0, ["circle_idx"] = p.CircleIdx, ["circle_id"] = -1, ["circle_name"] = string.Empty, ["plaza_id"] = -1,
 			["present_num"] = p.Gifts.Count, ["circle_invitation_num"] = 0, ["circle_applicant_num"] = 0, ["received_date_num"] = 0,
 			["received_proposal_num"] = w.Proposals.Count(x => x.To == p.Id && x.Status == 1),
 			["recv_proposal"] = w.Proposals.Count(x => x.To == p.Id && x.Status == 1),
@@ -202,9 +202,9 @@ public static class View
 			crops.Add(new Dictionary<string, object> {
 				["field_id"] = kv.Key, ["crop_id"] = c.CropId, ["growth"] = Math.Round(c.Growth, 2), ["growth_max"] = row?.GrowthMax ?? 60,
 				["water"] = Math.Round(c.Water, 2), ["dry_time"] = Math.Round(Math.Max(0, (row?.GrowthMax ?? 60) - c.Growth), 2),
-				["worm_flag"] = c.Worm, ["worm_breed"] = c.Worm ? new List<object> { 0.5 } : new List<object>(),
+				["worm_flag"] = c.Worm, ["worm_breed"] = FarmRules.WormPending(c) ? new List<object> { (row?.GrowthMax ?? 60) * 0.5 } : new List<object>(),
 				["wither_flag"] = false, ["harvest"] = 0, ["harvest_num"] = FarmRules.HarvestNum(f, kv.Key, c),
-				["repeat_rem"] = c.RepeatRem, ["bird_status"] = c.Bird, ["care_time"] = 0, ["rank"] = c.Rank,
+				["repeat_rem"] = c.RepeatRem, ["bird_status"] = c.Bird, ["care_time"] = c.GuardUntil > now ? (int)(c.GuardUntil - now).TotalSeconds : 0, ["rank"] = c.Rank,
 			});
 		}
 		var objects = f.Objects.OrderBy(kv => kv.Key).Select(kv => {
