@@ -53,7 +53,7 @@ public class MenuSettingsTests
 	{
 		using var game = new GameRun();
 		var me = QuietFarm(game, "Rina", p => { p.SetAp(game.Server.World.Now, 5); p.Items[1] = 2; });
-		game.Tap(340, 30);										// the HP figure on the status bar
+		game.Tap(340, 12);										// the HP figure on the status bar
 		game.Send("frames 10");
 		game.TapOn("button_159_0");								// 10 diamonds
 		game.Send("frames 10");
@@ -68,7 +68,7 @@ public class MenuSettingsTests
 		me.SetAp(game.Server.World.Now, 5);
 		game.Send("load MainFarm");
 		game.Send("frames 150");
-		game.Tap(340, 30);
+		game.Tap(340, 12);
 		game.Send("frames 10");
 		game.Tap(779, 334);										// use an item
 		game.Send("frames 30");
