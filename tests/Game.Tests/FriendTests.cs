@@ -38,7 +38,7 @@ public class FriendTests
 	static Player Me(GameRun game, string name) => game.Server.World.ByName(name);
 	static Player Seeded(GameRun game, string name) => game.Server.World.ByName(name);
 	// Texts as the screen shows them, with the line breaks the windows put in taken out.
-	static bool Shows(GameRun game, string text) => Count(game, text) > 0;
+	static bool Shows(GameRun game, string text) => game.Count(text) > 0;
 
 	[Fact]
 	public void AcceptsHanakosRequestAndListsTheNewFriend()
@@ -68,7 +68,6 @@ public class FriendTests
 		Assert.Empty(game.Errors);
 	}
 
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	[Fact]
 	public void DeclinesARequest()
@@ -164,7 +163,7 @@ public class FriendTests
 		Assert.Equal(0, Convert.ToInt32(game.Server.Call("friend.reply_request", taro.Uuid, ("tuid", me.Id.ToString()), ("reply", "0"))["res_code"]));
 		game.TapOn("button_022_0");						// cancel it
 		game.Send("frames 60");
-		Assert.Equal(1, Count(game, "友達申請をしていません"));
+		Assert.Equal(1, game.Count("友達申請をしていません"));
 		game.TapOn("button_193_0");						// ok
 		game.Send("frames 60");
 
@@ -176,7 +175,7 @@ public class FriendTests
 		game.Send("frames 20");
 		game.TapOn("button_022_0");
 		game.Send("frames 60");
-		Assert.Equal(1, Count(game, "相手とすでに友達です"));
+		Assert.Equal(1, game.Count("相手とすでに友達です"));
 		Assert.Single(game.Server.Log, c => c.Api == "friend.request" && c.ResCode == Codes.FREQ_FRIEND);
 		Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == me.Id);
 	}
@@ -247,7 +246,7 @@ public class FriendTests
 		game.Send("frames 20");
 		game.TapOn("button_312_0");						// ask to be friends
 		game.Send("frames 5");
-		Assert.Equal(1, Count(game, "自分の友達数が上限に達しています"));
+		Assert.Equal(1, game.Count("自分の友達数が上限に達しています"));
 		Assert.DoesNotContain(game.Server.Log, c => c.Api == "friend.request");
 		game.TapOn("button_193_0");						// close
 		game.Send("frames 30");
@@ -393,7 +392,7 @@ public class FriendTests
 		game.Send("frames 20");
 		game.TapOn("button_022_0");
 		game.Send("frames 30");
-		Assert.Equal(1, Count(game, "あなたはすでにプロポーズをしています"));
+		Assert.Equal(1, game.Count("あなたはすでにプロポーズをしています"));
 		Assert.DoesNotContain(game.Server.World.Proposals, p => p.To == taro.Id);
 	}
 

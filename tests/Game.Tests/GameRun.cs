@@ -44,7 +44,7 @@ public sealed class GameRun : IDisposable
 		return dir;
 	}
 
-	static int FreePort()
+	internal static int FreePort()
 	{
 		var l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
@@ -76,6 +76,9 @@ public sealed class GameRun : IDisposable
 	public string Scene => Send("frames 1").Last().Split(", scene ").Last();
 
 	public List<string> Dump() => Send("dump").Where(l => l.StartsWith("dump: ")).ToList();
+
+	// How many things on screen show the text (line breaks the layout put in do not count).
+	public int Count(string text) => Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	public bool Until(string what) => Send("until " + what).Last().Contains(": reached");
 

@@ -12,7 +12,7 @@ public class LivingBoardTests
 	static GameRun EnterAs(string uuid, Action<World, Player> setUp = null)
 	{
 		var server = new GameServer.Server();
-		server.Start(FreePort());
+		server.Start(GameRun.FreePort());
 		var w = server.World;
 		var me = w.ByUuid(uuid);
 		me.LastBonusDay = w.Now.Date;
@@ -34,15 +34,6 @@ public class LivingBoardTests
 		return game;
 	}
 
-	static int FreePort()
-	{
-		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
 	static void Stop(GameRun game)
 	{
 		game.Dispose();
@@ -59,8 +50,6 @@ public class LivingBoardTests
 		game.Send("frames 40");
 	}
 
-	// How many things on screen show the text (line breaks the layout put in do not count).
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	static int Calls(GameRun game, string api) => game.Server.Log.Count(c => c.Api == api && c.ResCode == 0);
 
@@ -113,10 +102,10 @@ public class LivingBoardTests
 			game.TapOn("button_056_0");								// write nothing
 			game.Send("type ");
 			game.Send("frames 30");
-			Assert.Equal(1, Count(game, "何も入力されていません"));
+			Assert.Equal(1, game.Count("何も入力されていません"));
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 30");
-			Assert.Equal(0, Count(game, "何も入力されていません"));
+			Assert.Equal(0, game.Count("何も入力されていません"));
 			Assert.Equal("ただいま！", c.Chat.Last().Text);
 			Assert.Empty(game.Errors);
 		} finally {
@@ -156,17 +145,17 @@ public class LivingBoardTests
 			Assert.True(c.Chat[1].Deleted);
 			game.TapOn("button_193_0");								// end
 			game.Send("frames 30");
-			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+			Assert.Equal(1, game.Count("このコメントは書き込んだユーザにより削除されました。"));
 
 			int before = me.FriendshipWith(kenta.Id);
 			game.TapOn("button_080_0");								// present
 			game.Send("frames 40");
-			Assert.Equal(1, Count(game, "けんたさんに何を贈りますか？"));
+			Assert.Equal(1, game.Count("けんたさんに何を贈りますか？"));
 			game.TapOn("crop_0000002_1");							// トマトB
 			game.Send("frames 30");
 			game.TapOn("button_022_0");								// yes
 			game.Send("frames 40");
-			Assert.Equal(1, Count(game, "けんたさんにプレゼントを贈りました"));
+			Assert.Equal(1, game.Count("けんたさんにプレゼントを贈りました"));
 			Assert.Equal(7, me.CropRow(2)[1]);
 			Assert.Contains(kenta.Gifts, g => g.Sender == me.Id && g.ItemId == 2);
 			Assert.True(me.FriendshipWith(kenta.Id) > before);
@@ -181,7 +170,7 @@ public class LivingBoardTests
 			Assert.True(game.Until("scene Living"));
 			game.Send("frames 40");
 			Assert.Equal(1, Calls(game, "couple.history"));
-			Assert.Equal(1, Count(game, "さくらさんとけんたさんが結婚しました"));
+			Assert.Equal(1, game.Count("さくらさんとけんたさんが結婚しました"));
 			Assert.Empty(game.Errors);
 		} finally {
 			Stop(game);
@@ -209,8 +198,8 @@ public class LivingBoardTests
 			var w = game.Server.World;
 			var me = w.ByUuid("seed-sakura");
 			GoToBoard(game);
-			Assert.Equal(1, Count(game, "さくらの掲示板"));
-			Assert.Equal(1, Count(game, "topic 11"));
+			Assert.Equal(1, game.Count("さくらの掲示板"));
+			Assert.Equal(1, game.Count("topic 11"));
 			for (int i = 0; i < 8 && Calls(game, "board.topic_list") < 2; i++) {
 				game.Send("drag 700 150 700 500");					// to the end: the next page
 				game.Send("frames 20");
@@ -220,13 +209,13 @@ public class LivingBoardTests
 				game.Send("drag 700 150 700 500");
 			}
 			game.Send("frames 20");
-			Assert.Equal(1, Count(game, "結婚記念日おめでとう"));	// the oldest topic, on page 2
+			Assert.Equal(1, game.Count("結婚記念日おめでとう"));	// the oldest topic, on page 2
 
 			game.TapOn("button_056_0");								// write
 			game.Send("type 畑のトマトが赤くなりました");
 			game.Send("frames 40");
 			Assert.Contains(w.Topics, t => t.Owner == me.Id && t.Writer == me.Id && t.Text == "畑のトマトが赤くなりました");
-			Assert.Equal(1, Count(game, "畑のトマトが赤くなりました"));
+			Assert.Equal(1, game.Count("畑のトマトが赤くなりました"));
 
 			game.TapOn("button_166_0");								// fixed phrases
 			game.Send("frames 40");
@@ -281,7 +270,7 @@ public class LivingBoardTests
 			game.TapOn("button_309_0");
 			game.Send("frames 40");
 			Assert.Equal(1, Calls(game, "board.topic_good_list"));
-			Assert.Equal(1, Count(game, "text=\"けんた\""));
+			Assert.Equal(1, game.Count("text=\"けんた\""));
 			game.TapOn("button_193_0");								// close: back to the topic
 			game.Send("frames 30");
 			game.TapOn("button_193_0");								// close the topic
@@ -294,7 +283,7 @@ public class LivingBoardTests
 			game.Send("frames 60");
 			Assert.Contains(gift.Replies, r => r.Writer == me.Id && r.Text == "ありがとう、けんた");
 			Assert.Equal(1, Calls(game, "board.topic"));				// the thread opens
-			Assert.Equal(1, Count(game, "ありがとう、けんた"));
+			Assert.Equal(1, game.Count("ありがとう、けんた"));
 			var theirs = gift.Replies.Single(r => r.Text == "これからもよろしく");
 			var mine = gift.Replies.Single(r => r.Writer == me.Id);
 
@@ -325,7 +314,7 @@ public class LivingBoardTests
 			Assert.True(mine.Deleted);
 			game.TapOn("button_193_0");
 			game.Send("frames 40");
-			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+			Assert.Equal(1, game.Count("このコメントは書き込んだユーザにより削除されました。"));
 
 			game.TapOn("button_115_0");								// back to the board
 			game.Send("frames 40");
@@ -348,7 +337,7 @@ public class LivingBoardTests
 			Assert.True(own.Deleted);
 			game.TapOn("button_193_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "このコメントは書き込んだユーザにより削除されました。"));
+			Assert.Equal(1, game.Count("このコメントは書き込んだユーザにより削除されました。"));
 
 			game.TapOn("結婚記念日おめでとう");						// the author's profile
 			game.Send("frames 30");
@@ -389,11 +378,11 @@ public class LivingBoardTests
 			game.TapOn("button_306_0");
 			game.Send("type おめでとう");
 			game.Send("frames 40");
-			Assert.Equal(1, Count(game, "投稿元がすでに削除されています"));
+			Assert.Equal(1, game.Count("投稿元がすでに削除されています"));
 			Assert.Empty(gift.Replies);
 			game.TapOn("button_193_0");
 			game.Send("frames 60");
-			Assert.Equal(0, Count(game, "投稿元がすでに削除されています"));
+			Assert.Equal(0, game.Count("投稿元がすでに削除されています"));
 
 			game.TapOn("button_295_0");								// friends
 			Assert.True(game.Until("scene Friend"));

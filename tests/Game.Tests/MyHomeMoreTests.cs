@@ -55,24 +55,24 @@ public class MyHomeMoreTests
 			}
 			ToWarehouse(game, "tab_038");							// the gift box
 			Assert.Contains(game.Server.Log, c => c.Api == "present.list" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"たろうさんからのプレゼント\""));
-			Assert.Equal(1, Count(game, "text=\"はじめてのプレゼントです\""));
+			Assert.Equal(1, game.Count("text=\"たろうさんからのプレゼント\""));
+			Assert.Equal(1, game.Count("text=\"はじめてのプレゼントです\""));
 
 			game.TapOn("parts_044");								// the newest: Taro's flower bed
 			game.Send("frames 60");
-			Assert.Equal(2, Count(game, "text=\"花壇\""));				// the list and the window
+			Assert.Equal(2, game.Count("text=\"花壇\""));				// the list and the window
 			game.TapOn("button_022_0");								// receive
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"プレゼントを受け取りました\""));
+			Assert.Equal(1, game.Count("text=\"プレゼントを受け取りました\""));
 			Assert.Equal(2, me.Objects[3]);
-			Assert.Equal(0, Count(game, "text=\"たろうさんからのプレゼント\""));
+			Assert.Equal(0, game.Count("text=\"たろうさんからのプレゼント\""));
 
 			game.TapOn("button_028_0");								// the thank-you: edit
 			game.Send("type 花壇をありがとう");
 			game.Send("frames 10");
 			game.TapOn("button_056_0");								// write
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"お礼を書き込みました\""));
+			Assert.Equal(1, game.Count("text=\"お礼を書き込みました\""));
 			Assert.Contains(w.Topics, t => t.Owner == taro.Id && t.Writer == me.Id && t.Text == "花壇をありがとう");
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
@@ -81,11 +81,11 @@ public class MyHomeMoreTests
 			game.Send("frames 60");
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"プレゼントを2件受け取りました\""));
+			Assert.Equal(1, game.Count("text=\"プレゼントを2件受け取りました\""));
 			Assert.Empty(me.Gifts);
 			Assert.Equal(money + 100, me.Money);
 			Assert.Equal(3, me.CropRow(3)[0]);
-			Assert.Equal(1, Count(game, "現在は何もありません。"));
+			Assert.Equal(1, game.Count("現在は何もありません。"));
 			Assert.Empty(game.Errors);
 		}
 	}
@@ -97,26 +97,26 @@ public class MyHomeMoreTests
 		using (first) using (game) {
 			long money = me.Money;
 			ToWarehouse(game, "tab_036");							// objects
-			Assert.Equal(1, Count(game, "text=\"オブジェ倉庫容量 2/10\""));
+			Assert.Equal(1, game.Count("text=\"オブジェ倉庫容量 2/10\""));
 			game.TapOn("object_0000001");							// wooden fence, all 3
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"合計 30マリー\""));
+			Assert.Equal(1, game.Count("text=\"合計 30マリー\""));
 			game.TapOn("button_022_0");								// sell
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"木の柵を3個、売却し30マリーになりました\""));
-			Assert.Equal(1, Count(game, "text=\"オブジェ倉庫容量 1/10\""));
+			Assert.Equal(1, game.Count("text=\"木の柵を3個、売却し30マリーになりました\""));
+			Assert.Equal(1, game.Count("text=\"オブジェ倉庫容量 1/10\""));
 			Assert.Equal(0, me.Objects[1]);
 			Assert.Equal(money + 30, me.Money);
 			game.Send("frames 60");
 
 			game.TapOn("tab_037");									// avatar items
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"アバターアイテム倉庫容量 16/40\""));
+			Assert.Equal(1, game.Count("text=\"アバターアイテム倉庫容量 16/40\""));
 			game.TapOn("avatar_00002052");							// a top not worn
 			game.Send("frames 60");
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"女の子のトップス2を1個、売却し40マリーになりました\""));
+			Assert.Equal(1, game.Count("text=\"女の子のトップス2を1個、売却し40マリーになりました\""));
 			Assert.Equal(0, me.Avatars[2052]);
 			Assert.Equal(money + 70, me.Money);
 			game.Send("frames 60");
@@ -127,7 +127,7 @@ public class MyHomeMoreTests
 			game.Send("frames 60");
 			game.TapOn("button_022_0");								// use
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"HPを回復する必要はありません\""));
+			Assert.Equal(1, game.Count("text=\"HPを回復する必要はありません\""));
 			Assert.Equal(3, me.Items[1]);
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
@@ -138,7 +138,7 @@ public class MyHomeMoreTests
 			game.Send("frames 60");
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"HPドリンクを使用しました\""));
+			Assert.Equal(1, game.Count("text=\"HPドリンクを使用しました\""));
 			Assert.Equal(2, me.Items[1]);
 			Assert.Equal(30, me.Ap(game.Server.World.Now));
 			Assert.Empty(game.Errors);
@@ -159,33 +159,33 @@ public class MyHomeMoreTests
 			ToRestaurant(game);
 			ToProfile(game, taro);
 			Assert.Contains(game.Server.Log, c => c.Api == "user.get_profile" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"野菜づくりが好きです\""));
+			Assert.Equal(1, game.Count("text=\"野菜づくりが好きです\""));
 
 			game.TapOn("button_321_0");								// like the avatar
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "アバターをグッドしました"));
+			Assert.Equal(1, game.Count("アバターをグッドしました"));
 			Assert.Equal(1, taro.GoodNum);
-			Assert.Equal(0, Count(game, "button_321_0"));			// once a day
+			Assert.Equal(0, game.Count("button_321_0"));			// once a day
 
 			game.TapOn("button_238_0");								// block
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "たろうさんをブラックリストに載せますか？"));
+			Assert.Equal(1, game.Count("たろうさんをブラックリストに載せますか？"));
 			game.TapOn("button_022_0");
 			game.Send("frames 90");
 			Assert.Contains(taro.Id, me.Black);
 			game.TapOn("button_242_0");								// unblock
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "たろうさんをブラックリストから外しますか？"));
+			Assert.Equal(1, game.Count("たろうさんをブラックリストから外しますか？"));
 			game.TapOn("button_022_0");
 			game.Send("frames 90");
 			Assert.Empty(me.Black);
-			Assert.Equal(1, Count(game, "button_238_0"));
+			Assert.Equal(1, game.Count("button_238_0"));
 
 			game.TapOn("button_206_0");								// the refused proposal: close it
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"プロポーズが断られました……\""));
+			Assert.Equal(1, game.Count("text=\"プロポーズが断られました……\""));
 			Assert.DoesNotContain(w.Proposals, p => p.From == me.Id);
-			Assert.Equal(0, Count(game, "button_206_0"));
+			Assert.Equal(0, game.Count("button_206_0"));
 			Assert.Empty(game.Errors);
 		}
 	}
@@ -208,17 +208,17 @@ public class MyHomeMoreTests
 
 			game.TapOn("button_069_0");								// propose
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"−プロポーズ申請−\""));
+			Assert.Equal(1, game.Count("text=\"−プロポーズ申請−\""));
 			game.TapOn("button_023_0");								// no
 			game.Send("frames 60");
 			game.TapOn("button_317_0");								// remove from friends
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"−友達削除−\""));
+			Assert.Equal(1, game.Count("text=\"−友達削除−\""));
 			game.TapOn("button_023_0");
 			game.Send("frames 60");
 			game.TapOn("button_223_0");								// a present
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "たろうさんに何を贈りますか？"));
+			Assert.Equal(1, game.Count("たろうさんに何を贈りますか？"));
 			Assert.Empty(w.Proposals);
 			Assert.Contains(taro.Id, me.Friends);
 			Assert.Empty(game.Errors);
@@ -239,10 +239,10 @@ public class MyHomeMoreTests
 			game.TapOn("button_271_0");
 			Assert.True(game.Until("scene myHome"));
 			game.Send("frames 90");
-			Assert.Equal(1, Count(game, "text=\"お花を育てています。よろしくね！\""));
+			Assert.Equal(1, game.Count("text=\"お花を育てています。よろしくね！\""));
 			game.TapOn("button_319_0");								// answer her request
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"−友達申請承認確認−\""));
+			Assert.Equal(1, game.Count("text=\"−友達申請承認確認−\""));
 			game.TapOn("button_030_0");								// back
 			game.Send("frames 60");
 
@@ -254,7 +254,7 @@ public class MyHomeMoreTests
 			ToProfile(game, taro);
 			game.TapOn("button_320_0");								// ask to be friends
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"−友達申請確認−\""));
+			Assert.Equal(1, game.Count("text=\"−友達申請確認−\""));
 			Assert.DoesNotContain(game.Server.World.FriendRequests, r => r.From == me.Id);
 			Assert.Empty(game.Errors);
 		}
@@ -272,27 +272,27 @@ public class MyHomeMoreTests
 				me.Crops[4] = new[] { 1, 1, 0, 0 };
 			}
 			ToWarehouse(game);
-			Assert.Equal(1, Count(game, "text=\"作物倉庫容量 10/10\""));
+			Assert.Equal(1, game.Count("text=\"作物倉庫容量 10/10\""));
 			game.TapOn("tab_038");
 			game.Send("frames 60");
 			game.TapOn("parts_044");
 			game.Send("frames 60");
 			game.TapOn("button_022_0");								// receive
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "倉庫がいっぱいで受け取れませんでした"));
+			Assert.Equal(1, game.Count("倉庫がいっぱいで受け取れませんでした"));
 			Assert.Single(me.Gifts);
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
-			Assert.Equal(0, Count(game, "倉庫がいっぱいで受け取れませんでした"));
+			Assert.Equal(0, game.Count("倉庫がいっぱいで受け取れませんでした"));
 
 			long gold = me.Gold;
 			game.TapOn("button_255_0");								// enlarge the warehouse
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "拡張するには10ダイヤ 必要です"));
+			Assert.Equal(1, game.Count("拡張するには10ダイヤ 必要です"));
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "house.extend_item_capacity" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"倉庫を拡張しました\""));
+			Assert.Equal(1, game.Count("text=\"倉庫を拡張しました\""));
 			Assert.Equal(1, me.ExCapStep);
 			Assert.Equal(gold - 10, me.Gold);
 
@@ -300,8 +300,8 @@ public class MyHomeMoreTests
 			game.Send("frames 60");
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"プレゼントを受け取りました\""));
-			Assert.Equal(0, Count(game, "お礼を書きましょう"));			// the game's own gift: nobody to thank
+			Assert.Equal(1, game.Count("text=\"プレゼントを受け取りました\""));
+			Assert.Equal(0, game.Count("お礼を書きましょう"));			// the game's own gift: nobody to thank
 			Assert.Empty(me.Gifts);
 			Assert.Equal(3, me.CropRow(3)[0]);
 			Assert.Empty(game.Errors);
@@ -319,25 +319,25 @@ public class MyHomeMoreTests
 			}
 			ToWarehouse(game, "tab_039");							// valuables
 			Assert.Contains(game.Server.Log, c => c.Api == "saved_item.list" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"カップル農園の花壇\""));
-			Assert.Equal(1, Count(game, "text=\"大切なアイテム\""));
+			Assert.Equal(1, game.Count("text=\"カップル農園の花壇\""));
+			Assert.Equal(1, game.Count("text=\"大切なアイテム\""));
 			game.TapOn("parts_044");								// the newest: the flower bed
 			game.Send("frames 60");
 			game.TapOn("button_022_0");								// receive
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"アイテムを受け取りました\""));
+			Assert.Equal(1, game.Count("text=\"アイテムを受け取りました\""));
 			Assert.Equal(2, me.Objects[3]);
-			Assert.Equal(0, Count(game, "text=\"カップル農園の花壇\""));
+			Assert.Equal(0, game.Count("text=\"カップル農園の花壇\""));
 			game.Send("frames 60");
 
 			game.TapOn("button_256_0");								// receive all
 			game.Send("frames 60");
 			game.TapOn("button_022_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"アイテムを1件受け取りました\""));
+			Assert.Equal(1, game.Count("text=\"アイテムを1件受け取りました\""));
 			Assert.Empty(me.Saved);
 			Assert.Equal(4, me.Items[1]);
-			Assert.Equal(1, Count(game, "現在は何もありません。"));
+			Assert.Equal(1, game.Count("現在は何もありません。"));
 			Assert.Empty(game.Errors);
 		}
 	}

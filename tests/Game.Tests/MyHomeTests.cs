@@ -38,7 +38,6 @@ public class MyHomeTests
 	}
 
 	// How many things on screen hold the text (lines the game wrapped count as one text).
-	internal static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	[Fact]
 	public void RoomShowsTheForecastAndTakesASerialCode()
@@ -51,8 +50,8 @@ public class MyHomeTests
 			game.TapOn("button_095_0");								// TV
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "weather.forecast" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"今日\""));
-			Assert.Equal(1, Count(game, "text=\"明後日\""));
+			Assert.Equal(1, game.Count("text=\"今日\""));
+			Assert.Equal(1, game.Count("text=\"明後日\""));
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 30");
 
@@ -60,13 +59,13 @@ public class MyHomeTests
 			game.Send("frames 60");
 			game.TapOn("serial_1.png");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "はじめてキャンペーン\""));
+			Assert.Equal(1, game.Count("はじめてキャンペーン\""));
 			game.TapOn("parts_024");
 			game.Send("type WRONGCODE");
 			game.Send("frames 5");
 			game.TapOn("button_197_0");								// send
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"不正なコードです\""));
+			Assert.Equal(1, game.Count("text=\"不正なコードです\""));
 			Assert.Empty(me.SerialsUsed);
 			game.TapOn("button_193_0");								// back to the list
 			game.Send("frames 60");
@@ -77,7 +76,7 @@ public class MyHomeTests
 			game.Send("frames 5");
 			game.TapOn("button_197_0");
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "ギフトボックスに送られました"));
+			Assert.Equal(1, game.Count("ギフトボックスに送られました"));
 			Assert.Contains(1, me.SerialsUsed);
 			Assert.Contains(me.Gifts, g => g.Text == "はじめてキャンペーン" && g.Num == 1000);
 			game.TapOn("button_193_0");								// success: close
@@ -102,13 +101,13 @@ public class MyHomeTests
 			notices[2].Banner = 6;									// the gift box
 			ToRoom(game);
 
-			int board = Count(game, "text=\"農園婚活へようこそ\"");		// the first banner's text in the room
+			int board = game.Count("text=\"農園婚活へようこそ\"");		// the first banner's text in the room
 			game.TapOn("parts_083");								// the banner list
 			game.Send("frames 60");
 			game.TapOn("banner_1.png");								// notice 1
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "notice.text" && c.ResCode == 0);
-			Assert.Equal(board + 1, Count(game, "text=\"農園婚活へようこそ\""));
+			Assert.Equal(board + 1, game.Count("text=\"農園婚活へようこそ\""));
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
 
@@ -125,7 +124,7 @@ public class MyHomeTests
 			game.Send("frames 90");
 			Assert.Equal("myHome", game.Scene);
 			Assert.Contains(game.Server.Log, c => c.Api == "present.list" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "はじめてのプレゼントです"));
+			Assert.Equal(1, game.Count("はじめてのプレゼントです"));
 			Assert.Empty(game.Errors);
 		}
 	}
@@ -155,16 +154,16 @@ public class MyHomeTests
 			game.TapOn("button_093_0");								// clothes
 			game.Send("frames 90");
 			Assert.Contains(game.Server.Log, c => c.Api == "avatar.get_status" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"女の子のトップス1\""));
+			Assert.Equal(1, game.Count("text=\"女の子のトップス1\""));
 			game.TapOn("avatar_00002052_0");						// another top
 			game.Send("frames 30");
-			Assert.Equal(1, Count(game, "text=\"女の子のトップス2\""));
+			Assert.Equal(1, game.Count("text=\"女の子のトップス2\""));
 			game.TapOn("button_208_0");								// save
 			game.Send("frames 30");
 			game.TapOn("button_022_0");								// yes
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "avatar.change" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"着替えを保存しました\""));
+			Assert.Equal(1, game.Count("text=\"着替えを保存しました\""));
 			Assert.Contains(2052, me.Wear);
 			Assert.DoesNotContain(2051, me.Wear);
 			game.TapOn("button_184_0");								// to the gacha
@@ -184,7 +183,7 @@ public class MyHomeTests
 			game.TapOn("button_091_0");								// profile
 			game.Send("frames 90");
 			Assert.Contains(game.Server.Log, c => c.Api == "user.get_profile" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"Emi\""));
+			Assert.Equal(1, game.Count("text=\"Emi\""));
 
 			game.Tap(500, 150);										// the greeting (a hit area without image)
 			game.Send("frames 60");
@@ -193,7 +192,7 @@ public class MyHomeTests
 			game.Send("frames 5");
 			game.TapOn("button_039_0");								// change
 			game.Send("frames 10");
-			Assert.Equal(1, Count(game, "text=\"コメントが入力されていません\""));
+			Assert.Equal(1, game.Count("text=\"コメントが入力されていません\""));
 			Assert.DoesNotContain(game.Server.Log, c => c.Api == "user.set_comment");
 			game.TapOn("parts_133");
 			game.Send("type よろしくね");
@@ -203,7 +202,7 @@ public class MyHomeTests
 			Assert.Equal("よろしくね", me.Comment);
 			game.TapOn("button_193_0");								// close
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"よろしくね\""));
+			Assert.Equal(1, game.Count("text=\"よろしくね\""));
 
 			int birth = me.BirthPublic;
 			game.TapOn("button_322_");								// birthday public/private
@@ -221,7 +220,7 @@ public class MyHomeTests
 			game.TapOn("button_237_0");								// block list
 			game.Send("frames 60");
 			Assert.Contains(game.Server.Log, c => c.Api == "blacklist.get" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"" + GameServer.Seed.TARO + "\""));
+			Assert.Equal(1, game.Count("text=\"" + GameServer.Seed.TARO + "\""));
 			Assert.Empty(game.Errors);
 		}
 	}
@@ -235,14 +234,14 @@ public class MyHomeTests
 			game.TapOn("button_092_0");								// warehouse (crops)
 			game.Send("frames 90");
 			Assert.Contains(game.Server.Log, c => c.Api == "user.get_item" && c.ResCode == 0);
-			Assert.Equal(1, Count(game, "text=\"作物倉庫容量 3/10\""));
+			Assert.Equal(1, game.Count("text=\"作物倉庫容量 3/10\""));
 			long money = me.Money;
 			game.TapOn("crop_0000001_0");							// carrot seeds, all 10
 			game.Send("frames 60");
-			Assert.Equal(1, Count(game, "text=\"合計 60マリー\""));
+			Assert.Equal(1, game.Count("text=\"合計 60マリー\""));
 			game.TapOn("button_022_0");								// sell
 			game.Send("frames 10");
-			Assert.Equal(1, Count(game, "text=\"にんじんのタネを10個、売却し60マリーになりました\""));
+			Assert.Equal(1, game.Count("text=\"にんじんのタネを10個、売却し60マリーになりました\""));
 			Assert.Equal(0, me.CropRow(1)[0]);
 			Assert.Equal(money + 60, me.Money);
 			game.Send("frames 90");
@@ -255,7 +254,7 @@ public class MyHomeTests
 			game.TapOn("button_022_0");
 			game.Send("frames 30");
 			Assert.Contains(game.Server.Log, c => c.Api == "user.sell_item" && c.ResCode == 2);
-			Assert.Equal(1, Count(game, "text=\"アイテムを所持していません\""));
+			Assert.Equal(1, game.Count("text=\"アイテムを所持していません\""));
 			Assert.Equal(2, me.CropRow(2)[0]);
 			Assert.Empty(game.Errors);
 		}

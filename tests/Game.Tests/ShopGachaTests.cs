@@ -32,7 +32,6 @@ public class ShopGachaTests
 	static GameServer.Player Me(GameRun game, string name) => game.Server.World.Players.Values.Single(p => p.Name == name);
 
 	// How many lines on screen show the text (line breaks of a wrapped text ignored).
-	static int Count(GameRun game, string text) => game.Dump().Count(l => l.Replace("\\n", "").Contains(text));
 
 	static void Open(GameRun game, string icon, string scene)
 	{
@@ -46,7 +45,7 @@ public class ShopGachaTests
 	{
 		game.TapOn(row);
 		game.Send("frames 30");
-		Assert.Equal(1, Count(game, "購入しますか？"));
+		Assert.Equal(1, game.Count("購入しますか？"));
 		return TapAndWatch(game, "button_022_0");
 	}
 
@@ -71,7 +70,7 @@ public class ShopGachaTests
 		game.Send("frames 60");
 		Assert.Contains(game.Dump(), l => l.Contains("text=\"10マリー\""));		// the New tab: carrot seeds
 		BuyFirstRow(game, "parts_059");
-		Assert.Equal(1, Count(game, "購入しました"));
+		Assert.Equal(1, game.Count("購入しました"));
 		Assert.Equal(2990, me.Money);
 		Assert.Equal(seeds + 1, me.CropRow(1)[0]);
 		game.TapOn("button_221_0");											// seeds: to the farm
@@ -108,7 +107,7 @@ public class ShopGachaTests
 		game.TapOn("button_129_0");											// the マリー shop
 		game.Send("frames 60");
 		BuyFirstRow(game, "parts_059");
-		Assert.Equal(1, Count(game, "マリーが足りません"));
+		Assert.Equal(1, game.Count("マリーが足りません"));
 		Assert.Contains(game.Server.Log, c => c.Api == "shop.buy" && c.ResCode == 2);
 		Assert.Equal(5, me.Money);
 		game.TapOn("button_193_0");											// ok: the shop again
@@ -121,7 +120,7 @@ public class ShopGachaTests
 		game.TapOn("tab_052");												// the avatar tab
 		game.Send("frames 30");
 		BuyFirstRow(game, "parts_059");
-		Assert.Equal(1, Count(game, "購入しました"));
+		Assert.Equal(1, game.Count("購入しました"));
 		Assert.Equal(90, me.Gold);
 		Assert.Equal(1, me.Avatars.GetValueOrDefault(1092));
 		game.TapOn("button_093_0");											// clothes
@@ -140,14 +139,14 @@ public class ShopGachaTests
 		game.Send("frames 60");
 		Assert.Contains(game.Server.Log, c => c.Api == "billing.get_item" && c.ResCode == 0);
 		Assert.Contains(game.Dump(), l => l.Contains("text=\"ダイヤ100個\""));
-		Assert.Equal(1, Count(game, "年齢の確認が必要です"));
+		Assert.Equal(1, game.Count("年齢の確認が必要です"));
 		game.TapOn("20歳以上");
 		game.Send("frames 60");
-		Assert.Equal(0, Count(game, "年齢の確認が必要です"));
+		Assert.Equal(0, game.Count("年齢の確認が必要です"));
 
 		var printed = BuyFirstRow(game, "parts_081");
 		Assert.Contains(printed, l => l.StartsWith("Billing buy diamond_010"));
-		Assert.Equal(1, Count(game, "ダイヤを購入することはできません"));		// the not-bought path
+		Assert.Equal(1, game.Count("ダイヤを購入することはできません"));		// the not-bought path
 		Assert.Equal(100, me.Gold);
 		Assert.DoesNotContain(game.Server.Log, c => c.Api == "billing.verify");
 		game.TapOn("button_023_0");											// no: back to the list
@@ -190,7 +189,7 @@ public class ShopGachaTests
 	{
 		game.TapOn(button);
 		game.Send("frames 30");
-		Assert.Equal(1, Count(game, "ガチャりますか？"));
+		Assert.Equal(1, game.Count("ガチャりますか？"));
 		game.TapOn("button_022_0");
 		game.Send("frames 200");
 	}
@@ -204,7 +203,7 @@ public class ShopGachaTests
 		Open(game, "button_015_0", "Gacha");
 		Assert.Contains(game.Server.Log, c => c.Api == "gacha.get_gacha" && c.ResCode == 0);
 		Assert.Contains(game.Server.Log, c => c.Api == "user.get_item" && c.ResCode == 0);
-		Assert.Equal(1, Count(game, "1回300マリー"));
+		Assert.Equal(1, game.Count("1回300マリー"));
 
 		game.TapOn("btn_look_0");											// the prize list
 		game.Send("frames 60");
@@ -227,10 +226,10 @@ public class ShopGachaTests
 		game.Send("frames 60");
 		Assert.Empty(me.GachaPending);
 		Assert.True(me.Money > 2700);
-		Assert.Equal(1, Count(game, "売却価格 : " + (me.Money - 2700) + "マリー"));
+		Assert.Equal(1, game.Count("売却価格 : " + (me.Money - 2700) + "マリー"));
 		game.TapOn("button_193_0");											// ok: the list again
 		game.Send("frames 60");
-		Assert.Equal(1, Count(game, "1回300マリー"));
+		Assert.Equal(1, game.Count("1回300マリー"));
 
 		foreach (string button in new[] { "button_184_0", "button_181_0" }) {	// back; draw again
 			long money = me.Money;
@@ -242,7 +241,7 @@ public class ShopGachaTests
 			Assert.Empty(me.GachaPending);
 			Assert.Equal(kept + prize.Num, me.Avatars.Values.Sum() + me.Items.Values.Sum() + me.Crops.Values.Sum(c => c[0]));
 			Assert.Equal(money - 300, me.Money);
-			Assert.Equal(1, Count(game, "1回300マリー"));
+			Assert.Equal(1, game.Count("1回300マリー"));
 		}
 
 		Draw(game, "btn_1gacha_m_0");
@@ -264,13 +263,13 @@ public class ShopGachaTests
 
 		me.Tickets = 0;														// used up elsewhere
 		Draw(game, "btn_gacha_ticket_0");
-		Assert.Equal(1, Count(game, "チケットが足りません"));
+		Assert.Equal(1, game.Count("チケットが足りません"));
 		game.TapOn("button_193_0");
 		game.Send("frames 60");
 
 		me.GachaBought[22] = 1;												// the 10-draw: once only
 		Draw(game, "btn_11gacha_m_0");
-		Assert.Equal(1, Count(game, "購入制限数を超えます"));
+		Assert.Equal(1, game.Count("購入制限数を超えます"));
 		game.TapOn("button_193_0");
 		game.Send("frames 60");
 
@@ -278,7 +277,7 @@ public class ShopGachaTests
 		game.Send("frames 30");
 		me.Gold = 0;
 		Draw(game, "btn_1gacha_0");
-		Assert.Equal(1, Count(game, "ダイヤが足りません"));
+		Assert.Equal(1, game.Count("ダイヤが足りません"));
 		game.TapOn("button_193_0");
 		game.Send("frames 60");
 		Assert.Equal(new[] { 6, 5, 4 }, game.Server.Log.Where(c => c.Api == "gacha.exec").Select(c => c.ResCode));
