@@ -1,0 +1,141 @@
+using Xunit;
+
+public class MenuMoreTests
+{
+	// Taps the first thing on screen holding `part`, then runs `frames` frames.
+	static void Step(GameRun game, string part, int frames = 20)
+	{
+		game.TapOn(part);
+		game.Send("frames " + frames);
+	}
+
+	static void ToTheRestaurant(GameRun game, string scene)
+	{
+		Step(game, "button_085_0", 10);							// the menu
+		game.TapOn("button_145_0");								// the restaurant
+		Assert.True(game.Until("scene " + scene));
+		game.Send("frames 60");
+	}
+
+	// The four tutorials a quest leaves pending (the mypage reply's task), each played to its end
+	// in the Tutorial scene that the way to the restaurant opens: quest.report ends each, the farm
+	// comes back and the next one is left. A fifth, added later, is skipped; then the restaurant
+	// opens as usual.
+	[Fact]
+	public void FourTutorialsPlayedToTheirEndAndOneSkipped()
+	{
+		using var game = new GameRun();
+		var me = MenuSettingsTests.QuietFarm(game, "Tomo", p => p.Tasks.AddRange(new[] { 0, 1, 2, 3 }));
+
+		// 1. friends: look for candidates, search the unmarried, ask one, accept one
+		ToTheRestaurant(game, "Tutorial");
+		Assert.Contains(game.Dump(), l => l.Contains("まず、友達候補ボタンを押して"));
+		Step(game, "button_022_0", 10);
+		Step(game, "button_262_0");								// friend candidates
+		Step(game, "button_022_0", 10);
+		Step(game, "button_305_0");								// search conditions
+		Step(game, "button_022_0", 10);
+		Step(game, "button_274_0", 10);							// not married
+		Step(game, "button_287_0");								// search
+		Step(game, "button_022_0", 10);
+		Step(game, "parts_130 ");								// the first dummy user
+		Step(game, "button_312_0");								// ask to be friends
+		Step(game, "button_022_0");								// yes
+		Step(game, "button_022_0", 10);
+		Step(game, "button_295_0");								// back to the list
+		Step(game, "button_022_0", 10);
+		Step(game, "button_263_0");								// requests
+		Step(game, "button_022_0", 10);
+		Step(game, "parts_130 ");								// the request received
+		Step(game, "button_291_0");								// answer it
+		Step(game, "button_022_0");								// OK
+		Step(game, "button_022_0", 10);
+		Step(game, "button_295_0");								// back to the list
+		var screen = game.Dump();
+		Assert.Contains(screen, l => l.Contains("これで2人が"));
+		Assert.Contains(screen, l => l.Contains("text=\"(2 / 5人)\""));
+		Step(game, "button_022_0", 10);
+		game.TapOn("button_096_0");								// back to the farm
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 60");
+		Assert.Equal(new[] { 1, 2, 3 }, me.Tasks);
+
+		// 2. the board: a friend's board, a comment written
+		ToTheRestaurant(game, "Tutorial");
+		Step(game, "button_022_0", 10);
+		Step(game, "parts_130 ");								// a friend
+		Step(game, "button_268_0");								// the board
+		Step(game, "button_022_0", 10);
+		game.TapOn("button_056_0");								// write
+		game.Send("type おじゃまします");
+		game.Send("frames 20");
+		screen = game.Dump();
+		Assert.Contains(screen, l => l.Contains("text=\"おじゃまします\""));
+		Assert.Contains(screen, l => l.Contains("これで投稿ができました"));
+		Step(game, "button_022_0", 10);
+		Step(game, "button_295_0");								// to the friend list
+		game.TapOn("button_096_0");
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 60");
+		Assert.Equal(new[] { 2, 3 }, me.Tasks);
+
+		// 3. a present: a friend, the present button, the seeds the arrow points at, yes
+		ToTheRestaurant(game, "Tutorial");
+		Step(game, "button_022_0", 10);
+		Step(game, "parts_130 ");
+		Step(game, "button_270_0");								// present
+		Step(game, "button_022_0", 10);
+		game.Tap(420, 423);										// the third tile
+		game.Send("frames 20");
+		Assert.Contains(game.Dump(), l => l.Contains("プレゼントを贈りますか"));
+		Step(game, "button_022_0");								// yes
+		Assert.Contains(game.Dump(), l => l.Contains("これでプレゼントができました"));
+		Step(game, "button_022_0");
+		game.TapOn("button_096_0");
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 60");
+		Assert.Equal(new[] { 3 }, me.Tasks);
+
+		// 4. a proposal: propose to a friend, then accept one received
+		ToTheRestaurant(game, "Tutorial");
+		Step(game, "button_022_0", 10);
+		Step(game, "parts_130 ");
+		Step(game, "button_269_0");								// propose
+		Step(game, "button_022_0", 200);						// yes, and the show
+		Step(game, "button_022_0", 10);
+		Step(game, "button_289_0");								// the proposals
+		Step(game, "button_022_0", 10);
+		Step(game, "parts_130");								// the one received
+		Step(game, "button_293_0");								// answer it
+		Step(game, "button_022_0");								// OK
+		Assert.Contains(game.Dump(), l => l.Contains("晴れて結婚となります"));
+		Step(game, "button_022_0", 10);
+		Step(game, "button_295_0");
+		game.TapOn("button_096_0");
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 60");
+		Assert.Empty(me.Tasks);
+		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "quest.report" && c.ResCode == 0));
+
+		// skipped: the skip button, yes
+		me.Tasks.Add(1);
+		game.Send("load MainFarm");
+		game.Send("frames 150");
+		ToTheRestaurant(game, "Tutorial");
+		Step(game, "button_022_0", 10);
+		Step(game, "button_227_0");								// skip
+		Assert.Contains(game.Dump(), l => l.Contains("本当にチュートリアルを"));
+		game.TapOn("button_022_0");								// yes
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 60");
+		Assert.Empty(me.Tasks);
+		ToTheRestaurant(game, "Friend");
+		Assert.Empty(game.Errors);
+	}
+
+	static void OpenSettings(GameRun game)
+	{
+		Step(game, "button_085_0", 10);							// the menu
+		Step(game, "button_247_0");								// settings
+	}
+}
