@@ -479,7 +479,10 @@ public class DataReDownloadConfirm : MonoBehaviour {
                 AppManager.GetAppManager().miniMesWnd.ChangeExplain(expTxt);
                 AppManager.GetAppManager().miniMesWnd.changeColor(Color.white);
                 AppManager.GetAppManager().miniMesWnd.Rise(10.0f);
-                // The scene change back to the title is what starts the new download.
+                // OnYes's loading objects are hidden first: Title never hides them, and their
+                // backing would take its taps. The scene change back to the title is what starts
+                // the new download.
+                AppManager.GetAppManager().loadAndServerObjActive(false);
                 CommonFunc.Instance().changeScene("Title", true, true);
             }
         }

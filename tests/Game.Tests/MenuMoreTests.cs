@@ -133,6 +133,53 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
+	// Re-downloading the game data (kind 0) deletes the master and const versions, re-downloading
+	// the images (kind 1) also the images and the revision; each goes back to Title, whose start
+	// then downloads them again.
+	[Fact]
+	public void ReDownloadGameDataAndImages()
+	{
+		using var game = new GameRun();
+		MenuSettingsTests.QuietFarm(game, "Ruri");
+		string Data(string name) => Path.Combine(game.DataDir, name);
+		int masterFetches = game.Server.Log.Count(c => c.Api == "data.get_data");
+
+		OpenSettings(game);
+		game.Tap(732, 527);										// game data: re-download
+		game.Send("frames 20");
+		Assert.Contains(game.Dump(), l => l.Contains("ゲームデータを再ダウンロードします"));
+		game.TapOn("button_022_0");								// yes
+		Assert.True(game.Until("scene Title"));
+		Assert.Contains(game.Dump(), l => l.Contains("ゲーム内データを削除しました"));
+		Assert.False(File.Exists(Data("MasterVer")));
+		Assert.False(File.Exists(Data("ConstVer")));
+		Assert.True(Directory.Exists(Data("Texture")));
+		game.Send("frames 30");
+		game.TapOn("button_179_0");								// start
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 150");
+		Assert.True(File.Exists(Data("MasterVer")));
+		Assert.True(File.Exists(Data("ConstVer")));
+		Assert.Equal(masterFetches + 1, game.Server.Log.Count(c => c.Api == "data.get_data"));
+
+		OpenSettings(game);
+		game.Tap(732, 521);										// images: re-download
+		game.Send("frames 20");
+		Assert.Contains(game.Dump(), l => l.Contains("画像データを再ダウンロードします"));
+		game.TapOn("button_022_0");
+		Assert.True(game.Until("scene Title"));
+		Assert.Contains(game.Dump(), l => l.Contains("画像データを削除しました"));
+		Assert.False(Directory.Exists(Data("Texture")));
+		Assert.False(File.Exists(Data("appRevision")));
+		game.Send("frames 30");
+		game.TapOn("button_179_0");
+		Assert.True(game.Until("scene MainFarm"));
+		game.Send("frames 150");
+		Assert.True(Directory.Exists(Data("Texture/CROP")));
+		Assert.True(File.Exists(Data("appRevision")));
+		Assert.Empty(game.Errors);
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		Step(game, "button_085_0", 10);							// the menu
