@@ -14,6 +14,7 @@ using UnityEngine;
 //   load NAME         load a scene by name (as Unity's editor can) and run one frame
 //   until scene NAME  run frames until NAME is loaded (at most 3000)
 //   until text TEXT   run frames until a dump line holds TEXT (at most 3000)
+//   pause MINUTES     the phone sleeps: OnApplicationPause(true), the clock moves on, (false)
 //   quit              stop
 //   # ...             a comment
 static class Program
@@ -143,6 +144,15 @@ static class Program
 				: $"until {rest}: NOT reached after {n} frames, scene {Application.loadedLevelName}");
 			break;
 		}
+		case "pause":
+			// pause MINUTES: the phone sleeps; the app is paused, the device clock moves on MINUTES
+			// (the game reads it through DateTime.Now), and the app resumes
+			PlayerLoop.SetPaused(true);
+			AdvanceClock(int.Parse(rest) * 60);
+			PlayerLoop.SetPaused(false);
+			Frames(1);
+			Console.WriteLine($"pause {rest} done, scene {Application.loadedLevelName}");
+			break;
 		case "quit":
 			Console.WriteLine("quit");
 			return false;
@@ -151,6 +161,25 @@ static class Program
 			break;
 		}
 		return true;
+	}
+
+	// Moves this process's local clock on by seconds: a local time zone (a TZif file) whose offset
+	// is the current one plus seconds (at most 14 hours ahead of UTC in all).
+	static void AdvanceClock(int seconds)
+	{
+		int offset = (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow).TotalSeconds + seconds;
+		var tz = new List<byte>(System.Text.Encoding.ASCII.GetBytes("TZif"));
+		tz.AddRange(new byte[16]);
+		foreach (int n in new[] { 0, 0, 0, 0, 1, 4, offset }) {
+			tz.AddRange(BitConverter.GetBytes(System.Net.IPAddress.HostToNetworkOrder(n)));
+		}
+		tz.AddRange(new byte[] { 0, 0, (byte)'D', (byte)'E', (byte)'V', 0 });
+		string file = Path.Combine(Path.GetTempPath(), $"player-clock-{Environment.ProcessId}.tzif");
+		File.WriteAllBytes(file, tz.ToArray());
+		Environment.SetEnvironmentVariable("TZ", file);
+		TimeZoneInfo.ClearCachedData();
+		Console.WriteLine($"[clock] {DateTime.Now:yyyy-MM-dd HH:mm:ss} ({TimeZoneInfo.Local.BaseUtcOffset})");
+		File.Delete(file);
 	}
 
 	static int errorsSeen;

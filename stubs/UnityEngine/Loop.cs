@@ -103,6 +103,19 @@ namespace UnityEngine
 			k.Close(true);
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): every active
+		/// behaviour gets OnApplicationPause, as in Unity; a scene it loads is built next frame.</summary>
+		public static void SetPaused(bool paused) {
+			s_inFrame = true;
+			try {
+				foreach (MonoBehaviour mb in Behaviours()) {
+					MethodInfo m = mb.m_enabled ? FindMethod(mb.GetType(), "OnApplicationPause", 1) : null;
+					if (m != null && !mb.m_destroyed) Invoke(mb, m, new object[] { paused });
+				}
+			}
+			finally { s_inFrame = false; }
+		}
+
 		/// <summary>Same as Application.LoadLevel; outside a frame the scene is built at once.</summary>
 		public static void LoadScene(string name) {
 			if (s_inFrame || s_buildingScene) s_pendingScene = name;

@@ -180,6 +180,28 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
+	// Resumed after a few minutes the farm stays; after more than SESSION_TIME_OUT (30 minutes)
+	// since the last request, AppManager.checkSessionTimeOut sends the player back to Title with
+	// its message, and the start logs in again.
+	[Fact]
+	public void SessionTimeoutOnResume()
+	{
+		using var game = new GameRun();
+		MenuSettingsTests.QuietFarm(game, "Sora");
+		int logins = game.Server.Log.Count(c => c.Api == "login");
+		game.Send("pause 5");
+		Assert.Equal("MainFarm", game.Scene);
+		game.Server.World.ClockOffset += TimeSpan.FromMinutes(31);
+		game.Send("pause 31");
+		Assert.Equal("Title", game.Scene);
+		Assert.Single(game.Dump(), l => l.Contains("しばらく接続がなかったため"));
+		game.Send("frames 30");
+		game.TapOn("button_179_0");								// start
+		Assert.True(game.Until("scene MainFarm"));
+		Assert.Equal(logins + 1, game.Server.Log.Count(c => c.Api == "login"));
+		Assert.Empty(game.Errors);
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		Step(game, "button_085_0", 10);							// the menu
