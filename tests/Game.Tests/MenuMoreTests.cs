@@ -202,6 +202,35 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
+	// Push-notification kinds are local: a tap turns one kind off in pushNotificationSetting (the
+	// others stay), the list shows it off when opened again, and a second tap turns it on.
+	[Fact]
+	public void PushNotificationKindsInTheLocalFile()
+	{
+		using var game = new GameRun();
+		MenuSettingsTests.QuietFarm(game, "Mika");
+		string file = Path.Combine(game.DataDir, "pushNotificationSetting");
+		OpenSettings(game);
+		game.Tap(732, 543);										// notifications
+		game.Send("frames 20");
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"プロポーズされた\""));
+		game.Tap(830, 564);										// proposed to: off
+		game.Send("frames 5");
+		Assert.Contains(game.Dump(), l => l.Contains("[829,563 2x2] tex=Image/GUI/Button/button_088_0"));
+		Assert.Contains("0:1,1:0,2:1,", File.ReadAllText(file));
+		Step(game, "button_193_0");								// close: the settings again
+		Assert.Contains(game.Dump(), l => l.Contains("ゲームデータ再ダウンロード"));
+		game.Tap(732, 543);
+		game.Send("frames 20");
+		Assert.Contains(game.Dump(), l => l.Contains("[829,563 2x2] tex=Image/GUI/Button/button_088_0"));
+		game.Tap(830, 564);										// on again
+		game.Send("frames 5");
+		Assert.Contains(game.Dump(), l => l.Contains("[829,563 2x2] tex=Image/GUI/Button/button_087_0"));
+		Assert.Contains("0:1,1:1,2:1,", File.ReadAllText(file));
+		Assert.DoesNotContain(game.Server.Log, c => c.Api.Contains("push"));
+		Assert.Empty(game.Errors);
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		Step(game, "button_085_0", 10);							// the menu
