@@ -231,6 +231,28 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
+	// The menu's terms of use: the Agreement window's web view loads the page from the server's
+	// html folder; closing the window takes the view with it and brings the menu back.
+	[Fact]
+	public void TermsOfUseInTheAgreementWebView()
+	{
+		using var game = new GameRun();
+		MenuSettingsTests.QuietFarm(game, "Nana");
+		Step(game, "button_085_0", 10);							// the menu
+		var said = game.TapOn("button_185_0");					// terms of use
+		said.AddRange(game.Send("frames 30"));
+		Assert.Contains(said, l => l.StartsWith("WebView load http://game-server.example/app/html/userAgreement.html?tm="));
+		Assert.Contains("WebView visible True", said);
+		Assert.Contains(game.Dump(), l => l.Contains("text=\"利用規約\""));
+		said = game.TapOn("button_118_0");						// close
+		said.AddRange(game.Send("frames 30"));
+		Assert.Contains("WebView destroy", said);
+		var screen = game.Dump();
+		Assert.DoesNotContain(screen, l => l.Contains("text=\"利用規約\""));
+		Assert.Contains(screen, l => l.Contains("button_143_0"));	// the menu
+		Assert.Empty(game.Errors);
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		Step(game, "button_085_0", 10);							// the menu

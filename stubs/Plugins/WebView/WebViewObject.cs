@@ -52,4 +52,11 @@ public class WebViewObject : MonoBehaviour
 		Visible = visibility;
 		Console.WriteLine("WebView visible " + visibility);
 	}
+
+	// As the plug-in's: the native view goes with its object.
+	void OnDestroy()
+	{
+		Visible = false;
+		Console.WriteLine("WebView destroy");
+	}
 }
