@@ -253,6 +253,28 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
+	// The SNS window after a divorce (by the partner) told on the farm: Twitter and LINE post the code's text through
+	// the SNSLink stand-in (Facebook has no button); closing confirms the divorce.
+	[Fact]
+	public void DivorceSharedThroughTheSnsWindow()
+	{
+		using var game = new GameRun();
+		var w = game.Server.World;
+		var me = MenuSettingsTests.QuietFarm(game, "Yuka", p => w.Divorce(w.Marry(p, w.ByName("たろう"))));
+		Assert.Contains(game.Dump(), l => l.Contains("それぞれ500マリーを得ました"));
+		Step(game, "button_193_0", 30);							// the divorce: ok
+		var screen = game.Dump();
+		Assert.Contains(screen, l => l.Contains("離婚してしまったことを"));
+		Assert.DoesNotContain(screen, l => l.Contains("button_253"));
+		Assert.Contains("SNS twitter: たろうと離婚しちゃった…… #農園婚活", game.Send("tapon button_252"));
+		Assert.Contains("SNS line: たろうと離婚しちゃった…… 農園婚活", game.Send("tapon button_254"));
+		Step(game, "button_193_0", 30);							// close
+		Assert.Equal(-1, me.DivorceToConfirm);
+		Assert.Equal(3500, me.Money);
+		Assert.Contains(game.Server.Log, c => c.Api == "couple.confirm_divorce" && c.ResCode == 0);
+		Assert.Empty(game.Errors);
+	}
+
 	static void OpenSettings(GameRun game)
 	{
 		Step(game, "button_085_0", 10);							// the menu
