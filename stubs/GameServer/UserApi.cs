@@ -51,7 +51,8 @@ public static class UserApi
 			["id"] = n.Id, ["image_path"] = "banner/banner_" + n.Id + ".png", ["link"] = n.Banner == 0 ? 12 : n.Banner, ["st_dttm"] = Ctx.Dt(n.St), ["ed_dttm"] = Ctx.Dt(n.Ed),
 			["text"] = n.Title, ["link_param"] = n.Banner == 0 ? n.Id.ToString() : n.BannerParam }).ToList();
 		r["serial"] = EventApi.Campaigns(w).Any(c => c.Open(now));
-		r["sns"] = new Dictionary<string, object> { ["description"] = "農園婚活で遊んでいます", ["post_text"] = x.Me.Name + "さんの農園に遊びに来てね #農園婚活" };
+		// SNSPop adds the tag itself (" #農園婚活" to Twitter, " 農園婚活" to LINE)
+		r["sns"] = new Dictionary<string, object> { ["description"] = "農園婚活で遊んでいます", ["post_text"] = x.Me.Name + "さんの農園に遊びに来てね" };
 		r["user"] = View.User(w, x.Me);
 		return r;
 	}

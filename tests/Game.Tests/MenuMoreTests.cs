@@ -253,25 +253,37 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// The SNS window after a divorce (by the partner) told on the farm: Twitter and LINE post the code's text through
-	// the SNSLink stand-in (Facebook has no button); closing confirms the divorce.
+	// The SNS window over a web page that may be shared (a room banner of link WebViewSns): the
+	// page's share button opens it with the text of the myroom reply's sns; Twitter and LINE post
+	// it through the SNSLink stand-in, each with the tag the code adds (Facebook has no button);
+	// closing it shows the page again.
 	[Fact]
-	public void DivorceSharedThroughTheSnsWindow()
+	public void WebPageSharedThroughTheSnsWindow()
 	{
 		using var game = new GameRun();
-		var w = game.Server.World;
-		var me = MenuSettingsTests.QuietFarm(game, "Yuka", p => w.Divorce(w.Marry(p, w.ByName("たろう"))));
-		Assert.Contains(game.Dump(), l => l.Contains("それぞれ500マリーを得ました"));
-		Step(game, "button_193_0", 30);							// the divorce: ok
+		MenuSettingsTests.QuietFarm(game, "Yuka", p => {
+			game.Server.World.Notices[1].Banner = 18;			// LinkKind.WebViewSns
+			game.Server.World.Notices[1].BannerParam = "event/spring";
+		});
+		game.TapOn("button_012_0");								// home
+		Assert.True(game.Until("scene myHome"));
+		game.Send("frames 60");
+		Step(game, "parts_083", 60);							// the banners
+		var said = game.Send("tapon banner_2.png");
+		Assert.Contains("WebView load http://game-data.example/content/?api=event/spring", said);
+		game.Send("frames 60");
+		said = game.TapOn("button_313_0");						// share
+		Assert.Contains("WebView visible False", said);
+		game.Send("frames 30");
 		var screen = game.Dump();
-		Assert.Contains(screen, l => l.Contains("離婚してしまったことを"));
+		Assert.Contains(screen, l => l.Contains("text=\"農園婚活で遊んでいます\""));
 		Assert.DoesNotContain(screen, l => l.Contains("button_253"));
-		Assert.Contains("SNS twitter: たろうと離婚しちゃった…… #農園婚活", game.Send("tapon button_252"));
-		Assert.Contains("SNS line: たろうと離婚しちゃった…… 農園婚活", game.Send("tapon button_254"));
-		Step(game, "button_193_0", 30);							// close
-		Assert.Equal(-1, me.DivorceToConfirm);
-		Assert.Equal(3500, me.Money);
-		Assert.Contains(game.Server.Log, c => c.Api == "couple.confirm_divorce" && c.ResCode == 0);
+		Assert.Contains("SNS twitter: Yukaさんの農園に遊びに来てね #農園婚活", game.Send("tapon button_252"));
+		Assert.Contains("SNS line: Yukaさんの農園に遊びに来てね 農園婚活", game.Send("tapon button_254"));
+		said = game.TapOn("button_193_0");						// close
+		Assert.Contains("WebView visible True", said);
+		game.Send("frames 30");
+		Assert.Contains(game.Dump(), l => l.Contains("button_313_0"));
 		Assert.Empty(game.Errors);
 	}
 
