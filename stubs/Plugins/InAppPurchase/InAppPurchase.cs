@@ -5,10 +5,10 @@
 //   ("id;title;description;localizedPrice;price" for each, title = id, price "-").
 // - getOrderHistory: no pending orders, so no event.
 // - Buy(productId): the buyer cancels, "_onBILLING_RESPONSE_NG_BUY" with data "USER_CANCELED".
-// Only a test may report a purchase, through TestCompletePurchase.
+// Nothing reports a purchase: a test that needs the verify path leaves a pending receipt
+// (persistentDataPath/_InAppPurchase, "data;signature") for the title to re-send.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 namespace GAE
@@ -89,17 +89,6 @@ namespace GAE
 		{
 			Record("buy " + productId + ": canceled");
 			Send("_onBILLING_RESPONSE_NG_BUY", "USER_CANCELED");
-		}
-
-		// For tests only: the store reports a bought and consumed purchase, as the plug-in does:
-		// it keeps the receipt in persistentDataPath/_InAppPurchase ("data;signature") and, on the
-		// next frame, raises "_onBILLING_RESPONSE_OK_CONS" with that receipt.
-		public static void TestCompletePurchase(string purchaseData, string signature)
-		{
-			string receipt = purchaseData + ";" + signature;
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "_InAppPurchase"), receipt);
-			Record("test purchase: " + purchaseData);
-			Send("_onBILLING_RESPONSE_OK_CONS", receipt);
 		}
 
 		static void Record(string line)
