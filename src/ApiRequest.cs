@@ -189,7 +189,7 @@ public class ApiRequest : SingletonMonoBehaviour<ApiRequest> {
 			Request(result.api, result.args, result.callback, result.indicator);
 		};
 		appManager.networkErrorWnd.ChangeYesBtnFunc(retry);
-		appManager.networkErrorWnd.Rise(10f);
+		appManager.networkErrorWnd.Rise();
 	}
 
 	private void backToTitle(string message)

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Window the network layer shows when a request fails: a message and one button that sends the
-/// failed request again. AppManager owns the one instance (networkErrorWnd). Its calls are the
-/// ones of ErrorWnd: ChangeYesBtnFunc gives the button the handler that hides the window and
-/// re-sends the request, ChangeExplain may change the message, Rise shows it.
+/// failed request again. AppManager owns the one instance (networkErrorWnd). ChangeYesBtnFunc
+/// gives the button the handler that hides the window and re-sends the request, Rise shows it.
 /// </summary>
 public class NetworkErrorWnd : MonoBehaviour {
 	
@@ -189,14 +188,6 @@ public class NetworkErrorWnd : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Changes the message; long lines are broken to fit the panel.
-	/// </summary>
-	public void ChangeExplain(string target) {
-		target = CommonFunc.Instance().setAutomaticCarrierReturn3D(target, 44, (int)(popBGWidth * 0.9f));
-		explain.GetComponent<GUI3DTextBase>().ChangeText(target);
-	}
-	
-	/// <summary>
 	/// Replaces the button's handlers (e.g. with one that hides the window and re-sends the
 	/// request).
 	/// </summary>
@@ -206,10 +197,9 @@ public class NetworkErrorWnd : MonoBehaviour {
 	
 	/// <summary>
 	/// Shows the window rising from below the screen. The loading objects are hidden so the
-	/// button can be tapped. posZ is taken for ErrorWnd's call form; the window keeps its own
-	/// depth.
+	/// button can be tapped.
 	/// </summary>
-	public void Rise(float posZ = 10.0f) {
+	public void Rise() {
 		GUI.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
 		GUI.transform.Translate(0.0f, initPosY, 0.0f);
 		
@@ -225,7 +215,7 @@ public class NetworkErrorWnd : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Hides at once, keeping the view and the message.
+	/// Hides at once, keeping the view.
 	/// </summary>
 	public void Hide() {
 		isAnime = false;

@@ -16,7 +16,6 @@ public class NumberFontTexture : MonoBehaviour {
 	public Material baseMaterial;
 	
 	public List<GameObject> digits { get; private set; }
-	public int number { get; private set; }
 	
 	/// <summary>
 	/// Builds an empty number on a new object; it draws nothing until setInfo.
@@ -68,7 +67,6 @@ public class NumberFontTexture : MonoBehaviour {
 			Destroy(digits[i]);
 		}
 		digits.Clear();
-		number = num;
 		
 		string text = Mathf.Abs(num).ToString();
 		int places = (digit > text.Length) ? digit : text.Length;

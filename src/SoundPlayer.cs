@@ -20,12 +20,7 @@ public class SoundPlayer : SingletonAudio<SoundPlayer> {
 	/// Name of the track playing (or fading in), empty when none.
 	/// </summary>
 	public string bgmName { get; private set; }
-	/// <summary>
-	/// Name of the last effect played.
-	/// </summary>
-	public string lastSeName { get; private set; }
 	
-	public bool bgmFlag { get; private set; }
 	public bool seFlag { get; private set; }
 	
 	/// <summary>
@@ -43,8 +38,6 @@ public class SoundPlayer : SingletonAudio<SoundPlayer> {
 		seSource = gameObject.AddComponent<AudioSource>();
 		seSource.loop = false;
 		bgmName = string.Empty;
-		lastSeName = string.Empty;
-		bgmFlag = true;
 		seFlag = true;
 		bgmVolume = 0f;
 		fadeTarget = 0f;
@@ -56,7 +49,6 @@ public class SoundPlayer : SingletonAudio<SoundPlayer> {
 	/// SE switch is off.
 	/// </summary>
 	public void playSE(string name, float volume = -1.0f, float pitch = -1.0f) {
-		lastSeName = name;
 		if (!seFlag) {
 			return;
 		}
@@ -104,7 +96,6 @@ public class SoundPlayer : SingletonAudio<SoundPlayer> {
 	/// is back on).
 	/// </summary>
 	public void setVolumeBGM(bool isOn) {
-		bgmFlag = isOn;
 		bgmSource.mute = !isOn;
 	}
 	

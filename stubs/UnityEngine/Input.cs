@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return new Vector3(s_x, s_y, 0f); } }
 		public static bool GetMouseButton(int button) { return button == 0 && s_down; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down && !s_prevDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_down && s_prevDown; }
 
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static int touchCount { get { return s_touches.Length; } }

@@ -44,7 +44,6 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
 		Color GetColor(string n) { return m_props.TryGetValue(n, out object v) ? (Color)v : Color.white; }
 		void SetColor(string n, Color c) { m_props[n] = c; }
@@ -52,8 +51,6 @@ namespace UnityEngine
 		void SetTexture(string n, Texture t) { m_props[n] = t; }
 		Vector2 GetTextureScale(string n) { return m_props.TryGetValue(n + "#scale", out object v) ? (Vector2)v : Vector2.one; }
 		void SetTextureScale(string n, Vector2 s) { m_props[n + "#scale"] = s; }
-		Vector2 GetTextureOffset(string n) { return m_props.TryGetValue(n + "#offset", out object v) ? (Vector2)v : Vector2.zero; }
-		void SetTextureOffset(string n, Vector2 o) { m_props[n + "#offset"] = o; }
 	}
 
 	public class Texture : Object

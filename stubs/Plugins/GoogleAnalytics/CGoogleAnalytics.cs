@@ -1,18 +1,10 @@
 // Stand-in for the Google Analytics Unity plug-in (CGoogleAnalytics, a component with its tracker
-// in `analytics`): nothing is sent; every hit is recorded in Hits and printed as "GA <hit>".
+// in `analytics`): nothing is sent; every hit is printed as "GA <hit>".
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class CGoogleAnalytics : MonoBehaviour
 {
-	static readonly List<string> s_hits = new List<string>();
-
-	// One line per hit, as printed (without the "GA " prefix).
-	public static List<string> Hits {
-		get { return s_hits; }
-	}
-
 	public Tracker analytics = new Tracker();
 
 	public void setUserId(string userId)
@@ -27,7 +19,6 @@ public class CGoogleAnalytics : MonoBehaviour
 
 	static void Record(string hit)
 	{
-		s_hits.Add(hit);
 		Console.WriteLine("GA " + hit);
 	}
 

@@ -4,7 +4,6 @@ namespace GoogleMobileAds.Api
 	public class AdSize
 	{
 		public static readonly AdSize Banner = new AdSize(320, 50);
-		public static readonly AdSize SmartBanner = new AdSize(true);
 
 		public AdSize(int width, int height)
 		{
@@ -12,13 +11,7 @@ namespace GoogleMobileAds.Api
 			Height = height;
 		}
 
-		AdSize(bool isSmartBanner)
-		{
-			IsSmartBanner = isSmartBanner;
-		}
-
 		public int Width { get; private set; }
 		public int Height { get; private set; }
-		public bool IsSmartBanner { get; private set; }
 	}
 }

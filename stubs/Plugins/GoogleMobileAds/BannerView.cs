@@ -1,45 +1,40 @@
 // Stand-in for the Google Mobile Ads Unity plug-in (GoogleMobileAds.Api.BannerView): one banner
-// ad. There is no ad network: it keeps its state (unit id, size, position, loaded, shown,
-// destroyed) and shows nothing.
+// ad. There is no ad network: it shows nothing and prints "AdMob <call>" for each call.
+using System;
+
 namespace GoogleMobileAds.Api
 {
 	public class BannerView
 	{
+		readonly string m_adUnitId;
+		readonly AdSize m_adSize;
+		readonly AdPosition m_position;
+
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
-			AdUnitId = adUnitId;
-			AdSize = adSize;
-			Position = position;
-			// As on a device, a new banner is shown once it has an ad.
-			IsShown = true;
+			m_adUnitId = adUnitId;
+			m_adSize = adSize;
+			m_position = position;
 		}
-
-		public string AdUnitId { get; private set; }
-		public AdSize AdSize { get; private set; }
-		public AdPosition Position { get; private set; }
-		public AdRequest LastRequest { get; private set; }
-		public bool IsShown { get; private set; }
-		public bool IsDestroyed { get; private set; }
 
 		public void LoadAd(AdRequest request)
 		{
-			LastRequest = request;
+			Console.WriteLine("AdMob load " + m_adUnitId + " " + m_adSize.Width + "x" + m_adSize.Height + " " + m_position);
 		}
 
 		public void Show()
 		{
-			IsShown = true;
+			Console.WriteLine("AdMob show");
 		}
 
 		public void Hide()
 		{
-			IsShown = false;
+			Console.WriteLine("AdMob hide");
 		}
 
 		public void Destroy()
 		{
-			IsShown = false;
-			IsDestroyed = true;
+			Console.WriteLine("AdMob destroy");
 		}
 	}
 }

@@ -17,27 +17,17 @@ namespace GAE
 	{
 		static readonly Dictionary<string, List<Action<EventArg>>> s_listeners = new Dictionary<string, List<Action<EventArg>>>();
 		static readonly List<string> s_productIds = new List<string>();
-		static readonly List<string> s_calls = new List<string>();
 		static List<Pending> s_pending = new List<Pending>();
 		static int s_tick;
 		static Dispatcher s_dispatcher;
 
-		// One line per call, as printed (without the "Billing " prefix).
-		public static List<string> Calls {
-			get { return s_calls; }
-		}
-
-		public static bool ServiceStarted { get; private set; }
-
 		public static void AndroidServiceStart()
 		{
-			ServiceStarted = true;
 			Record("service start");
 		}
 
 		public static void AndroidServiceEnd()
 		{
-			ServiceStarted = false;
 			Record("service end");
 		}
 
@@ -93,7 +83,6 @@ namespace GAE
 
 		static void Record(string line)
 		{
-			s_calls.Add(line);
 			Console.WriteLine("Billing " + line);
 		}
 

@@ -1,19 +1,10 @@
 // Stand-in for the push-notification plug-in's component (PushNotificationObject): there is no
-// GCM and no device, so no token ever comes back; each call is recorded in Calls and printed as
-// "Push <call>".
+// GCM and no device, so no token ever comes back; each call is printed as "Push <call>".
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PushNotificationObject : MonoBehaviour
 {
-	static readonly List<string> s_calls = new List<string>();
-
-	// One line per call, as printed (without the "Push " prefix).
-	public static List<string> Calls {
-		get { return s_calls; }
-	}
-
 	public void Init()
 	{
 		Record("Init");
@@ -36,7 +27,6 @@ public class PushNotificationObject : MonoBehaviour
 
 	static void Record(string call)
 	{
-		s_calls.Add(call);
 		Console.WriteLine("Push " + call);
 	}
 }

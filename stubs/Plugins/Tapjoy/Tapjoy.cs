@@ -2,7 +2,6 @@
 // start-up, and counts as made, so nothing here raises OnConnectFailure. The video events are
 // never raised (no video is ever shown).
 using System;
-using System.Collections.Generic;
 
 namespace TapjoyUnity
 {
@@ -14,22 +13,8 @@ namespace TapjoyUnity
 		public static event Action<string> OnVideoError;
 		public static event Action OnVideoComplete;
 
-		static readonly List<string> s_calls = new List<string>();
-
-		// One line per call, as printed (without the "Tapjoy " prefix).
-		public static List<string> Calls {
-			get { return s_calls; }
-		}
-
-		public static string UserID { get; private set; }
-
-		public static bool IsConnected {
-			get { return true; }
-		}
-
 		public static void SetUserID(string userId)
 		{
-			UserID = userId;
 			Record("SetUserID: " + userId);
 		}
 
@@ -40,7 +25,6 @@ namespace TapjoyUnity
 
 		internal static void Record(string line)
 		{
-			s_calls.Add(line);
 			Console.WriteLine("Tapjoy " + line);
 		}
 	}

@@ -1,17 +1,9 @@
 // Stand-in for the eeLine ad-measurement plug-in (eeafPlugin): nothing is sent; each call is
-// recorded in Calls and printed as "eeaf <call>".
+// printed as "eeaf <call>".
 using System;
-using System.Collections.Generic;
 
 public static class eeafPlugin
 {
-	static readonly List<string> s_calls = new List<string>();
-
-	// One line per call, as printed (without the "eeaf " prefix).
-	public static List<string> Calls {
-		get { return s_calls; }
-	}
-
 	public static void ADINIT()
 	{
 		Record("ADINIT");
@@ -34,7 +26,6 @@ public static class eeafPlugin
 
 	static void Record(string call)
 	{
-		s_calls.Add(call);
 		Console.WriteLine("eeaf " + call);
 	}
 }

@@ -1,7 +1,5 @@
-/// <summary>
-/// The phone's local notifications. The phone is not here, so there are none to clear or
-/// remove; the calls are logged.
-/// </summary>
+// Stand-in for the phone's local notifications (PushNotification): there is no phone, so there are
+// none to clear or remove; the calls are logged.
 public class PushNotification
 {
 	/// <summary>
