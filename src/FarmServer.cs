@@ -61,6 +61,11 @@ public class FarmServer : MonoBehaviour
         IDictionary json = (IDictionary)MiniJSON.Json.Deserialize(result.text);
 
         setUser(json);
+        // 自分の着ているアバター（倉庫は装備中を売らない）
+        if (json.Contains("avatar") && json["avatar"] != null)
+        {
+            userData.setWearAvatar((IDictionary)json["avatar"]);
+        }
         // 自分の農園は自分のIDを選択中に
         if (gameData.m_selectFarmType == FarmType.Own)
         {

@@ -1039,10 +1039,11 @@ public class HarvstResult : MonoBehaviour {
 			}
 			// The list goes back to the first page so the updated rows are visible right away.
 			nowPageNum = 0;
-			// A sold entry is matched by both id and rank, and only the first match receives the
-			// price. That turns the row from "stored" into "sold" when the list is rebuilt.
+			// A sold entry is matched by both id and rank, and the first stored match not yet priced
+			// receives the price. That turns the row from "stored" into "sold" when the list is rebuilt.
 			foreach(CropSellInfo sellInfo in cropSellInfoList){
 				for(int i = 0; i < parentBase.cropHarvstInfoList.Count; i++){
+					if(parentBase.cropHarvstInfoList[i].sold != -1)continue;
 					if(sellInfo.id != parentBase.cropHarvstInfoList[i].id)continue;
 					if(sellInfo.rank != parentBase.cropHarvstInfoList[i].rank)continue;
 					parentBase.cropHarvstInfoList[i].sold = sellInfo.price;

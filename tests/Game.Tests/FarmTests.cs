@@ -162,18 +162,26 @@ public class FarmTests
 		using var game = new GameRun();
 		var me = Enter(game, "Yui");
 		Crops(game, me);
+		lock (game.Server.World) {							// a second ripe carrot, on square 4
+			var twin = FarmRules.Plant(me.Farm, 4, 1, game.Server.World.Now, me.Id);
+			twin.Growth = 60;
+			twin.WormDone = twin.BirdDone = true;
+			twin.Bird = 0;
+		}
+		Reload(game);
 
-		Act(game, "button_004_0", 3);						// harvest the ripe carrot
+		Act(game, "button_004_0", 3, 4);					// harvest both carrots
 		Assert.Contains(game.Server.Log, c => c.Api == "farm.harvest" && c.ResCode == 0);
 		Assert.False(me.Farm.Crops.ContainsKey(3));
-		Assert.True(Shows(game, "text=\"倉庫へ運ばれました\""));		// the harvest result
-		Assert.Equal(2, me.CropRow(1)[2]);					// two of rank A in the warehouse
+		Assert.Equal(2, Count(game, "倉庫へ運ばれました"));		// the harvest result: a row each
+		Assert.Equal(4, me.CropRow(1)[2]);					// two of rank A each in the warehouse
 
-		game.TapOn("button_199_0");							// sell the harvest
+		game.TapOn("button_199_0");							// sell the harvest: each row its price
 		game.Send("frames 60");
 		Assert.Contains(game.Server.Log, c => c.Api == "user.sell_crop" && c.ResCode == 0);
+		Assert.Equal(2, Count(game, "80マリーで売却"));
 		Assert.Equal(0, me.CropRow(1)[2]);
-		Assert.Equal(3000 + 2 * 20 * 2, me.Money);
+		Assert.Equal(3000 + 2 * 80, me.Money);
 
 		game.TapOn("button_203_0");							// enlarge the warehouse from there
 		game.Send("frames 30");
@@ -185,7 +193,7 @@ public class FarmTests
 		Assert.Equal(90, me.Gold);
 		var screen = game.Dump();							// back on the farm, with the message
 		Assert.Contains(screen, l => l.Contains("text=\"倉庫を拡張しました\""));
-		Assert.Contains(screen, l => l.Contains("text=\"3080\""));
+		Assert.Contains(screen, l => l.Contains("text=\"3160\""));
 		Assert.Contains(screen, l => l.Contains("text=\"90\""));
 		Assert.Empty(game.Errors);
 	}

@@ -112,6 +112,11 @@ public class MyHomeMoreTests
 			game.TapOn("tab_037");									// avatar items
 			game.Send("frames 60");
 			Assert.Equal(1, game.Count("text=\"アバターアイテム倉庫容量 16/40\""));
+			game.TapOn("avatar_00002051");							// the top worn: refused
+			game.Send("frames 60");
+			Assert.Equal(1, game.Count("text=\"装備中のアイテムを売る事はできません\""));
+			game.TapOn("button_118_0");								// close
+			game.Send("frames 60");
 			game.TapOn("avatar_00002052");							// a top not worn
 			game.Send("frames 60");
 			game.TapOn("button_022_0");
