@@ -338,7 +338,7 @@ public static class EventApi
 		new(2, 0, "種をまこう", 1, 2, "畑に2つ種をまこう", 1, new[] { (Master.KIND_CROP, 2, 3) }, 10),
 		new(3, 0, "友達をつくろう", 2, 1, "友達を1人つくろう", 10, new[] { (Master.KIND_MONEY, 0, 500) }, 20, 0),
 		new(4, 1, "夫婦で収穫しよう", 3, 1, "カップル農園で作物を育てよう", 1, new[] { (Master.KIND_GOLD, 0, 5) }, 30),
-		new(5, 0, "収穫祭", 1, 1, "期間中に種を1つまこう", 1, new[] { (Master.KIND_MONEY, 0, 300) }, 10, -1, 7),
+		new(5, 0, "収穫祭", 1, 1, "期間中に種を1つまこう", 1, new[] { (Master.KIND_MONEY, 0, 300) }, 10, -1, Master.EVENT_DAYS),
 	};
 
 	static int Progress(World w, Player p, Quest q) => q.TaskKind switch {

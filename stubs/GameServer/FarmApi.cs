@@ -262,12 +262,12 @@ public static class FarmApi
 		return r;
 	}
 
-	/// <summary>Checks and takes the HP for n tiles; false when there is not enough.</summary>
+	/// <summary>Checks and takes the HP for n tiles (the running event's percent of it, at least 1 a tile); false when there is not enough.</summary>
 	static bool Pay(Ctx x, int n)
 	{
 		var now = x.W.Now;
 		int ap = x.Me.Ap(now);
-		int cost = World.FARM_COST * Math.Max(1, n);
+		int cost = Math.Max(1, World.FARM_COST * Master.EVENT_HP / 100) * Math.Max(1, n);
 		if (ap < cost) return false;
 		x.Me.SetAp(now, ap - cost);
 		return true;

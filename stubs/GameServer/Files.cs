@@ -1,7 +1,9 @@
 // Stand-in for the game's server: the files the game downloads with plain GETs (content archive,
-// asset bundles, images, html pages): placeholders made in memory.
+// asset bundles, images, html pages): placeholders made in memory, and the quest pages.
 using System.IO.Compression;
+using System.Net;
 using System.Text;
+using System.Text.Json;
 
 namespace GameServer;
 
@@ -12,14 +14,45 @@ public static class Files
 
 	static byte[] zip;
 
-	public static (byte[] Bytes, string Type)? Get(World w, string path)
+	/// <summary>The asset bundles the game reads from persistentDataPath/AssetBundle/ANDROID/&lt;BuildItemKind&gt;/:
+	/// crops by stage and placed objects (FarmImageData, names as in the archive), houses 170000/180000 + grade
+	/// (man/woman), the farm_bg rows' grounds (TitleEventFarm).</summary>
+	public static IEnumerable<string> Bundles()
 	{
+		var names = new List<string>();
+		foreach (var c in Master.Crops) for (int s = 2; s <= 3; s++) names.Add($"CROP/crop_{c.Id:D7}_{s}");
+		for (int cat = 0; cat <= 4; cat++) for (int s = 0; s <= 1; s++) names.Add($"CROP/crop_{4000000 + cat * 10000:D7}_{s}");
+		foreach (var o in Master.Objects) names.Add($"OBJECT/object_{o.Id:D7}");
+		foreach (var h in Master.Houses) names.AddRange(new[] { $"OBJECT/object_{170000 + h.Grade:D7}", $"OBJECT/object_{180000 + h.Grade:D7}" });
+		foreach (var b in Master.FarmBgs.Where(b => (b.Kind & 1) != 0)) names.Add($"FARMBG/FarmBG_{b.Id:D3}");
+		return names.Select(n => "AssetBundle/ANDROID/" + n + ".unity3d");
+	}
+
+	/// <summary>A bundle as the engine stand-in reads one: a JSON array of models in the prefab form. A farm
+	/// background holds its model FarmBG_nnn_fbx with the level parts BackLand shows; the animations the other
+	/// bundles hold (&lt;name&gt;_anime) are blank, by name.</summary>
+	static string Bundle(string name)
+	{
+		object Model(string n, IEnumerable<object> children) => new Dictionary<string, object> {
+			["name"] = n, ["components"] = new[] { new { type = "MeshFilter" }, new { type = "MeshRenderer" } }, ["children"] = children };
+		if (!name.StartsWith("FarmBG_")) return "[]";
+		var parts = Enumerable.Range(1, Master.FIELD_STAGE_MAX).Select(i => Model($"lv{i:D3}_mvobj_000", Array.Empty<object>()));
+		return JsonSerializer.Serialize(new[] { Model(name + "_fbx", parts) });
+	}
+
+	/// <summary>A GET: the path, and the query's fields (api=quest.view&amp;qid=n asks for a quest's page).</summary>
+	public static (byte[] Bytes, string Type)? Get(World w, string path, Dictionary<string, string> query = null)
+	{
+		if (query != null && query.GetValueOrDefault("api") == "quest.view") {
+			var q = EventApi.Quests.FirstOrDefault(q => q.Id.ToString() == query.GetValueOrDefault("qid"));
+			return q == null ? null : (Encoding.UTF8.GetBytes(Page(q.Title, q.Text)), "text/html; charset=utf-8");
+		}
 		path = Uri.UnescapeDataString(path ?? "/");
 		string p = path.TrimStart('/');
 		if (p.StartsWith("app/")) p = p.Substring(4);
 		string lower = p.ToLowerInvariant();
 		if (lower.EndsWith(".zip")) return (zip ??= Content(), "application/zip");
-		if (lower.Contains("assetbundle") || lower.EndsWith(".unity3d")) return (Encoding.ASCII.GetBytes("UnityFS placeholder asset bundle: " + p), "application/octet-stream");
+		if (lower.Contains("assetbundle") || lower.EndsWith(".unity3d")) return (Encoding.UTF8.GetBytes(Bundle(Path.GetFileNameWithoutExtension(p))), "application/octet-stream");
 		if (lower.EndsWith(".png") || lower.EndsWith(".jpg") || lower.EndsWith(".jpeg")) return (Png(Color(p)), "image/png");
 		if (lower == "favicon.ico") return null;
 		return (Encoding.UTF8.GetBytes(Html(p)), "text/html; charset=utf-8");
@@ -29,8 +62,14 @@ public static class Files
 	{
 		string title = p.Contains("userAgreement") ? "利用規約" : p.Contains("copyright") ? "著作権" : p.Contains("support") ? "サポート"
 			: p.Contains("actOnSettlementOfFunds") ? "資金決済法に基づく表示" : p.Contains("actOnSpecifiedCommercialTransactions") ? "特定商取引法に基づく表示" : "農園婚活";
+		return Page(title, "これはゲームサーバーの代役が返すページです。");
+	}
+
+	static string Page(string title, string text)
+	{
+		title = WebUtility.HtmlEncode(title);
 		return "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + title + "</title></head><body><h1>" + title +
-			"</h1><p>これはゲームサーバーの代役が返すページです。</p></body></html>";
+			"</h1><p>" + WebUtility.HtmlEncode(text) + "</p></body></html>";
 	}
 
 	static (byte R, byte G, byte B) Color(string name)

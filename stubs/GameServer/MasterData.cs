@@ -71,6 +71,16 @@ public static class Master
 		(4, 3, 0, "プレゼントありがとう！"), (5, 3, 0, "大切にします"),
 	};
 	public static readonly List<(int Id, int Atr, string Name)> AvatarSeries = new() { (1, 5, "カジュアル"), (2, 10, "フォーマル") };
+	/// <summary>farm_bg rows: Kind is FarmBgKind bits (1 ground, 2 sky, 4 weather), each an asset bundle FarmBG_/FarmSky_/FarmWeather_nnn.</summary>
+	public static readonly List<(int Id, int Kind)> FarmBgs = new() { (1, 1) };
+
+	// The running event (data.get_event), 収穫祭: from today for EVENT_DAYS days by the world's clock, as its quest
+	// (EventApi, quest 5) runs. Its rows by EventKind: farm actions cost EVENT_HP percent of the HP (FarmActHp 0),
+	// the flower bed with its harvest bonus is its object (ObjectHarvest 60), the sunflower its crop (RankHarvest 50).
+	public const int EVENT_DAYS = 7, EVENT_HP = 80;
+	public static readonly List<(int Id, int Kind, int Param)> Events = new() { (1, 0, EVENT_HP), (2, 60, 0), (3, 50, 0) };
+	public static readonly List<(int EventId, int CropId)> EventCrops = new() { (3, 4) };
+	public static readonly List<(int EventId, int ObjectId)> EventObjects = new() { (2, 3) };
 
 	public static CropRow Crop(int id) => Crops.FirstOrDefault(c => c.Id == id);
 	public static ObjectRow Object(int id) => Objects.FirstOrDefault(o => o.Id == id);
@@ -183,9 +193,23 @@ public static class Master
 			["id"] = p.Id, ["scid"] = p.Scid, ["scene"] = p.Scene, ["text"] = p.Text }).ToList();
 		t["avatar_series"] = AvatarSeries.Select(s => (object)new Dictionary<string, object> {
 			["id"] = s.Id, ["atr"] = s.Atr, ["name"] = s.Name }).ToList();
-		t["farm_bg"] = new List<object> { new Dictionary<string, object> {
-			["id"] = 1, ["kind"] = 1, ["st_dttm"] = "2000-01-01 00:00:00", ["ed_dttm"] = "2037-12-31 23:59:59" } };
+		t["farm_bg"] = FarmBgs.Select(b => (object)new Dictionary<string, object> {
+			["id"] = b.Id, ["kind"] = b.Kind, ["st_dttm"] = "2000-01-01 00:00:00", ["ed_dttm"] = "2037-12-31 23:59:59" }).ToList();
 		return t;
+	}
+
+	/// <summary>data.get_event: the lists TitleEventData reads (events, crops, objects).</summary>
+	public static Dictionary<string, object> Event(World w)
+	{
+		return new() {
+			["events"] = Events.Select(e => (object)new Dictionary<string, object> {
+				["id"] = e.Id, ["kind"] = e.Kind, ["param_0"] = e.Param, ["param_1"] = 0,
+				["st_dttm"] = Ctx.Dt(w.Now.Date), ["ed_dttm"] = Ctx.Dt(w.Now.Date.AddDays(EVENT_DAYS)) }).ToList(),
+			["crops"] = EventCrops.Select(c => (object)new Dictionary<string, object> {
+				["event_id"] = c.EventId, ["crop_id"] = c.CropId, ["param_0"] = 0, ["param_1"] = 0 }).ToList(),
+			["objects"] = EventObjects.Select(o => (object)new Dictionary<string, object> {
+				["event_id"] = o.EventId, ["object_id"] = o.ObjectId, ["param_0"] = Object(o.ObjectId).HarvestUp, ["param_1"] = 0 }).ToList(),
+		};
 	}
 
 	/// <summary>CROP_RATE_SEED, _B_RANK, _A_RANK, _S_RANK: the game gives a crop present's friendship as the

@@ -117,7 +117,7 @@ public class Server
 			body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply, JsonOptions));
 			type = "application/json; charset=utf-8";
 		} else {
-			var file = Files.Get(World, req.Url.AbsolutePath);
+			var file = Files.Get(World, req.Url.AbsolutePath, ParseForm(req.Url.Query.TrimStart('?')));
 			if (file == null) { status = 404; body = Encoding.UTF8.GetBytes("not found"); type = "text/plain"; }
 			else { body = file.Value.Bytes; type = file.Value.Type; }
 		}

@@ -18,7 +18,7 @@ public static class StartApi
 		a["data.get_version"] = x => { var r = Ctx.Ok(); r["const_version"] = Master.CONST_VERSION; r["versions"] = Master.VersionList(); return r; };
 		a["data.get_data"] = x => { var r = Master.Tables(); r["res_code"] = Codes.OK; return r; };
 		a["data.get_const"] = x => { var r = Ctx.Ok(); r["version"] = Master.CONST_VERSION; r["const"] = Master.Const(); return r; };
-		a["data.get_event"] = x => { var r = Ctx.Ok(); r["events"] = new List<object>(); r["crops"] = new List<object>(); r["objects"] = new List<object>(); return r; };
+		a["data.get_event"] = x => { var r = Master.Event(x.W); r["res_code"] = Codes.OK; return r; };
 		a["data.get_appdata"] = AppData;
 		a["check_name"] = CheckName;
 		a["register"] = Register_;
@@ -52,14 +52,14 @@ public static class StartApi
 		return r;
 	}
 
-	/// <summary>data.get_appdata {revision}: the content archive to download when the client's revision is older.</summary>
+	/// <summary>data.get_appdata {revision}: the content archive and the asset bundles to download when the client's revision is older.</summary>
 	static Dictionary<string, object> AppData(Ctx x)
 	{
 		int rev = x.Int("revision", -1);
 		var r = Ctx.Ok();
 		r["revision"] = x.W.AppRevision;
 		var data = new Dictionary<string, object>();
-		if (rev != x.W.AppRevision) data[Files.CONTENT_PATH] = 0;
+		if (rev != x.W.AppRevision) foreach (var path in Files.Bundles().Prepend(Files.CONTENT_PATH)) data[path] = 0;
 		r["data"] = data;
 		return r;
 	}

@@ -340,6 +340,7 @@ public class World
 		p.Quests[1] = 0;
 		p.Quests[2] = 0;
 		p.Quests[3] = 0;
+		foreach (var q in EventApi.Quests.Where(q => q.Days > 0)) p.Quests[q.Id] = 0;	// the running event's (Master.Events)
 		p.BonusPending = true;
 		// someone to meet: a seeded player asks to be friends and welcomes the new player
 		var hanako = Players.Values.FirstOrDefault(x => x.Name == Seed.HANAKO);

@@ -112,11 +112,14 @@ namespace UnityEngine
 				return m_texture;
 			}
 		}
+		// Bytes that are not a bundle (AssetBundle: a JSON array) give none, as in Unity.
 		public AssetBundle assetBundle {
 			get {
 				if (!m_done || m_error != null) return null;
 				AssetBundle b = new AssetBundle();
 				b.name = url;
+				b.m_json = Encoding.UTF8.GetString(m_bytes);
+				try { PrefabLoader.Find(b.m_json, null); } catch (Exception) { return null; }
 				return b;
 			}
 		}

@@ -296,14 +296,14 @@ public class FarmMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// FarmLeftGUI: the bonuses button shows while one runs (a flower bed's harvest bonus) and opens
-	// their list; the overlay button shows each square's level and hides it again.
+	// FarmLeftGUI: the bonuses button shows while one runs (the stand-in's event, a flower bed's
+	// harvest bonus) and opens their list; the overlay button shows each square's level and hides it again.
 	[Fact]
 	public void EventBuffsAndTheTileLevelOverlay()
 	{
 		using var game = new GameRun();
 		var me = Enter(game, "Rei");
-		Assert.False(Shows(game, "button_up_000_0"));		// no bonus: no button
+		Assert.True(Shows(game, "button_up_000_0"));		// the running event: the button
 		lock (game.Server.World) {
 			me.Farm.Objects[4] = new PutObject { ObjectId = 3, Owner = me.Id };
 			me.Farm.Land[0].Level = 12;
@@ -312,6 +312,7 @@ public class FarmMoreTests
 		game.TapOn("button_up_000_0");
 		game.Send("frames 60");
 		Assert.Equal(1, Count(game, "オブジェ効果により収穫量1.005倍"));
+		Assert.Equal(1, Count(game, "イベントによりＨＰ減少80％"));
 		game.TapOn("button_193_0");
 		game.Send("frames 60");
 		Assert.Equal(0, Count(game, "オブジェ効果により"));

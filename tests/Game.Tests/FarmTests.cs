@@ -80,6 +80,7 @@ public class FarmTests
 		Assert.Contains(game.Server.Log, c => c.Api == "farm.plow_field" && c.ResCode == 0);
 		Assert.Equal(1, me.Farm.Land[4].Status);
 		Assert.True(Shows(game, "obj=fieldObj_293"));
+		Assert.True(Shows(game, "text=\"38/41\""));				// the running event's HP: 80% of 4
 
 		TapSquare(game, 4);
 		game.TapOn("button_001_0");							// plant

@@ -112,12 +112,12 @@ public class RankingNoticeQuestHelpTests
 		using var game = new GameRun();
 		var said = new List<string>();
 		var me = ToFarm(game, "Kumiko", said);
-		// The farm offered each new quest with its page in the web view; starting one answers the
-		// tutorial tasks (quest 3 asks for the friend-entry tutorial).
+		// The farm offered each new quest, the running event's too, with its page in the web view;
+		// starting one answers the tutorial tasks (quest 3 asks for the friend-entry tutorial).
 		Assert.Contains(said, l => l == "WebView load https://api.nkon.example/nkon/?api=quest.view&qid=1");
-		Assert.Equal(new[] { 1, 1, 1 }, new[] { me.Quests[1], me.Quests[2], me.Quests[3] });
+		Assert.Contains(said, l => l.StartsWith("WebView page") && l.Contains("<h1>畑を耕そう</h1><p>平地を3マス耕して畑にしよう</p>"));
+		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { me.Quests[1], me.Quests[2], me.Quests[3], me.Quests[5] });
 		Assert.Equal(new[] { 0 }, me.Tasks);
-		me.Quests[5] = 0;										// an event (time-limited) quest opens
 
 		Menu(game, "button_150_0");
 		Assert.Equal("Quest", game.Scene);
@@ -138,10 +138,8 @@ public class RankingNoticeQuestHelpTests
 		Tap(game, "tab_060_1");									// event quests
 		Assert.Equal(1, OnScreen(game, "text=\"収穫祭\""));
 		Assert.Equal(0, OnScreen(game, "種をまこう"));
-		TapRow(game, "parts_057", "収穫祭");
-		Tap(game, "button_118_0");								// start it
-		Assert.Equal(1, me.Quests[5]);
-		Assert.Contains(game.Server.Log, c => c.Api == "quest.start" && c.ResCode == 0);
+		said = TapRow(game, "parts_057", "収穫祭");
+		Assert.Contains(said, l => l.StartsWith("WebView page") && l.Contains("期間中に種を1つまこう"));
 		Assert.Empty(game.Errors);
 	}
 

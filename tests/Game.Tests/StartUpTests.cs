@@ -52,6 +52,7 @@ public class StartUpTests
 		var screen = game.Dump();
 		Assert.Contains(screen, l => l.Contains("text=\"3000\""));		// money on the status bar
 		Assert.Contains(screen, l => l.Contains("obj=houseObj_"));		// the farm's house
+		Assert.True(File.Exists(Path.Combine(game.DataDir, "AssetBundle/ANDROID/OBJECT/object_0180001.unity3d")));	// its bundle
 		Assert.Empty(game.Errors);
 	}
 
@@ -68,6 +69,8 @@ public class StartUpTests
 		again.Send("frames 10");
 		again.TapOn("button_179_0");
 		Assert.True(again.Until("scene MainFarm"));
+		again.Send("frames 30");
+		Assert.Contains(again.Dump(), l => l.Contains("obj=EventFarmBG"));	// the ground from the bundle the first start got
 		Assert.DoesNotContain(first.Server.Log, c => c.Api == "register" && c.ResCode != 0);
 		Assert.Single(first.Server.World.Players.Values, p => p.Name == "Riko");
 	}

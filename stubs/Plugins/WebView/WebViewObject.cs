@@ -1,7 +1,8 @@
 // Stand-in for the unity-webview plug-in (WebViewObject, a component): a web view is a renderer,
 // so nothing is shown; it keeps the page it was given (Url or Html), its session id, margins and
-// visibility, and prints "WebView <what>" for each call.
+// visibility, and prints "WebView <what>" for each call, and "WebView page <html>" for a URL's page.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
@@ -30,6 +31,17 @@ public class WebViewObject : MonoBehaviour
 		SessionId = sessionId;
 		Html = null;
 		Console.WriteLine("WebView load " + url);
+		StartCoroutine(fetch(url));
+	}
+
+	// The page, got through the engine's WWW (which sends the code's hosts to the server setting).
+	IEnumerator fetch(string url)
+	{
+		WWW www = new WWW(url);
+		yield return www;
+		if (Url == url && www.error == null) {
+			Console.WriteLine("WebView page " + www.text);
+		}
 	}
 
 	public void LoadHtmlStr(string html)
