@@ -1,6 +1,8 @@
 // Stand-in for the unity-webview plug-in (WebViewObject, a component): a web view is a renderer,
-// so nothing is shown; it prints "WebView <what>" for each call but the margins.
+// so nothing is shown; it prints "WebView <what>" for each call but the margins, and
+// "WebView page <html>" for a URL's page.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
@@ -14,6 +16,17 @@ public class WebViewObject : MonoBehaviour
 	public void LoadURL(string url, string sessionId = "")
 	{
 		Console.WriteLine("WebView load " + url);
+		StartCoroutine(fetch(url));
+	}
+
+	// The page, got through the engine's WWW (which sends the code's hosts to the server setting).
+	IEnumerator fetch(string url)
+	{
+		WWW www = new WWW(url);
+		yield return www;
+		if (www.error == null) {
+			Console.WriteLine("WebView page " + www.text);
+		}
 	}
 
 	public void LoadHtmlStr(string html)
