@@ -64,12 +64,12 @@ public class Ctx
 	public static string Day(DateTime t) => t.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
 	/// <summary>Pages a list by "p" (pages count from 0 in every list screen): (items of the page, page,
-	/// total_pages, total_results).</summary>
+	/// total_pages (0 for an empty list), total_results).</summary>
 	public (List<T> Items, int Page, int Pages, int Total) Page<T>(IList<T> all, int perPage = 10)
 	{
 		int total = all.Count;
-		int pages = Math.Max(1, (total + perPage - 1) / perPage);
-		int p = Math.Clamp(Int("p", 0), 0, pages - 1);
+		int pages = (total + perPage - 1) / perPage;
+		int p = Math.Clamp(Int("p", 0), 0, Math.Max(0, pages - 1));
 		return (all.Skip(p * perPage).Take(perPage).ToList(), p, pages, total);
 	}
 	public static void AddPage<T>(Dictionary<string, object> r, (List<T> Items, int Page, int Pages, int Total) pg)

@@ -76,7 +76,8 @@ public static class EventApi
 		};
 	}
 
-	/// <summary>ranking.ranking {rid, sid, disp}: disp is RankingRankTabKind (0 around me, 1 top).</summary>
+	/// <summary>ranking.ranking {rid, sid, disp}: disp is RankingRank's tab, 0 Circle (the caller's circle: none
+	/// can be joined here, error 2 not taking part), 1 High (the top), 2 Own (around the caller).</summary>
 	static Dictionary<string, object> Ranking(Ctx x)
 	{
 		var w = x.W;
@@ -86,22 +87,26 @@ public static class EventApi
 		var r = Ctx.Ok();
 		r["ranking"] = head;
 		var users = new List<Player>();
+		int disp = x.Int("disp");
 		if (id == RANK_COUPLE) {
 			var list = CoupleScores(w);
-			r["result"] = list.Take(20).Select((t, i) => (object)new Dictionary<string, object> {
-				["rank"] = i + 1, ["score"] = t.Score, ["name_0"] = w.ById(t.C.Husband)?.Name ?? "", ["name_1"] = w.ById(t.C.Wife)?.Name ?? "",
+			int mine = list.FindIndex(t => t.C.Husband == x.Me.Id || t.C.Wife == x.Me.Id);
+			int from = disp == 2 && mine >= 0 ? Math.Max(0, mine - 5) : 0;
+			var page = list.Skip(from).Take(disp == 0 ? 0 : 20).ToList();
+			r["result"] = page.Select((t, i) => (object)new Dictionary<string, object> {
+				["rank"] = from + i + 1, ["score"] = t.Score, ["name_0"] = w.ById(t.C.Husband)?.Name ?? "", ["name_1"] = w.ById(t.C.Wife)?.Name ?? "",
 				["user_id_0"] = t.C.Husband, ["user_id_1"] = t.C.Wife }).ToList();
-			foreach (var t in list.Take(20)) { users.Add(w.ById(t.C.Husband)); users.Add(w.ById(t.C.Wife)); }
+			foreach (var t in page) { users.Add(w.ById(t.C.Husband)); users.Add(w.ById(t.C.Wife)); }
 		} else {
 			var list = UserScores(w, id);
 			int mine = list.FindIndex(t => t.P == x.Me);
-			int from = x.Int("disp") == 0 && mine >= 0 ? Math.Max(0, mine - 5) : 0;
-			var page = list.Skip(from).Take(20).ToList();
+			int from = disp == 2 && mine >= 0 ? Math.Max(0, mine - 5) : 0;
+			var page = list.Skip(from).Take(disp == 0 ? 0 : 20).ToList();
 			r["result"] = page.Select((t, i) => (object)new Dictionary<string, object> {
 				["rank"] = from + i + 1, ["score"] = t.Score, ["name"] = t.P.Name, ["user_id"] = t.P.Id }).ToList();
 			users.AddRange(page.Select(t => t.P));
 		}
-		r["error"] = 0;
+		r["error"] = disp == 0 ? 2 : 0;
 		r["reward"] = true;
 		r["users"] = View.Summaries(w, x.Me, users.Distinct());
 		return r;
@@ -134,7 +139,8 @@ public static class EventApi
 		return r;
 	}
 
-	/// <summary>ranking.result {rid, sid}: my result of a finished ranking; the reward goes to the gift box once.</summary>
+	/// <summary>ranking.result {rid, sid}: my result of a finished ranking (a regular one: its last
+	/// period, prev_status); the reward goes to the gift box once.</summary>
 	static Dictionary<string, object> Result(Ctx x)
 	{
 		var w = x.W;
@@ -142,14 +148,18 @@ public static class EventApi
 		int id = RankingId(x);
 		var head = RankingHead(w, id);
 		if (head == null) return Ctx.R(Codes.RANK_NONE);
-		if ((int)head["status"] != 2) return Ctx.R(Codes.RANK_NOT_COUNTED);
-		var list = CoupleScores(w);
-		int rank = list.FindIndex(t => t.C.Husband == me.Id || t.C.Wife == me.Id) + 1;
+		bool regular = id == RANK_HARVEST;
+		if ((int)head[regular ? "prev_status" : "status"] != 2) return Ctx.R(Codes.RANK_NOT_COUNTED);
+		var list = regular ? UserScores(w, id).Select(t => (A: t.P.Id, B: t.P.Id, t.Score)).ToList()
+			: CoupleScores(w).Select(t => (A: t.C.Husband, B: t.C.Wife, t.Score)).ToList();
+		int rank = list.FindIndex(t => t.A == me.Id || t.B == me.Id) + 1;
 		int score = rank > 0 ? list[rank - 1].Score : 0;
 		var r = Ctx.Ok();
 		if (rank == 0) rank = -1;          // RankingResult.setExplain: -1 took no part
 		r["top_score"] = list.Count > 0 ? list[0].Score : 0;
-		r["ranking"] = new Dictionary<string, object> { ["name"] = head["name"], ["st_dttm"] = head["st_dttm"], ["ed_dttm"] = head["ed_dttm"] };
+		var ws = WeekStart(w);
+		r["ranking"] = new Dictionary<string, object> { ["name"] = head["name"], ["st_dttm"] = regular ? Ctx.Dt(ws.AddDays(-7)) : head["st_dttm"],
+			["ed_dttm"] = regular ? Ctx.Dt(ws.AddSeconds(-1)) : head["ed_dttm"] };
 		r["result"] = new Dictionary<string, object> { ["rank"] = rank, ["score"] = score };
 		var reward = rank > 0 ? Rewards(id).FirstOrDefault(q => rank <= q.Rank) : default;
 		bool first = rank > 0 && reward.Items != null && me.NoticesReceived.Add(-1000 - id);
@@ -218,8 +228,9 @@ public static class EventApi
 			if (!w.Avacon.Any(e => e.UserId == found.Id)) return Ctx.R(Codes.AVACON_NO_ENTRANT);
 			list = new[] { found };
 		} else {
-			int f = x.Int("filter");
-			if (f == 1 || f == 2) list = list.Where(p => p.Sex == f - 1);
+			int f = x.Int("filter");           // VoteEntryFilterKind: 1 Upper (by score), 2 Friend
+			if (f == 1) list = list.OrderByDescending(p => w.Avacon.First(e => e.UserId == p.Id).Score);
+			if (f == 2) list = list.Where(p => me.Friends.Contains(p.Id));
 		}
 		var r = Ctx.Ok();
 		r["avacon"] = Avacon(w);

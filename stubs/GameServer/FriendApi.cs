@@ -252,7 +252,7 @@ public static class FriendApi
 		if (w.Proposals.Any(p => p.From == me.Id && p.Status == 1)) return Ctx.R(Codes.PROP_SENT);
 		if (w.Proposals.Any(p => p.From == t.Id && p.To == me.Id && p.Status == 1)) return Ctx.R(Codes.PROP_RECEIVED);
 		if (me.FriendshipWith(t.Id) < PROPOSE_FRIENDSHIP) return Ctx.R(Codes.PROP_FRIENDSHIP);
-		if (w.Proposals.Any(p => p.From == me.Id && !p.Closed && p.Status != 1)) return Ctx.R(Codes.PROP_UNCONFIRMED);
+		if (w.Proposals.Any(p => p.From == t.Id && !p.Closed && p.Status != 1)) return Ctx.R(Codes.PROP_UNCONFIRMED);
 		w.Proposals.Add(new Proposal { From = me.Id, To = t.Id, Expiry = w.Now.AddDays(PROPOSE_DAYS) });
 		var r = Ctx.Ok();
 		r["auto"] = false;

@@ -89,7 +89,7 @@ public static class ShopApi
 			["weather"] = -1, ["st_dttm"] = Ctx.Dt(now.AddDays(-30)), ["ed_dttm"] = Ctx.Dt(now.AddDays(30)),
 			["new_dttm"] = p.New ? Ctx.Dt(NewUntil(now)) : string.Empty, ["image_path"] = "shop/shop_" + p.Id + ".png",
 			["item_kind"] = p.Kind, ["item_id"] = p.ItemId, ["owned"] = Owned(me, p.Kind, p.ItemId),
-			["buyable"] = p.LimitNum == 0 || me.ShopBought.GetValueOrDefault(p.Id) < p.LimitNum ? 1 : 0,
+			["buyable"] = p.LimitNum == 0 ? -1 : Math.Max(0, p.LimitNum - me.ShopBought.GetValueOrDefault(p.Id)),
 			["name"] = Name(p.Kind, p.ItemId), ["text"] = Name(p.Kind, p.ItemId) }).ToList();
 		return r;
 	}
@@ -148,7 +148,7 @@ public static class ShopApi
 		if (p == null) return Ctx.R(Codes.GACHA_NONE);
 		int qty = Math.Max(1, x.Int("qty", 1));
 		bool ticket = x.Int("ticket") == 1;
-		if (me.GachaPending.Count > 0) Keep(w, me, out _, out _);
+		if (me.GachaPending.Count > 0) Keep(w, me);
 		if (ticket) {
 			if (me.Tickets < qty) return Ctx.R(Codes.GACHA_NO_TICKET);
 			me.Tickets -= qty;
@@ -180,14 +180,13 @@ public static class ShopApi
 		return r;
 	}
 
-	static void Keep(World w, Player me, out int kept, out int boxed)
+	/// <summary>Kept prizes go to the gift box (GachaResult's receive opens it); returns how many.</summary>
+	static int Keep(World w, Player me)
 	{
-		kept = boxed = 0;
-		foreach (var g in me.GachaPending) {
-			if (FriendApi.Take(me, g.Kind, g.Id, g.Num)) kept++;
-			else { me.Gifts.Add(new Gift { Idx = w.NewGiftIdx(), Kind = g.Kind, ItemId = g.Id, Num = g.Num, Text = "ガチャの景品", Expiry = w.Now.AddDays(30) }); boxed++; }
-		}
+		foreach (var g in me.GachaPending) me.Gifts.Add(new Gift { Idx = w.NewGiftIdx(), Kind = g.Kind, ItemId = g.Id, Num = g.Num, Text = "ガチャの景品", Expiry = w.Now.AddDays(30) });
+		int n = me.GachaPending.Count;
 		me.GachaPending.Clear();
+		return n;
 	}
 
 	static int Value(int kind, int id) => kind switch {
@@ -198,7 +197,7 @@ public static class ShopApi
 		_ => 0,
 	};
 
-	/// <summary>gacha.commit {sell}: 0 keeps the prizes (warehouse, or the gift box when full), 1 sells them.</summary>
+	/// <summary>gacha.commit {sell}: 0 keeps the prizes (the gift box), 1 sells them.</summary>
 	static Dictionary<string, object> Commit(Ctx x)
 	{
 		var w = x.W;
@@ -214,16 +213,14 @@ public static class ShopApi
 				if (v > 0) { sum += (long)v * g.Num; sold++; } else keep.Add(g);
 			}
 			me.GachaPending = keep;
-			Keep(w, me, out int kept, out int boxed);
 			me.Money += sum;
 			r["sum"] = sum;
 			r["sold"] = sold;
-			r["unsold"] = kept + boxed;
+			r["unsold"] = Keep(w, me);
 		} else {
-			Keep(w, me, out int kept, out int boxed);
 			r["sum"] = 0;
 			r["sold"] = 0;
-			r["unsold"] = kept + boxed;
+			r["unsold"] = Keep(w, me);
 		}
 		r["user"] = View.User(w, me);
 		return r;

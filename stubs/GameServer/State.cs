@@ -386,7 +386,7 @@ public class World
 			p.CoupleIdx = -1;
 			p.DivorceNum++;
 			p.DivorceToConfirm = c.Idx;
-			p.DivorceCompensation = uid == c.DivorceBy ? 0 : 500;
+			p.DivorceCompensation = 500;        // DivorceEnacted: the couple farm's price halved, each gets the same
 			p.ExSpouseName = ById(c.Other(uid))?.Name ?? string.Empty;
 		}
 	}

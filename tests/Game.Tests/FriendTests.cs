@@ -600,6 +600,7 @@ public class FriendTests
 		game.Send("frames 60");
 		Assert.Equal(-1, me.DivorceToConfirm);
 		Assert.Equal(money + 500, me.Money);
+		Assert.Equal(500, Convert.ToInt32(((IDictionary<string, object>)game.Server.Call("friend.list", taro.Uuid)["divorce"])["compensation"]));	// he who asked: the same
 		Assert.Contains(game.Server.Log, l => l.Api == "couple.confirm_divorce" && l.ResCode == 0);
 		Assert.Empty(game.Errors);
 	}

@@ -86,6 +86,7 @@ public class MyHomeMoreTests
 			Assert.Equal(money + 100, me.Money);
 			Assert.Equal(3, me.CropRow(3)[0]);
 			Assert.Equal(1, game.Count("現在は何もありません。"));
+			Assert.Equal(0, game.Count("button_256_0"));				// no pages: no receive-all
 			Assert.Empty(game.Errors);
 		}
 	}

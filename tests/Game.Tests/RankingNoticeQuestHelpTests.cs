@@ -195,6 +195,8 @@ public class RankingNoticeQuestHelpTests
 		Tap(game, "tab_063_1");									// another tab
 		Assert.Equal(tables + 1, game.Server.Log.Count(c => c.Api == "ranking.ranking" && c.ResCode == 0));
 		Assert.Equal(1, OnScreen(game, "tab_063_0"));
+		Tap(game, "tab_064_1");									// the circle's: in none
+		Assert.Equal(1, OnScreen(game, "ランキングに参加していません"));
 
 		Tap(game, "button_210_0");								// the rules
 		Assert.Equal(1, OnScreen(game, "ルール説明"));
@@ -206,6 +208,13 @@ public class RankingNoticeQuestHelpTests
 		Assert.Equal(1, OnScreen(game, "text=\"30ダイヤ\""));
 		Tap(game, "button_209_0");
 		Tap(game, "button_213_0");								// back to the list
+
+		Tap(game, "ranking/ranking_1.png");						// the harvest ranking: last week's result
+		Tap(game, "button_212_0");
+		Assert.Equal(1, OnScreen(game, "収穫ランキング結果発表"));
+		Assert.Contains(me.Gifts, g => g.Text == "収穫ランキングの報酬");
+		Tap(game, "button_209_0");
+		Tap(game, "button_213_0");
 
 		Tap(game, "ranking/ranking_3.png");
 		Tap(game, "button_204_0");								// one's result
@@ -262,6 +271,14 @@ public class RankingNoticeQuestHelpTests
 		Assert.Equal(0, OnScreen(game, "text=\"さくら\""));
 		Tap(game, "button_337_0");								// all entrants again
 		Assert.Equal(1, OnScreen(game, "text=\"さくら\""));
+		Tap(game, "button_cnt_003");							// the top: さくら 45, はなこ 30 (たろう 13 below)
+		Assert.Equal(1, OnScreen(game, "text=\"はなこ\""));
+		Assert.Equal(0, OnScreen(game, "text=\"たろう\""));
+		w.MakeFriends(me, w.ByName("はなこ"));
+		Tap(game, "button_cnt_002");							// friends: はなこ alone
+		Assert.Equal(1, OnScreen(game, "text=\"はなこ\""));
+		Assert.Equal(0, OnScreen(game, "text=\"さくら\""));
+		Tap(game, "button_cnt_001");							// all again
 
 		Tap(game, "button_219_0");								// search a user
 		Tap(game, "ここをタップして名前入力");

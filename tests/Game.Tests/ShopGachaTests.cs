@@ -40,12 +40,18 @@ public class ShopGachaTests
 		game.Send("frames 100");
 	}
 
-	// Buys in the list on screen: the first row, yes in the confirmation. Returns what was printed.
-	static List<string> BuyFirstRow(GameRun game, string row)
+	// Buys in the list on screen: the first row, `more` steps of the quantity's right arrow (it steps
+	// while held), yes in the confirmation. Returns what was printed.
+	static List<string> BuyFirstRow(GameRun game, string row, int more = 0)
 	{
 		game.TapOn(row);
 		game.Send("frames 30");
 		Assert.Equal(1, game.Count("購入しますか？"));
+		for (int i = 0; i < more; i++) {
+			string line = game.Dump().First(l => l.Contains("button_142_0"));
+			float[] r = line.Substring(7, line.IndexOf(']') - 7).Split(',', ' ', 'x').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			game.Send(FormattableString.Invariant($"drag {r[0] + r[2] / 2} {r[1] + r[3] / 2} {r[0] + r[2] / 2} {r[1] + r[3] / 2}"));
+		}
 		return TapAndWatch(game, "button_022_0");
 	}
 
@@ -69,10 +75,11 @@ public class ShopGachaTests
 		game.TapOn("button_129_0");											// the マリー shop
 		game.Send("frames 60");
 		Assert.Contains(game.Dump(), l => l.Contains("text=\"10マリー\""));		// the New tab: carrot seeds
-		BuyFirstRow(game, "parts_059");
+		BuyFirstRow(game, "parts_059", 2);									// 3 of them
 		Assert.Equal(1, game.Count("購入しました"));
-		Assert.Equal(2990, me.Money);
-		Assert.Equal(seeds + 1, me.CropRow(1)[0]);
+		Assert.Equal(1, game.Count("購入数:3個"));
+		Assert.Equal(2970, me.Money);
+		Assert.Equal(seeds + 3, me.CropRow(1)[0]);
 		game.TapOn("button_221_0");											// seeds: to the farm
 		Assert.True(game.Until("scene MainFarm"));
 		game.Send("frames 100");
@@ -85,7 +92,7 @@ public class ShopGachaTests
 		game.Send("frames 30");
 		Assert.Contains(game.Dump(), l => l.Contains("text=\"HPドリンク\""));
 		BuyFirstRow(game, "parts_059");
-		Assert.Equal(2940, me.Money);
+		Assert.Equal(2920, me.Money);
 		Assert.Equal(drinks + 1, me.Items.GetValueOrDefault(1));
 		game.TapOn("button_092_0");											// an HP drink: to the warehouse
 		Assert.True(game.Until("scene myHome"));
@@ -231,24 +238,26 @@ public class ShopGachaTests
 		game.Send("frames 60");
 		Assert.Equal(1, game.Count("1回300マリー"));
 
-		foreach (string button in new[] { "button_184_0", "button_181_0" }) {	// back; draw again
+		foreach (string button in new[] { "button_184_0", "button_181_0" }) {	// back; draw again: kept in the gift box
 			long money = me.Money;
-			int kept = me.Avatars.Values.Sum() + me.Items.Values.Sum() + me.Crops.Values.Sum(c => c[0]);
+			int kept = me.Gifts.Count;
 			Draw(game, "btn_1gacha_m_0");
 			prize = Assert.Single(me.GachaPending);
 			game.TapOn(button);
 			game.Send("frames 60");
 			Assert.Empty(me.GachaPending);
-			Assert.Equal(kept + prize.Num, me.Avatars.Values.Sum() + me.Items.Values.Sum() + me.Crops.Values.Sum(c => c[0]));
+			Assert.Equal(kept + 1, me.Gifts.Count);
 			Assert.Equal(money - 300, me.Money);
 			Assert.Equal(1, game.Count("1回300マリー"));
 		}
 
 		Draw(game, "btn_1gacha_m_0");
 		Assert.Single(me.GachaPending);
-		game.TapOn("button_241_0");											// keep: to the gift box
+		game.TapOn("button_241_0");											// keep: to the gift box, where it is
 		Assert.True(game.Until("scene myHome"));
+		game.Send("frames 100");
 		Assert.Empty(me.GachaPending);
+		Assert.Equal(3, game.Count("ガチャの景品"));
 		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "gacha.exec" && c.ResCode == 0));
 		Assert.Equal(4, game.Server.Log.Count(c => c.Api == "gacha.commit" && c.ResCode == 0));
 		Assert.Empty(game.Errors);
