@@ -14,7 +14,8 @@ using UnityEngine;
 //   load NAME         load a scene by name (as Unity's editor can) and run one frame
 //   until scene NAME  run frames until NAME is loaded (at most 3000)
 //   until text TEXT   run frames until a dump line holds TEXT (at most 3000)
-//   pause MINUTES     the phone sleeps: OnApplicationPause(true), the clock moves on, (false)
+//   pause MINUTES     the phone sleeps: OnApplicationPause(true), the clock moves on (the server
+//                     stand-in's too), (false)
 //   quit              stop
 //   # ...             a comment
 static class Program
@@ -149,6 +150,7 @@ static class Program
 			// (the game reads it through DateTime.Now), and the app resumes
 			PlayerLoop.SetPaused(true);
 			AdvanceClock(int.Parse(rest) * 60);
+			MoveServerClock(rest);
 			PlayerLoop.SetPaused(false);
 			Frames(1);
 			Console.WriteLine($"pause {rest} done, scene {Application.loadedLevelName}");
@@ -180,6 +182,20 @@ static class Program
 		TimeZoneInfo.ClearCachedData();
 		Console.WriteLine($"[clock] {DateTime.Now:yyyy-MM-dd HH:mm:ss} ({TimeZoneInfo.Local.BaseUtcOffset})");
 		File.Delete(file);
+	}
+
+	// The server stand-in keeps a clock of its own: it is moved on as much, on a path only the stand-in
+	// serves (a real server answers it "not found").
+	static void MoveServerClock(string minutes)
+	{
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+		if (string.IsNullOrEmpty(server)) {
+			return;
+		}
+		using var http = new HttpClient();
+		var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["minutes"] = minutes });
+		HttpResponseMessage reply = http.PostAsync(server.TrimEnd('/') + "/stand-in/clock", form).Result;
+		Console.WriteLine($"[server clock] {(int)reply.StatusCode} {reply.Content.ReadAsStringAsync().Result}");
 	}
 
 	static int errorsSeen;

@@ -24,17 +24,18 @@ public static class FarmRules
 
 	/// <summary>Brings a crop up to `now`: growth counts seconds (up to growth_max), water runs down,
 	/// worms come at half growth (unless guarded) and stop its growth there until removed (the
-	/// client's calcCropGrow), birds at 70% (unless a scarecrow stands).</summary>
+	/// client's calcCropGrow), birds at 70% of the growth a worm did not stop (unless a scarecrow stands).</summary>
 	public static void Settle(Farm f, PutCrop c, DateTime now)
 	{
 		var row = Master.Crop(c.CropId);
 		int max = row?.GrowthMax ?? 60;
 		double dt = Math.Max(0, (now - c.Updated).TotalSeconds);
 		Grow(c, dt);
+		c.Age += dt;
 		c.Water = Math.Max(0, c.Water - dt);
 		c.Updated = now;
 		if (!c.WormDone && !c.Guard && c.Growth >= max * 0.5) c.Worm = true;
-		if (!c.BirdDone && c.Growth >= max * 0.7 && f.ScarecrowUntil <= now) c.Bird = 2;
+		if (!c.BirdDone && Math.Max(c.Growth, c.Age) >= max * 0.7 && f.ScarecrowUntil <= now) c.Bird = 2;
 	}
 
 	/// <summary>A worm is still to come or there: growth stops at half (worm_breed).</summary>
@@ -58,6 +59,7 @@ public static class FarmRules
 		int up = f.Objects.Values.Sum(o => Master.Object(o.ObjectId)?.HarvestUp ?? 0);
 		int n = 2 + (tile - 1) / 3 + up / 5;
 		if (c.Bird == 2) n = Math.Max(1, n - 1);
+		n = Math.Max(1, n - c.Typhoon);
 		return n;
 	}
 
@@ -141,6 +143,8 @@ public static class FarmApi
 		if (farm == null) return Ctx.R(Codes.COUPLE_NONE);
 		var r = Ctx.Ok();
 		var now = w.Now;
+		// typhoons strike first (the farm and the charms below show it); only the own farm's pop-up chain reports them
+		if (owner == me) r["typhoon"] = Typhoon(w, me);
 		r["user"] = View.User(w, me);
 		r["user_param"] = View.UserParam(w, me);
 		r["farm"] = View.Farm(w, farm, farmId);
@@ -168,9 +172,10 @@ public static class FarmApi
 			r["owner"] = View.FarmOwner(w, me, shown);
 			r["owner_avatar"] = View.Avatar(shown);
 			r["is_friend"] = member || me.Friends.Contains(shown.Id);
-			r["couple"] = View.Couple(w, couple);
+			// the spouse's harvest, reported once to this member; the other's stays for their visit
+			var saved = member && couple.Savings.Remove(me.Id, out var s) ? s : default;
+			r["couple"] = View.Couple(w, couple, saved);
 			r["couple_farm"] = new Dictionary<string, object> { ["level"] = couple.Farm.Level };
-			if (member) couple.SavingsExp = couple.SavingsMoney = 0;   // the spouse's harvest, reported once
 		} else {
 			r["owners"] = View.Owners(w, owner);
 			r["owner"] = View.FarmOwner(w, me, owner);
@@ -182,7 +187,6 @@ public static class FarmApi
 		if (owner == me || member) {
 			// the pop-up chain (CheckFarmPopup) reads these for the caller's own farm
 			r["login_bonus"] = LoginBonus(w, me);
-			r["typhoon"] = Typhoon(w, me);
 			var forced = w.Notices.FirstOrDefault(n => n.Forced && !me.NoticesRead.Contains(n.Id) && n.St <= now && now <= n.Ed);
 			r["notice_id"] = forced?.Id ?? -1;
 			r["notice_yet"] = w.Notices.Count(n => !me.NoticesRead.Contains(n.Id));
@@ -199,18 +203,24 @@ public static class FarmApi
 		return r;
 	}
 
-	/// <summary>The typhoons that struck (setTyphoonInfo), reported once: each is stopped by a charm (item
-	/// type 4) if one is left, else blows a crop away; players under the beginner level are spared (result 2).</summary>
+	/// <summary>The typhoons (setTyphoonInfo), reported once: each typhoon day that has ended since the last
+	/// count (from the player's start on) strikes now. Players under the beginner level are spared (result 2),
+	/// a farm with no crops loses nothing; else each typhoon is stopped by a charm (item type 4) while one is
+	/// left, and each one not stopped blows away one of every crop's harvest.</summary>
 	static Dictionary<string, object> Typhoon(World w, Player me)
 	{
-		int num = me.TyphoonNum, use = 0, result = num > 0 ? 1 : 0;
-		me.TyphoonNum = 0;
+		var today = w.Now.Date;
+		int num = 0, use = 0;
+		for (var d = me.TyphoonCounted > me.Created.Date ? me.TyphoonCounted : me.Created.Date; d < today; d = d.AddDays(1))
+			if (WeatherOn(d) == TYPHOON) num++;
+		me.TyphoonCounted = today;
+		int result = num > 0 ? 1 : 0;
 		var charm = Master.Items.First(i => i.Type == 4);
 		if (num > 0 && me.Level < EventApi.BEGINNER_LEVEL) result = 2;
-		else if (num > 0) {
+		else if (num > 0 && me.Farm.Crops.Count > 0) {
 			use = Math.Min(num, me.Items.GetValueOrDefault(charm.Id));
 			me.Items[charm.Id] = me.Items.GetValueOrDefault(charm.Id) - use;
-			foreach (int f in me.Farm.Crops.Keys.OrderBy(k => k).Take(num - use).ToList()) me.Farm.Crops.Remove(f);
+			foreach (var c in me.Farm.Crops.Values) c.Typhoon += num - use;
 		}
 		return new Dictionary<string, object> { ["num"] = num, ["guard"] = use, ["result"] = result, ["use"] = use };
 	}
@@ -238,11 +248,11 @@ public static class FarmApi
 		return list;
 	}
 
-	public static int[] WeatherList(World w)
-	{
-		int d = w.Now.DayOfYear;
-		return Enumerable.Range(0, 7).Select(i => new[] { 0, 0, 1, 2, 0, 1, 3 }[(d + i) % 7]).ToArray();
-	}
+	public const int TYPHOON = 4;   // WeatherEnum.Typhoon
+
+	/// <summary>A day's weather (WeatherEnum): a round of seven by the day of the year, one of them a typhoon.</summary>
+	public static int WeatherOn(DateTime day) => new[] { 0, 0, 1, 2, TYPHOON, 1, 3 }[day.DayOfYear % 7];
+	public static int[] WeatherList(World w) => Enumerable.Range(0, 7).Select(i => WeatherOn(w.Now.Date.AddDays(i))).ToArray();
 	static int WeatherToday(World w) => WeatherList(w)[0];
 
 	// ---- actions ----
@@ -388,6 +398,7 @@ public static class FarmApi
 		var partner = couple != null ? w.ById(couple.Other(me.Id)) : null;
 		var list = new List<object>();
 		int exp = 0;
+		long share = 0;
 		foreach (int id in ids) {
 			var c = farm.Crops[id];
 			var row = Master.Crop(c.CropId);
@@ -399,7 +410,7 @@ public static class FarmApi
 			if (couple != null) {
 				sold = price / 2;
 				me.Money += sold;
-				if (partner != null) partner.Money += price - sold;
+				share += price - sold;
 			} else if ((stock[rank] > 0 || me.CropStacks() < me.CropCap) && stock[rank] + num <= 99) {
 				stock[rank] += num;
 				sold = -1;
@@ -417,8 +428,8 @@ public static class FarmApi
 				["crop_id"] = c.CropId, ["field_id"] = id, ["rank"] = rank, ["exp"] = e, ["num"] = num, ["sold"] = sold, ["value"] = row?.Value ?? 0 });
 			if (c.RepeatRem > 0) {
 				c.RepeatRem--;
-				c.Growth = (row?.GrowthMax ?? 60) * 0.6;
-				c.Worm = false; c.WormDone = false; c.Bird = 1; c.BirdDone = false; c.Rank = 0;
+				c.Growth = c.Age = (row?.GrowthMax ?? 60) * 0.6;
+				c.Worm = false; c.WormDone = false; c.Bird = 1; c.BirdDone = false; c.Rank = 0; c.Typhoon = 0;
 			} else farm.Crops.Remove(id);
 		}
 		Dictionary<string, object> coupleUp = null;
@@ -428,6 +439,13 @@ public static class FarmApi
 			while (couple.Exp >= couple.Level * 100) { couple.Exp -= couple.Level * 100; couple.Level++; couple.Farm.FarmPt++; }
 			if (couple.Level > before)
 				coupleUp = new() { ["level"] = couple.Level, ["add_farm_pt"] = couple.Level - before, ["next_farm_pt_level"] = couple.Level + 1 };
+			if (partner != null) {
+				// the partner's half is paid at once (SpouseHarvestResult: already paid in) and the
+				// harvest kept to be reported on their next visit to the couple farm
+				partner.Money += share;
+				var s = couple.Savings.GetValueOrDefault(partner.Id);
+				couple.Savings[partner.Id] = (s.Exp + exp, s.Money + (int)share);
+			}
 		}
 		else { me.Farm.FarmExp += exp; }
 		var r = After(x, farm, fid, w.AddExp(me, exp));
@@ -465,7 +483,7 @@ public static class FarmApi
 		foreach (int id in ids) {
 			var c = farm.Crops[id];
 			FarmRules.Settle(farm, c, now);
-			if (item.Type == 2) { FarmRules.Grow(c, item.EffQty); FarmRules.Settle(farm, c, now); }
+			if (item.Type == 2) { FarmRules.Grow(c, item.EffQty); c.Age += item.EffQty; FarmRules.Settle(farm, c, now); }
 			if (item.Type == 1) { c.Guard = true; c.Worm = false; c.WormDone = true; c.GuardUntil = now.AddSeconds(item.EffQty); }
 			if (item.Type == 5) c.Rank = Math.Clamp(item.EffQty, 1, 3);
 		}

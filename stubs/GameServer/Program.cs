@@ -45,6 +45,9 @@ public class Server
 	/// <summary>UTF-8 text as it is (no \uXXXX escapes).</summary>
 	public static readonly JsonSerializerOptions JsonOptions = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
+	/// <summary>The path (outside the game's API and files) on which the player moves this server's clock.</summary>
+	public const string ClockPath = "/stand-in/clock";
+
 	static readonly JsonSerializerOptions StateOptions = new() { IncludeFields = true };
 	string stateFile;
 
@@ -108,7 +111,13 @@ public class Server
 		byte[] body;
 		string type;
 		int status = 200;
-		if (req.HttpMethod == "POST") {
+		if (req.HttpMethod == "POST" && req.Url.AbsolutePath == ClockPath) {
+			// the player's pause: the phone's clock moved on MINUTES, this server's clock moves as much
+			using (var r = new StreamReader(req.InputStream, Encoding.UTF8))
+				lock (World) World.ClockOffset += TimeSpan.FromMinutes(int.Parse(ParseForm(r.ReadToEnd())["minutes"]));
+			body = Encoding.UTF8.GetBytes(Ctx.Dt(World.Now));
+			type = "text/plain; charset=utf-8";
+		} else if (req.HttpMethod == "POST") {
 			string text;
 			using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) text = r.ReadToEnd();
 			var form = ParseForm(text);

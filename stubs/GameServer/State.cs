@@ -15,6 +15,7 @@ public class PutCrop
 {
 	public int CropId;
 	public double Growth;       // seconds of growth at Updated
+	public double Age;          // the same as if no worm had stopped it (the game's birds come by it)
 	public DateTime Updated;
 	public double Water;        // seconds of water left at Updated
 	public bool Worm;
@@ -26,6 +27,7 @@ public class PutCrop
 	public bool Guard;          // weed/worm guard used
 	public DateTime GuardUntil;  // the guard's end (care_time)
 	public int Planter;         // user id of who planted it
+	public int Typhoon;         // typhoons that struck it (each takes one of its harvest)
 }
 
 public class PutObject
@@ -116,7 +118,7 @@ public class Player
 	public DateTime LastBonusDay = DateTime.MinValue;
 	public int BonusDays;
 	public bool BonusPending;
-	public int TyphoonNum;                            // typhoons that struck and wait to be reported on the farm
+	public DateTime TyphoonCounted;                   // the day from which passed typhoon days are yet to strike
 	public int CircleIdx = -1;                        // a circle (machicom's pop-up is for members); none can be joined here
 	public int MachicomStatus;                        // 0 none, 1 achieved (reward waiting), 2 received
 	public int AvaconVotes;
@@ -194,7 +196,7 @@ public class Couple
 	public bool Ended;
 	public HashSet<int> WeddingAttended = new();      // user ids who came (the pair and guests)
 	public Dictionary<int, int> Bless = new();        // guest id -> bless choice
-	public int SavingsExp, SavingsMoney;
+	public Dictionary<int, (int Exp, int Money)> Savings = new();   // spouse id -> the other's harvests not yet reported
 	public Dictionary<int, DateTime> Stay = new();
 	public int Other(int uid) => uid == Husband ? Wife : Husband;
 }
@@ -269,8 +271,9 @@ public class World
 	public string MaintenanceText = "ただいまメンテナンス中です";
 	public DateTime MaintenanceEnd = DateTime.Now.AddHours(1);
 	public bool AppUpdate;
-	/// <summary>Added to the clock (tests move time forward with it).</summary>
-	public TimeSpan ClockOffset = TimeSpan.Zero;
+	/// <summary>Added to the clock (the player's pause and tests move time forward with it); not kept, as
+	/// the phone's clock is not.</summary>
+	[JsonIgnore] public TimeSpan ClockOffset = TimeSpan.Zero;
 	public DateTime Now => DateTime.Now + ClockOffset;
 
 	public Dictionary<int, Player> Players = new();

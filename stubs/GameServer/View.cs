@@ -226,10 +226,10 @@ public static class View
 		};
 	}
 
-	/// <summary>The "couple" dict AppUserData.setFarmCouple reads.</summary>
-	public static Dictionary<string, object> Couple(World w, Couple c) => c == null ? null : new() {
+	/// <summary>The "couple" dict AppUserData.setFarmCouple reads; savings: the spouse's harvest reported to the caller.</summary>
+	public static Dictionary<string, object> Couple(World w, Couple c, (int Exp, int Money) savings = default) => c == null ? null : new() {
 		["couple_idx"] = c.Idx, ["level"] = c.Level, ["exp_now"] = c.Exp, ["exp_next"] = c.Level * 100, ["farm_pt"] = c.Farm.FarmPt,
-		["divorce_user_id"] = c.DivorceBy, ["field_max"] = 10 + c.Level, ["savings_exp"] = c.SavingsExp, ["savings_money"] = c.SavingsMoney,
+		["divorce_user_id"] = c.DivorceBy, ["field_max"] = 10 + c.Level, ["savings_exp"] = savings.Exp, ["savings_money"] = savings.Money,
 		["new_chat"] = false, ["divorce_dttm"] = c.DivorceBy >= 0 ? Ctx.Dt(c.DivorceDttm) : null,
 		["husband_user_id"] = c.Husband, ["wife_user_id"] = c.Wife, ["marriage_dttm"] = Ctx.Dt(c.Married),
 	};

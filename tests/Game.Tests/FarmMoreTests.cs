@@ -258,32 +258,43 @@ public class FarmMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// A typhoon struck twice with one charm: the report on arrival, a crop blown away; then the
+	// Two typhoon days passed (the server's clock moved past them) with one charm: the report on
+	// arrival, once; the charm used, a typhoon not stopped took one of each crop's harvest; then the
 	// forecast (FarmRightGUI's weather icon) for the next three days.
 	[Fact]
 	public void ATyphoonIsReportedAndTheWeatherForecastShows()
 	{
 		using var game = new GameRun();
 		var me = Enter(game, "Umi");
-		lock (game.Server.World) {
+		var w = game.Server.World;
+		lock (w) {
 			me.Level = EventApi.BEGINNER_LEVEL;
-			me.TyphoonNum = 2;
 			me.Items[5] = 1;
+			var day = w.Now.Date;
+			for (int seen = 0; seen < 2; day = day.AddDays(1)) {
+				seen += FarmApi.WeatherOn(day) == FarmApi.TYPHOON ? 1 : 0;
+			}
+			w.ClockOffset = day - w.Now.Date;				// the day after the second typhoon day
+			me.LastBonusDay = day;							// its login bonus taken
 		}
 		Crops(game, me);
 		Assert.True(Shows(game, "text=\"-台風による被害-\""));
 		Assert.True(Shows(game, "text=\"2回\""));
 		Assert.True(Shows(game, "text=\"1個\""));
 		Assert.Equal(1, Count(game, "おまもりは持っていまし"));
-		Assert.Equal((0, 3), (me.Items[5], me.Farm.Crops.Count));
+		Assert.Equal(0, me.Items[5]);
+		Assert.All(me.Farm.Crops, kv => Assert.Equal(1, kv.Value.Typhoon));
+		Assert.Equal(1, FarmRules.HarvestNum(me.Farm, 3, me.Farm.Crops[3]));
 		game.TapOn("button_118_0");							// close
 		game.Send("frames 60");
+		Assert.False(Shows(game, "台風による被害"));
+		Reload(game);
 		Assert.False(Shows(game, "台風による被害"));
 
 		game.TapOn("icon_012_");							// the weather icon
 		game.Send("frames 60");
 		Assert.Contains(game.Server.Log, c => c.Api == "weather.forecast" && c.ResCode == 0);
-		string[] names = { "晴れ", "曇り", "雨", "雪" };
+		string[] names = { "晴れ", "曇り", "雨", "雪", "台風" };
 		var days = FarmApi.WeatherList(game.Server.World);
 		var screen = game.Dump();
 		foreach (var (day, i) in new[] { ("今日", 0), ("明日", 1), ("明後日", 2) }) {
@@ -362,8 +373,9 @@ public class FarmMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// Married to a spouse who has not come for 8 days: the neglect notice; on the couple farm the
-	// spouse's harvest, once; the divorce that then took effect: its notice, the SNS share, confirmed.
+	// Married to a spouse who harvested on the couple farm (his half paid in, hers at once) and then
+	// has not come for 8 days: the neglect notice; on the couple farm his harvest, once (his own
+	// visit left it); the divorce that then took effect: its notice, the SNS share, confirmed.
 	[Fact]
 	public void TheSpousesPopUpsNeglectHarvestAndDivorce()
 	{
@@ -371,12 +383,20 @@ public class FarmMoreTests
 		var me = Enter(game, "Aya");
 		var w = game.Server.World;
 		Couple couple;
+		Player taro;
 		lock (w) {
-			var taro = w.Players.Values.Single(p => p.Name == Seed.TARO);
+			taro = w.Players.Values.Single(p => p.Name == Seed.TARO);
 			couple = w.Marry(me, taro);
+			var ripe = FarmRules.Plant(couple.Farm, Master.FieldIdAt(Master.COUPLE_FARM, 0), 1, w.Now, taro.Id);	// a ripe carrot
+			ripe.Growth = 60;
+			ripe.WormDone = ripe.BirdDone = true;
+			ripe.Bird = 0;
+		}
+		Assert.Equal(0, Convert.ToInt32(game.Server.Call("farm.harvest", taro.Uuid, ("cp", "1"), ("field", "0"))["res_code"]));
+		game.Server.Call("user.mypage", taro.Uuid, ("cp", "1"));
+		Assert.Equal(3040, me.Money);
+		lock (w) {
 			taro.LastLogin = w.Now.AddDays(-8);
-			couple.SavingsExp = 10;
-			couple.SavingsMoney = 100;
 		}
 		Reload(game);
 		Assert.Equal(1, Count(game, "たろうの姿、"));
@@ -386,11 +406,11 @@ public class FarmMoreTests
 		game.TapOn("button_076_0");							// FarmUpGUI: the couple farm
 		game.Send("frames 150");
 		Assert.Equal(1, Count(game, "たろうが\\n作物を収穫しました"));
-		Assert.Equal(1, Count(game, "100マリーを獲得しました"));
-		Assert.Equal((0, 0), (couple.SavingsExp, couple.SavingsMoney));
+		Assert.Equal(1, Count(game, "40マリーを獲得しました"));
+		Assert.Empty(couple.Savings);
 		game.TapOn("button_193_0");
 		game.Send("frames 60");
-		Assert.Equal(0, Count(game, "100マリーを獲得しました"));
+		Assert.Equal(0, Count(game, "40マリーを獲得しました"));
 
 		lock (w) {
 			w.Divorce(couple);

@@ -98,6 +98,15 @@ public class FarmTests
 		Assert.Equal(1, me.Farm.Crops[4].CropId);
 		Assert.Equal(9, me.CropRow(1)[0]);
 		Assert.True(Shows(game, "obj=cropObj_293"));
+
+		game.Send("pause 2");								// the phone sleeps: a bird and worms came, on both sides
+		game.Send("frames 90");
+		Act(game, "button_154_0", 4);
+		game.TapOn("button_193_0");							// close the bird result
+		game.Send("frames 60");
+		Act(game, "button_003_0", 4);
+		Assert.Equal(2, game.Server.Log.Count(c => (c.Api == "farm.repel_bird" || c.Api == "farm.rid_worm") && c.ResCode == 0));
+		Assert.True(me.Farm.Crops[4].WormDone && me.Farm.Crops[4].BirdDone);
 		Assert.Empty(game.Errors);
 	}
 

@@ -191,7 +191,6 @@ public class MenuMoreTests
 		int logins = game.Server.Log.Count(c => c.Api == "login");
 		game.Send("pause 5");
 		Assert.Equal("MainFarm", game.Scene);
-		game.Server.World.ClockOffset += TimeSpan.FromMinutes(31);
 		game.Send("pause 31");
 		Assert.Equal("Title", game.Scene);
 		Assert.Single(game.Dump(), l => l.Contains("しばらく接続がなかったため"));
