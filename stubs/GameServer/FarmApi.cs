@@ -24,7 +24,8 @@ public static class FarmRules
 
 	/// <summary>Brings a crop up to `now`: growth counts seconds (up to growth_max), water runs down,
 	/// worms come at half growth (unless guarded) and stop its growth there until removed (the
-	/// client's calcCropGrow), birds at 70% of the growth a worm did not stop (unless a scarecrow stands).</summary>
+	/// client's calcCropGrow), birds at 70%, or (as calcCropGrow) once the growth a worm did not stop is full,
+	/// unless a scarecrow stands.</summary>
 	public static void Settle(Farm f, PutCrop c, DateTime now)
 	{
 		var row = Master.Crop(c.CropId);
@@ -35,7 +36,7 @@ public static class FarmRules
 		c.Water = Math.Max(0, c.Water - dt);
 		c.Updated = now;
 		if (!c.WormDone && !c.Guard && c.Growth >= max * 0.5) c.Worm = true;
-		if (!c.BirdDone && Math.Max(c.Growth, c.Age) >= max * 0.7 && f.ScarecrowUntil <= now) c.Bird = 2;
+		if (!c.BirdDone && (c.Growth >= max * 0.7 || c.Age >= max) && f.ScarecrowUntil <= now) c.Bird = 2;
 	}
 
 	/// <summary>A worm is still to come or there: growth stops at half (worm_breed).</summary>

@@ -73,7 +73,7 @@ public static class Seed
 		p.CropRow(3)[2] = 5;
 		p.CropRow(2)[1] = 8;
 		var land = p.Farm.Land.Keys.OrderBy(k => k).ToList();
-		FarmRules.Plant(p.Farm, land[0], 2, w.Now.AddMinutes(-10), p.Id);
+		FarmRules.Plant(p.Farm, land[0], 2, w.Now.AddMinutes(-3), p.Id);
 		FarmRules.Plant(p.Farm, land[1], 4, w.Now.AddMinutes(-1), p.Id);
 		p.Farm.Objects[land[6]] = new PutObject { ObjectId = 1, Owner = p.Id };
 		return p;

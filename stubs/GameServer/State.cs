@@ -324,6 +324,7 @@ public class World
 	{
 		p.Registered = true;
 		p.Created = Now;
+		p.TyphoonCounted = Now.Date;
 		p.SetAp(Now, p.ApMax);
 		FarmRules.OpenLand(p.Farm, Master.MyFieldsFor(0), 0);
 		foreach (var f in p.Farm.Land.Keys.Take(4).ToList()) p.Farm.Land[f].Status = 1;
