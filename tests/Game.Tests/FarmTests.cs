@@ -70,6 +70,8 @@ public class FarmTests
 
 	internal static bool Shows(GameRun game, string part) => game.Dump().Any(l => l.Contains(part));
 
+	// Plow, plant; then the phone sleeps two minutes (pause moves the server's clock too): the bird and
+	// the worms the farm shows are the server's as well, and go.
 	[Fact]
 	public void PlowLandThenPlantASeedOnIt()
 	{
