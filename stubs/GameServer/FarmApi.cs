@@ -214,7 +214,7 @@ public static class FarmApi
 		int num = 0, use = 0;
 		for (var d = me.TyphoonCounted > me.Created.Date ? me.TyphoonCounted : me.Created.Date; d < today; d = d.AddDays(1))
 			if (WeatherOn(d) == TYPHOON) num++;
-		me.TyphoonCounted = today;
+		if (today > me.TyphoonCounted) me.TyphoonCounted = today;   // a kept world's clock may come back behind it
 		int result = num > 0 ? 1 : 0;
 		var charm = Master.Items.First(i => i.Type == 4);
 		if (num > 0 && me.Level < EventApi.BEGINNER_LEVEL) result = 2;
