@@ -65,7 +65,7 @@ public static class View
 		var partner = c == null ? null : w.ById(c.Other(p.Id));
 		long neglect = 0;
 		if (partner != null && (w.Now - partner.LastLogin).TotalDays >= NEGLECT_DAYS)
-			neglect = (long)(partner.LastLogin.AddDays(NEGLECT_DAYS) - w.ClockOffset - new DateTime(1970, 1, 1)).TotalSeconds;
+			neglect = (long)(partner.LastLogin.AddDays(NEGLECT_DAYS) - new DateTime(1970, 1, 1)).TotalSeconds;
 		return new() {
 			["couple_idx"] = c?.Idx ?? -1, ["partner_user_id"] = partner?.Id ?? -1, ["partner_name"] = partner?.Name ?? string.Empty,
 			["partner_neglect"] = neglect,
