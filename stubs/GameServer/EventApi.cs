@@ -90,18 +90,14 @@ public static class EventApi
 		int disp = x.Int("disp");
 		if (id == RANK_COUPLE) {
 			var list = CoupleScores(w);
-			int mine = list.FindIndex(t => t.C.Husband == x.Me.Id || t.C.Wife == x.Me.Id);
-			int from = disp == 2 && mine >= 0 ? Math.Max(0, mine - 5) : 0;
-			var page = list.Skip(from).Take(disp == 0 ? 0 : 20).ToList();
+			var page = Shown(list, list.FindIndex(t => t.C.Husband == x.Me.Id || t.C.Wife == x.Me.Id), disp, out int from);
 			r["result"] = page.Select((t, i) => (object)new Dictionary<string, object> {
 				["rank"] = from + i + 1, ["score"] = t.Score, ["name_0"] = w.ById(t.C.Husband)?.Name ?? "", ["name_1"] = w.ById(t.C.Wife)?.Name ?? "",
 				["user_id_0"] = t.C.Husband, ["user_id_1"] = t.C.Wife }).ToList();
 			foreach (var t in page) { users.Add(w.ById(t.C.Husband)); users.Add(w.ById(t.C.Wife)); }
 		} else {
 			var list = UserScores(w, id);
-			int mine = list.FindIndex(t => t.P == x.Me);
-			int from = disp == 2 && mine >= 0 ? Math.Max(0, mine - 5) : 0;
-			var page = list.Skip(from).Take(disp == 0 ? 0 : 20).ToList();
+			var page = Shown(list, list.FindIndex(t => t.P == x.Me), disp, out int from);
 			r["result"] = page.Select((t, i) => (object)new Dictionary<string, object> {
 				["rank"] = from + i + 1, ["score"] = t.Score, ["name"] = t.P.Name, ["user_id"] = t.P.Id }).ToList();
 			users.AddRange(page.Select(t => t.P));
@@ -110,6 +106,14 @@ public static class EventApi
 		r["reward"] = true;
 		r["users"] = View.Summaries(w, x.Me, users.Distinct());
 		return r;
+	}
+
+	/// <summary>The rows a tab shows from a ranked list: none on the circle tab (0), the top (1), or from five
+	/// above the caller's place `mine` (2); `from` is the first row's index.</summary>
+	static List<T> Shown<T>(List<T> list, int mine, int disp, out int from)
+	{
+		from = disp == 2 && mine >= 0 ? Math.Max(0, mine - 5) : 0;
+		return list.Skip(from).Take(disp == 0 ? 0 : 20).ToList();
 	}
 
 	static Dictionary<string, object> Rule(Ctx x)
