@@ -148,6 +148,11 @@ static class Program
 		case "pause":
 			// pause MINUTES: the phone sleeps; the app is paused, the device clock moves on MINUTES
 			// (the game reads it through DateTime.Now), and the app resumes
+			if (ZoneOffset() + int.Parse(rest) * 60 > MaxZoneOffset) {
+				Console.WriteLine($"error pause {rest}: the phone's clock moves at most {MaxZoneOffset / 3600} hours ahead of UTC in all"
+					+ $" ({(MaxZoneOffset - ZoneOffset()) / 60} minutes left); neither clock moved");
+				break;
+			}
 			PlayerLoop.SetPaused(true);
 			AdvanceClock(int.Parse(rest) * 60);
 			MoveServerClock(rest);
@@ -165,11 +170,16 @@ static class Program
 		return true;
 	}
 
+	// A time zone's offset is at most 14 hours ahead of UTC (TimeZoneInfo refuses more).
+	const int MaxZoneOffset = 14 * 3600;
+
+	static int ZoneOffset() => (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow).TotalSeconds;
+
 	// Moves this process's local clock on by seconds: a local time zone (a TZif file) whose offset
-	// is the current one plus seconds (at most 14 hours ahead of UTC in all).
+	// is the current one plus seconds (at most MaxZoneOffset in all).
 	static void AdvanceClock(int seconds)
 	{
-		int offset = (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow).TotalSeconds + seconds;
+		int offset = ZoneOffset() + seconds;
 		var tz = new List<byte>(System.Text.Encoding.ASCII.GetBytes("TZif"));
 		tz.AddRange(new byte[16]);
 		foreach (int n in new[] { 0, 0, 0, 0, 1, 4, offset }) {

@@ -144,7 +144,7 @@ public static class EventApi
 	}
 
 	/// <summary>ranking.result {rid, sid}: my result of a finished ranking (a regular one: its last
-	/// period, prev_status); the reward goes to the gift box once.</summary>
+	/// period, prev_status, among the players registered before this week); the reward goes to the gift box once.</summary>
 	static Dictionary<string, object> Result(Ctx x)
 	{
 		var w = x.W;
@@ -154,21 +154,21 @@ public static class EventApi
 		if (head == null) return Ctx.R(Codes.RANK_NONE);
 		bool regular = id == RANK_HARVEST;
 		if ((int)head[regular ? "prev_status" : "status"] != 2) return Ctx.R(Codes.RANK_NOT_COUNTED);
-		var list = regular ? UserScores(w, id).Select(t => (A: t.P.Id, B: t.P.Id, t.Score)).ToList()
+		var ws = WeekStart(w);
+		var list = regular ? UserScores(w, id).Where(t => t.P.Created < ws).Select(t => (A: t.P.Id, B: t.P.Id, t.Score)).ToList()
 			: CoupleScores(w).Select(t => (A: t.C.Husband, B: t.C.Wife, t.Score)).ToList();
 		int rank = list.FindIndex(t => t.A == me.Id || t.B == me.Id) + 1;
 		int score = rank > 0 ? list[rank - 1].Score : 0;
 		var r = Ctx.Ok();
 		if (rank == 0) rank = -1;          // RankingResult.setExplain: -1 took no part
 		r["top_score"] = list.Count > 0 ? list[0].Score : 0;
-		var ws = WeekStart(w);
 		r["ranking"] = new Dictionary<string, object> { ["name"] = head["name"], ["st_dttm"] = regular ? Ctx.Dt(ws.AddDays(-7)) : head["st_dttm"],
 			["ed_dttm"] = regular ? Ctx.Dt(ws.AddSeconds(-1)) : head["ed_dttm"] };
 		r["result"] = new Dictionary<string, object> { ["rank"] = rank, ["score"] = score };
 		var reward = rank > 0 ? Rewards(id).FirstOrDefault(q => rank <= q.Rank) : default;
 		bool first = rank > 0 && reward.Items != null && me.NoticesReceived.Add(-1000 - id);
 		if (first) foreach (var i in reward.Items) me.Gifts.Add(new Gift { Idx = w.NewGiftIdx(), Kind = i.Kind, ItemId = i.Id, Num = i.Num, Text = head["name"] + "の報酬", Expiry = w.Now.AddDays(30) });
-		r["receive"] = first ? 1 : 0;
+		r["receive"] = first ? 1 : rank > 0 && reward.Items != null ? 2 : 0;	// 2 taken already
 		r["reward"] = reward.Items == null ? new List<object>() : reward.Items.Select(i => (object)View.ItemInfo(i.Kind, i.Id, i.Num)).ToList();
 		r["reward_number"] = reward.Rank;
 		return r;
@@ -371,18 +371,21 @@ public static class EventApi
 		return new() {
 			["id"] = q.Id, ["type"] = q.Type, ["status"] = prog >= q.Req ? 2 : 1, ["started"] = state >= 1 ? 1 : 0, ["link"] = q.Link, ["review"] = 0,
 			["title"] = q.Title, ["start_text"] = q.Text, ["finish_text"] = q.Title + "をクリアしました！", ["item_text"] = string.Join("、", q.Reward.Select(i => ShopApi.Name(i.Kind, i.Id) + "×" + i.Num)),
-			["expiry_dttm"] = q.Days > 0 ? Ctx.Dt(w.Now.Date.AddDays(q.Days)) : string.Empty, ["link_param"] = "0",
+			["expiry_dttm"] = q.Days > 0 ? Ctx.Dt(w.EventStart.AddDays(q.Days)) : string.Empty, ["link_param"] = "0",
 			["task"] = new List<object> { new Dictionary<string, object> { ["kind"] = q.TaskKind, ["req_num"] = q.Req, ["progress"] = prog, ["charge"] = 0, ["text"] = q.Text } },
 		};
 	}
 
+	/// <summary>An event quest is open until its event's end.</summary>
+	static bool Running(World w, Quest q) => q.Days == 0 || w.Now < w.EventStart.AddDays(q.Days);
+
 	static List<object> OpenQuests(World w, Player p) =>
-		Quests.Where(q => p.Quests.ContainsKey(q.Id) && p.Quests[q.Id] < 2 && (q.Type == 0 || w.CoupleOf(p) != null)).Select(q => (object)QuestDict(w, p, q)).ToList();
+		Quests.Where(q => p.Quests.ContainsKey(q.Id) && p.Quests[q.Id] < 2 && (q.Type == 0 || w.CoupleOf(p) != null) && Running(w, q)).Select(q => (object)QuestDict(w, p, q)).ToList();
 
 	/// <summary>The quest the farm pops up (one not started yet, once), or null.</summary>
 	public static Dictionary<string, object> FarmQuest(World w, Player p)
 	{
-		var q = Quests.FirstOrDefault(q => p.Quests.TryGetValue(q.Id, out int s) && s == 0 && !p.NoticesReceived.Contains(-q.Id));
+		var q = Quests.FirstOrDefault(q => p.Quests.TryGetValue(q.Id, out int s) && s == 0 && !p.NoticesReceived.Contains(-q.Id) && Running(w, q));
 		if (q == null) return null;
 		p.NoticesReceived.Add(-q.Id);
 		return QuestDict(w, p, q);

@@ -58,7 +58,7 @@ public static class FarmRules
 	{
 		int tile = f.Land.TryGetValue(fieldId, out var l) ? l.Level : 1;
 		int up = f.Objects.Values.Sum(o => Master.Object(o.ObjectId)?.HarvestUp ?? 0);
-		int n = 2 + (tile - 1) / 3 + up / 5;
+		int n = (2 + (tile - 1) / 3) * (1000 + up) / 1000;	// harvest_up in thousandths added to 1
 		if (c.Bird == 2) n = Math.Max(1, n - 1);
 		n = Math.Max(1, n - c.Typhoon);
 		return n;
@@ -273,12 +273,12 @@ public static class FarmApi
 		return r;
 	}
 
-	/// <summary>Checks and takes the HP for n tiles (the running event's percent of it, at least 1 a tile); false when there is not enough.</summary>
+	/// <summary>Checks and takes the HP for n tiles (while the event runs, its percent of it, at least 1 a tile); false when there is not enough.</summary>
 	static bool Pay(Ctx x, int n)
 	{
 		var now = x.W.Now;
 		int ap = x.Me.Ap(now);
-		int cost = Math.Max(1, World.FARM_COST * Master.EVENT_HP / 100) * Math.Max(1, n);
+		int cost = Math.Max(1, World.FARM_COST * (Master.EventOn(x.W) ? Master.EVENT_HP : 100) / 100) * Math.Max(1, n);
 		if (ap < cost) return false;
 		x.Me.SetAp(now, ap - cost);
 		return true;

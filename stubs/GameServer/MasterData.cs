@@ -34,7 +34,7 @@ public static class Master
 	public static readonly List<ObjectRow> Objects = new() {
 		new(1, "木の柵", 10, 1, 1, 0, 1, Text: "1マスのオブジェ"),
 		new(2, "看板", 20, 1, 2, 0, 2, Text: "2マスのオブジェ"),
-		new(3, "花壇", 50, 2, 2, 3, 3, HarvestUp: 5, Text: "収穫が少し増える"),
+		new(3, "花壇", 50, 2, 2, 3, 3, HarvestUp: 500, Text: "収穫が少し増える"),
 		new(4, "ベンチ", 80, 2, 3, 5, 5, Text: "6マスのオブジェ"),
 		new(5, "噴水", 200, 3, 3, 8, 10, Text: "9マスのオブジェ"),
 		new(6, "夫婦の鐘", 300, 2, 2, 0, 15, CoupleOnly: 1, Ungivable: 1, Text: "夫婦の農園用"),
@@ -74,13 +74,14 @@ public static class Master
 	/// <summary>farm_bg rows: Kind is FarmBgKind bits (1 ground, 2 sky, 4 weather), each an asset bundle FarmBG_/FarmSky_/FarmWeather_nnn.</summary>
 	public static readonly List<(int Id, int Kind)> FarmBgs = new() { (1, 1) };
 
-	// The running event (data.get_event), 収穫祭: from today for EVENT_DAYS days by the world's clock, as its quest
-	// (EventApi, quest 5) runs. Its rows by EventKind: farm actions cost EVENT_HP percent of the HP (FarmActHp 0),
+	// The event (data.get_event), 収穫祭: EVENT_DAYS from World.EventStart (the day the world was seeded) by the
+	// world's clock, as its quest (EventApi, quest 5) runs. Its rows by EventKind: farm actions cost EVENT_HP percent of the HP (FarmActHp 0),
 	// the flower bed with its harvest bonus is its object (ObjectHarvest 60), the sunflower its crop (RankHarvest 50).
 	public const int EVENT_DAYS = 7, EVENT_HP = 80;
 	public static readonly List<(int Id, int Kind, int Param)> Events = new() { (1, 0, EVENT_HP), (2, 60, 0), (3, 50, 0) };
 	public static readonly List<(int EventId, int CropId)> EventCrops = new() { (3, 4) };
 	public static readonly List<(int EventId, int ObjectId)> EventObjects = new() { (2, 3) };
+	public static bool EventOn(World w) => w.Now >= w.EventStart && w.Now < w.EventStart.AddDays(EVENT_DAYS);
 
 	public static CropRow Crop(int id) => Crops.FirstOrDefault(c => c.Id == id);
 	public static ObjectRow Object(int id) => Objects.FirstOrDefault(o => o.Id == id);
@@ -204,7 +205,7 @@ public static class Master
 		return new() {
 			["events"] = Events.Select(e => (object)new Dictionary<string, object> {
 				["id"] = e.Id, ["kind"] = e.Kind, ["param_0"] = e.Param, ["param_1"] = 0,
-				["st_dttm"] = Ctx.Dt(w.Now.Date), ["ed_dttm"] = Ctx.Dt(w.Now.Date.AddDays(EVENT_DAYS)) }).ToList(),
+				["st_dttm"] = Ctx.Dt(w.EventStart), ["ed_dttm"] = Ctx.Dt(w.EventStart.AddDays(EVENT_DAYS)) }).ToList(),
 			["crops"] = EventCrops.Select(c => (object)new Dictionary<string, object> {
 				["event_id"] = c.EventId, ["crop_id"] = c.CropId, ["param_0"] = 0, ["param_1"] = 0 }).ToList(),
 			["objects"] = EventObjects.Select(o => (object)new Dictionary<string, object> {

@@ -35,6 +35,7 @@ public static class Seed
 		t.Goods.Add(sakura.Id);
 
 		w.AvaconStart = w.Now.Date.AddDays(-(((int)w.Now.DayOfWeek + 6) % 7));
+		w.EventStart = w.Now.Date;
 		w.Avacon.Add(new AvaconEntry { UserId = hanako.Id, Score = 30 });
 		w.Avacon.Add(new AvaconEntry { UserId = sakura.Id, Score = 45 });
 		w.Avacon.Add(new AvaconEntry { UserId = taro.Id, Score = 12 });

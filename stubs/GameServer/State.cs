@@ -285,6 +285,7 @@ public class World
 	public List<(int UserId, int Scene, int Idx)> Reports = new();
 	public List<AvaconEntry> Avacon = new();
 	public DateTime AvaconStart;            // the avatar contest runs 14 days from here (entries and cheers)
+	public DateTime EventStart;             // the running event (Master.Events) runs Master.EVENT_DAYS from here
 	public int AvaconEntryAtr;              // the sense (atr) an entry needs
 	public Dictionary<int, HashSet<int>> AvaconVoted = new();
 	public List<(int UserId, int GachaId, int Kind, int Id, int Num, int Rarity, DateTime Dttm)> GachaLogs = new();

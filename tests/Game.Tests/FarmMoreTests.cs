@@ -307,8 +307,9 @@ public class FarmMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// FarmLeftGUI: the bonuses button shows while one runs (the stand-in's event, a flower bed's
-	// harvest bonus) and opens their list; the overlay button shows each square's level and hides it again.
+	// FarmLeftGUI: the bonuses button shows while one runs (the stand-in's event until its end, a flower
+	// bed's harvest bonus in thousandths, which the harvest gets too) and opens their list; the overlay
+	// button shows each square's level and hides it again. Once the event is over, a square costs 4 HP.
 	[Fact]
 	public void EventBuffsAndTheTileLevelOverlay()
 	{
@@ -322,8 +323,10 @@ public class FarmMoreTests
 		Reload(game);
 		game.TapOn("button_up_000_0");
 		game.Send("frames 60");
-		Assert.Equal(1, Count(game, "オブジェ効果により収穫量1.005倍"));
+		Assert.Equal(1, Count(game, "オブジェ効果により収穫量1.5倍"));
 		Assert.Equal(1, Count(game, "イベントによりＨＰ減少80％"));
+		Assert.Equal(1, Count(game, game.Server.World.EventStart.AddDays(Master.EVENT_DAYS).ToString("yyyy/MM/dd HH:mm") + " まで"));
+		Assert.Equal(7, FarmRules.HarvestNum(me.Farm, 0, new PutCrop()));	// 5 on a level 12 square, times 1.5
 		game.TapOn("button_193_0");
 		game.Send("frames 60");
 		Assert.Equal(0, Count(game, "オブジェ効果により"));
@@ -337,6 +340,12 @@ public class FarmMoreTests
 		game.TapOn("button_323_1");
 		game.Send("frames 30");
 		Assert.Equal(0, Levels());
+
+		game.Server.World.EventStart = game.Server.World.Now.Date.AddDays(-Master.EVENT_DAYS);	// the event is over
+		Reload(game);
+		Act(game, "button_000_0", 6);
+		Assert.True(Shows(game, "text=\"37/41\""));
+		Assert.DoesNotContain((List<object>)game.Server.Call("quest.list", me.Uuid)["quests"], q => (int)((Dictionary<string, object>)q)["id"] == 5);
 		Assert.Empty(game.Errors);
 	}
 

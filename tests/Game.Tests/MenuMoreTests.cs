@@ -180,9 +180,10 @@ public class MenuMoreTests
 		Assert.Empty(game.Errors);
 	}
 
-	// Resumed after a few minutes the farm stays; after more than SESSION_TIME_OUT (30 minutes)
-	// since the last request, AppManager.checkSessionTimeOut sends the player back to Title with
-	// its message, and the start logs in again.
+	// Resumed after a few minutes the farm stays; a pause past the 14 hours a phone's clock can move is
+	// refused and moves neither clock; after more than SESSION_TIME_OUT (30 minutes) since the last
+	// request, AppManager.checkSessionTimeOut sends the player back to Title with its message, and the
+	// start logs in again.
 	[Fact]
 	public void SessionTimeoutOnResume()
 	{
@@ -191,6 +192,9 @@ public class MenuMoreTests
 		int logins = game.Server.Log.Count(c => c.Api == "login");
 		game.Send("pause 5");
 		Assert.Equal("MainFarm", game.Scene);
+		Assert.StartsWith("error pause 900", Assert.Single(game.Send("pause 900"), l => l.StartsWith("error")));
+		Assert.Equal(TimeSpan.FromMinutes(5), game.Server.World.ClockOffset);
+		Assert.Equal("MainFarm", game.Scene);
 		game.Send("pause 31");
 		Assert.Equal("Title", game.Scene);
 		Assert.Single(game.Dump(), l => l.Contains("しばらく接続がなかったため"));
@@ -198,7 +202,7 @@ public class MenuMoreTests
 		game.TapOn("button_179_0");								// start
 		Assert.True(game.Until("scene MainFarm"));
 		Assert.Equal(logins + 1, game.Server.Log.Count(c => c.Api == "login"));
-		Assert.Empty(game.Errors);
+		Assert.StartsWith("error pause 900", Assert.Single(game.Errors));
 	}
 
 	// Push-notification kinds are local: a tap turns one kind off in pushNotificationSetting (the

@@ -207,12 +207,21 @@ public class RankingNoticeQuestHelpTests
 		Tap(game, "button_209_0");
 		Tap(game, "button_213_0");								// back to the list
 
-		Tap(game, "ranking/ranking_1.png");						// the harvest ranking: last week's result
-		Tap(game, "button_212_0");
-		Assert.Equal(1, OnScreen(game, "収穫ランキング結果発表"));
+		void HarvestResult(string explain)						// the harvest ranking: last week's result
+		{
+			Tap(game, "ranking/ranking_1.png");
+			Tap(game, "button_212_0");
+			Assert.Equal(1, OnScreen(game, "収穫ランキング結果発表"));
+			Assert.Equal(1, OnScreen(game, explain));
+			Tap(game, "button_209_0");
+			Tap(game, "button_213_0");
+		}
+		HarvestResult("未参加なので報酬を受け取ることができません");	// registered this week
+		Assert.DoesNotContain(me.Gifts, g => g.Text == "収穫ランキングの報酬");
+		me.Created = me.Created.AddDays(-7);					// as a week of the server's clock gives
+		HarvestResult("報酬を受け取りました");
 		Assert.Contains(me.Gifts, g => g.Text == "収穫ランキングの報酬");
-		Tap(game, "button_209_0");
-		Tap(game, "button_213_0");
+		HarvestResult("報酬をすでに受け取っています");
 
 		Tap(game, "ranking/ranking_3.png");
 		Tap(game, "button_204_0");								// one's result
