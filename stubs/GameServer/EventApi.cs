@@ -376,8 +376,8 @@ public static class EventApi
 		};
 	}
 
-	/// <summary>An event quest is open until its event's end.</summary>
-	static bool Running(World w, Quest q) => q.Days == 0 || w.Now < w.EventStart.AddDays(q.Days);
+	/// <summary>An event quest is open while its event runs.</summary>
+	static bool Running(World w, Quest q) => q.Days == 0 || Master.EventOn(w);
 
 	static List<object> OpenQuests(World w, Player p) =>
 		Quests.Where(q => p.Quests.ContainsKey(q.Id) && p.Quests[q.Id] < 2 && (q.Type == 0 || w.CoupleOf(p) != null) && Running(w, q)).Select(q => (object)QuestDict(w, p, q)).ToList();
