@@ -49,7 +49,7 @@ public static class EventApi
 			new Dictionary<string, object> { ["id"] = RANK_AVACON, ["name"] = "アバターコンテスト", ["image_path"] = "ranking/ranking_2.png", ["status"] = 1,
 				["st_dttm"] = Ctx.Dt(w.AvaconStart), ["ed_dttm"] = Ctx.Dt(w.AvaconStart.AddDays(14)), ["result_dttm"] = Ctx.Dt(w.AvaconStart.AddDays(15)) },
 			new Dictionary<string, object> { ["id"] = RANK_COUPLE, ["name"] = "カップルランキング", ["image_path"] = "ranking/ranking_3.png", ["status"] = 2,
-				["st_dttm"] = Ctx.Dt(ws.AddDays(-14)), ["ed_dttm"] = Ctx.Dt(ws.AddDays(-7)), ["result_dttm"] = Ctx.Dt(ws.AddDays(-6)) },
+				["st_dttm"] = Ctx.Dt(ws.AddDays(-14)), ["ed_dttm"] = Ctx.Dt(CoupleEnd(w)), ["result_dttm"] = Ctx.Dt(ws.AddDays(7)) },
 		};
 		return r;
 	}
@@ -58,8 +58,11 @@ public static class EventApi
 		? w.Avacon.Select(e => (w.ById(e.UserId), e.Score)).Where(t => t.Item1 != null).OrderByDescending(t => t.Score).ToList()
 		: w.Registered.Select(p => (p, p.Farm.FarmExp + p.Level * 10)).OrderByDescending(t => t.Item2).ToList();
 
+	/// <summary>The end of the couples' ranking (ended last week): only couples married by then count in it.</summary>
+	static DateTime CoupleEnd(World w) => WeekStart(w).AddDays(-7);
+
 	static List<(Couple C, int Score)> CoupleScores(World w) =>
-		w.Couples.Values.Where(c => !c.Ended).Select(c => (c, c.Level * 100 + c.Exp)).OrderByDescending(t => t.Item2).ToList();
+		w.Couples.Values.Where(c => !c.Ended && c.Married <= CoupleEnd(w)).Select(c => (c, c.Level * 100 + c.Exp)).OrderByDescending(t => t.Item2).ToList();
 
 	/// <summary>The ranking's head (setRankingSpecialData); kind is RankingInfoKind: 0 the avatar contest, 1 none.</summary>
 	static Dictionary<string, object> RankingHead(World w, int id)
@@ -71,7 +74,7 @@ public static class EventApi
 			RANK_AVACON => new() { ["name"] = "アバターコンテスト", ["unit"] = 0, ["status"] = 1, ["prev_status"] = 0, ["interval"] = 0, ["kind"] = 0,
 				["st_dttm"] = Ctx.Dt(w.AvaconStart), ["ed_dttm"] = Ctx.Dt(w.AvaconStart.AddDays(14)) },
 			RANK_COUPLE => new() { ["name"] = "カップルランキング", ["unit"] = 1, ["status"] = 2, ["prev_status"] = 0, ["interval"] = 0, ["kind"] = 1,
-				["st_dttm"] = Ctx.Dt(ws.AddDays(-14)), ["ed_dttm"] = Ctx.Dt(ws.AddDays(-7)) },
+				["st_dttm"] = Ctx.Dt(ws.AddDays(-14)), ["ed_dttm"] = Ctx.Dt(CoupleEnd(w)) },
 			_ => null,
 		};
 	}

@@ -19,7 +19,7 @@ public static class Seed
 		w.MakeFriends(taro, kenta, 80);
 		w.MakeFriends(sakura, kenta, 1000);
 		var c = w.Marry(sakura, kenta);
-		c.Married = w.Now.AddDays(-10);
+		c.Married = w.Now.AddDays(-30);		// before the couples' ranking ended (up to 14 days ago), on every weekday
 		c.WeddingAttended.Add(sakura.Id);
 		c.WeddingAttended.Add(kenta.Id);
 		c.Chat.Add(new ChatLog { Idx = w.NewChatIdx(), UserId = kenta.Id, Text = "今日も水やりしておいたよ", Created = w.Now.AddHours(-5) });

@@ -180,10 +180,12 @@ public class RankingNoticeQuestHelpTests
 		var said = new List<string>();
 		var me = ToFarm(game, "Mayumi", said);
 		var w = game.Server.World;
-		w.Marry(me, w.ByName("たろう"));							// a couple: in the couples' ranking
+		var couple = w.Marry(me, w.ByName("たろう"));				// married today: after the couples' ranking ended
 		ToRankings(game);
 		Assert.Equal(1, OnScreen(game, "ranking/ranking_2.png"));		// the avatar contest (running)
 		Assert.Equal(1, OnScreen(game, "ranking/ranking_3.png"));		// the couples' ranking (ended)
+		var weekEnd = w.Now.Date.AddDays(7 - ((int)w.Now.DayOfWeek + 6) % 7);		// next Monday 00:00: after today
+		Assert.Equal(1, OnScreen(game, "┗報酬配布中 " + weekEnd.ToString("MM/dd HH:mm") + "まで┛"));	// its rewards: until this week's end
 		Assert.Contains(game.Server.Log, c => c.Api == "ranking.list" && c.ResCode == 0);
 
 		Tap(game, "ranking/ranking_2.png");						// its table
@@ -223,10 +225,19 @@ public class RankingNoticeQuestHelpTests
 		Assert.Contains(me.Gifts, g => g.Text == "収穫ランキングの報酬");
 		HarvestResult("報酬をすでに受け取っています");
 
-		Tap(game, "ranking/ranking_3.png");
-		Tap(game, "button_204_0");								// one's result
-		Assert.Equal(1, OnScreen(game, "text=\"結果発表\""));
-		Assert.Equal(1, OnScreen(game, "報酬を受け取りました"));
+		void CoupleResult(string explain)
+		{
+			Tap(game, "ranking/ranking_3.png");
+			Tap(game, "button_204_0");							// one's result
+			Assert.Equal(1, OnScreen(game, "text=\"結果発表\""));
+			Assert.Equal(1, OnScreen(game, explain));
+		}
+		CoupleResult("未参加なので報酬を受け取ることができません");
+		Assert.DoesNotContain(me.Gifts, g => g.Text == "カップルランキングの報酬");
+		Tap(game, "button_209_0");
+		Tap(game, "button_213_0");
+		couple.Married = couple.Married.AddDays(-21);			// as three weeks of the server's clock give
+		CoupleResult("報酬を受け取りました");
 		Assert.Equal(1, OnScreen(game, "text=\"ダイヤ 10ダイヤ\""));		// the prize of ranks 2 and 3
 		Assert.Contains(me.Gifts, g => g.Text == "カップルランキングの報酬");
 		Tap(game, "button_251_0");								// share it
