@@ -206,17 +206,25 @@ public class RankingNoticeQuestHelpTests
 		Assert.Equal(1, OnScreen(game, "賞品一覧"));
 		Assert.Equal(1, OnScreen(game, "text=\"1位\""));
 		Assert.Equal(1, OnScreen(game, "text=\"30ダイヤ\""));
-		Tap(game, "button_209_0");
-		Tap(game, "button_213_0");								// back to the list
+		BackToTheList();
 
-		void HarvestResult(string explain)						// the harvest ranking: last week's result
+		// One's result of a finished ranking, from the list: its image, its result button, the title and the explanation.
+		void Result(string image, string button, string title, string explain)
 		{
-			Tap(game, "ranking/ranking_1.png");
-			Tap(game, "button_212_0");
-			Assert.Equal(1, OnScreen(game, "収穫ランキング結果発表"));
+			Tap(game, image);
+			Tap(game, button);
+			Assert.Equal(1, OnScreen(game, title));
 			Assert.Equal(1, OnScreen(game, explain));
+		}
+		void BackToTheList()
+		{
 			Tap(game, "button_209_0");
 			Tap(game, "button_213_0");
+		}
+		void HarvestResult(string explain)						// the harvest ranking: last week's result
+		{
+			Result("ranking/ranking_1.png", "button_212_0", "収穫ランキング結果発表", explain);
+			BackToTheList();
 		}
 		HarvestResult("未参加なので報酬を受け取ることができません");	// registered this week
 		Assert.DoesNotContain(me.Gifts, g => g.Text == "収穫ランキングの報酬");
@@ -225,19 +233,11 @@ public class RankingNoticeQuestHelpTests
 		Assert.Contains(me.Gifts, g => g.Text == "収穫ランキングの報酬");
 		HarvestResult("報酬をすでに受け取っています");
 
-		void CoupleResult(string explain)
-		{
-			Tap(game, "ranking/ranking_3.png");
-			Tap(game, "button_204_0");							// one's result
-			Assert.Equal(1, OnScreen(game, "text=\"結果発表\""));
-			Assert.Equal(1, OnScreen(game, explain));
-		}
-		CoupleResult("未参加なので報酬を受け取ることができません");
+		Result("ranking/ranking_3.png", "button_204_0", "text=\"結果発表\"", "未参加なので報酬を受け取ることができません");
 		Assert.DoesNotContain(me.Gifts, g => g.Text == "カップルランキングの報酬");
-		Tap(game, "button_209_0");
-		Tap(game, "button_213_0");
+		BackToTheList();
 		couple.Married = couple.Married.AddDays(-21);			// as three weeks of the server's clock give
-		CoupleResult("報酬を受け取りました");
+		Result("ranking/ranking_3.png", "button_204_0", "text=\"結果発表\"", "報酬を受け取りました");
 		Assert.Equal(1, OnScreen(game, "text=\"ダイヤ 10ダイヤ\""));		// the prize of ranks 2 and 3
 		Assert.Contains(me.Gifts, g => g.Text == "カップルランキングの報酬");
 		Tap(game, "button_251_0");								// share it
