@@ -584,6 +584,10 @@ public class AddFieldWnd : MonoBehaviour
     {
         dirAnime = -1;
         isAnime = true;
+        if (moveY > 0)
+        {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
     }
 
     public void SetInitPosition()
@@ -595,7 +599,7 @@ public class AddFieldWnd : MonoBehaviour
 
     /// <summary>
     /// Slide animation. Rising (dirAnime 1) moves up by moveY until y passes 0, then snaps to the
-    /// origin. Hiding (-1) moves by whatever moveY was left when the rise finished, until y reaches
+    /// origin. Hiding (-1) moves by the downward moveY, until y reaches
     /// initPosY.
     /// </summary>
     private void Update()
@@ -614,8 +618,8 @@ public class AddFieldWnd : MonoBehaviour
                         if (gameObject.transform.position.y > 0)
                         {
                             gameObject.transform.position = new Vector3(0f, 0f, 0f);
-                            // Preloads the downward speed that Hide relies on, because Hide itself
-                            // never sets moveY. With consMoveY 100 and a GUI rect height of 1, the
+                            // Preloads the downward speed that Hide relies on, because Hide only
+                            // sets moveY when a rise is cut short. With consMoveY 100 and a GUI rect height of 1, the
                             // next hide moves -500 per frame.
                             moveY = -consMoveY * gameData.m_screenGUIRect.height * 5;
                             isAnime = false;
