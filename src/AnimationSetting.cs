@@ -438,6 +438,7 @@ public class AnimationSetting : MonoBehaviour {
 		}else{
 			animeOnBtn.SetActive(false);
 		}
+		CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 	}
 
 	/// <summary>
@@ -533,9 +534,12 @@ public class AnimationSetting : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Relies on the downward speed set when the rise ended.
+	/// Uses the downward speed set when the rise ended, or sets it when the rise is cut short.
 	/// </summary>
 	public void Hide(){
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}
