@@ -2221,7 +2221,7 @@ public class AppUserData {
             // addNum may be negative. The count is only changed when the result stays at zero or
             // above.
             if (hObj.num + addNum < 0) {
-                break;
+                return res;
             }
             hObj.setNum(hObj.num + addNum);
             res = true;
