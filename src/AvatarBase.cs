@@ -640,7 +640,7 @@ public class AvatarBase : MonoBehaviour
 			AppAvatar base_avatar = gameData.getAvatarData(wearAvatar.itemIds[i]);
 
 			//装備されてなかったらスルー
-			if( base_avatar.type >= AvatarTypeEnum.None )
+			if( base_avatar.type > AvatarTypeEnum.None )
 			{
 				continue;
 			}
