@@ -612,6 +612,7 @@ public class BBSDelete : MonoBehaviour {
     /// 下降処理準備
     public void Hide() {
         dirAnime = (int)AnimeDirection.Down;
+        moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
         isAnime = true;
     }
 
@@ -645,7 +646,7 @@ public class BBSDelete : MonoBehaviour {
                     if(gameObject.transform.position.y > 0) { // 目標高さより上
                         gameObject.transform.position = new Vector3(0, 0, 0);
                         // Once the popup overshoots into place, moveY is preloaded with a negative
-                        // speed. Hide() never sets moveY, so this value is the descent speed. For
+                        // speed. Hide() sets this same value as the descent speed. For
                         // example, with consMoveY 100 and m_screenGUIRect.height 1 the popup drops
                         // 500 units per frame.
                         moveY = -consMoveY * appdata.m_screenGUIRect.height * 5;
@@ -656,7 +657,7 @@ public class BBSDelete : MonoBehaviour {
 
             case (int)AnimeDirection.Down:	// 下降中
                 // The Down case never checks the sign of moveY. It relies on the negative value
-                // left by the Up case, so Hide() is only expected after a completed Rise().
+                // set by Hide().
                 if(gameObject.transform.position.y <= initPosY) { // 画面下側で非表示
 					CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 					// This is the rising speed, scaled by the GUI screen height. Rise() overwrites
