@@ -785,6 +785,9 @@ public class BBSGoodPop : MonoBehaviour {
 	
 	public void Hide(){
 		
+		if(moveY>0){
+			moveY=-consMoveY*AppFunc.Instance().getGameData().m_screenGUIRect.height*5;
+		}
 		dirAnime=-1;
 		isAnime=true;
 		
@@ -892,7 +895,7 @@ public class BBSGoodPop : MonoBehaviour {
 			
 			//該当件数
 			goodUserNum=0;
-			if(dic.Contains("total_results") || dic["total_results"]!=null){
+			if(dic.Contains("total_results") && dic["total_results"]!=null){
 				
 				goodUserNum=int.Parse(dic["total_results"].ToString());
 				
@@ -900,7 +903,7 @@ public class BBSGoodPop : MonoBehaviour {
 			
 			//現在のページ
 			nowPageNum=0;
-			if(dic.Contains("page") || dic["page"]!=null){
+			if(dic.Contains("page") && dic["page"]!=null){
 				
 				nowPageNum=int.Parse(dic["page"].ToString());
 				
@@ -908,14 +911,14 @@ public class BBSGoodPop : MonoBehaviour {
 			
 			//ページ数
 			maxPageNum=0;
-			if(dic.Contains("total_pages") || dic["total_pages"]!=null){
+			if(dic.Contains("total_pages") && dic["total_pages"]!=null){
 				
 				maxPageNum=int.Parse(dic["total_pages"].ToString());
 				
 			}
 			
 			
-			if(dic.Contains("users") || dic["users"]!=null){
+			if(dic.Contains("users") && dic["users"]!=null){
 				
 				IList users=(IList)dic["users"];
 				
@@ -1021,7 +1024,7 @@ public class BBSGoodPop : MonoBehaviour {
 			
 			//該当件数
 			goodUserNum=0;
-			if(dic.Contains("total_results") || dic["total_results"]!=null){
+			if(dic.Contains("total_results") && dic["total_results"]!=null){
 				
 				goodUserNum=int.Parse(dic["total_results"].ToString());
 				
@@ -1029,7 +1032,7 @@ public class BBSGoodPop : MonoBehaviour {
 			
 			//現在のページ
 			nowPageNum=0;
-			if(dic.Contains("page") || dic["page"]!=null){
+			if(dic.Contains("page") && dic["page"]!=null){
 				
 				nowPageNum=int.Parse(dic["page"].ToString());
 				
@@ -1037,14 +1040,14 @@ public class BBSGoodPop : MonoBehaviour {
 			
 			//ページ数
 			maxPageNum=0;
-			if(dic.Contains("total_pages") || dic["total_pages"]!=null){
+			if(dic.Contains("total_pages") && dic["total_pages"]!=null){
 				
 				maxPageNum=int.Parse(dic["total_pages"].ToString());
 				
 			}
 			
 			
-			if(dic.Contains("users") || dic["users"]!=null){
+			if(dic.Contains("users") && dic["users"]!=null){
 				
 				IList users=(IList)dic["users"];
 				
