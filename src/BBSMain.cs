@@ -2182,6 +2182,10 @@ public class BBSMain : MonoBehaviour
 			foreach ( BoardTopicListInfo topic in BBSInfoList )
 			{
 				IList dListUser = (IList)json["users"];
+				if ( dListUser == null )
+				{
+					break;
+				}
 				foreach( IDictionary user in dListUser )
 				{
 					if ( topic.userId != int.Parse( user["user_id"].ToString() ) )
