@@ -44,8 +44,8 @@ public class BackLand : MonoBehaviour
     //===========================================================
     public void Init(MainFarmBase parent)
     {
-        // bgLevelView must be new here. getPolygonFieldData adds keys with Dictionary.Add, which
-        // throws on a duplicate, so InitView cannot run twice on the same dictionary.
+        // bgLevelView must be new here. getPolygonFieldData clears it before adding keys with
+        // Dictionary.Add, so InitView can run again on the same dictionary.
         parentBase = parent;
 
         bgLevelView = new Dictionary<string, GameObject>();
@@ -257,6 +257,8 @@ public class BackLand : MonoBehaviour
 
         string FarmBackGroundName = "bg_00_a00_000(Clone)";
 
+        bgLevelView.Clear();
+
         if (gameData.m_selectFarmType != FarmType.Couple) {
             if (!AppManager.GetAppManager().eventFarmBgFlag) {
                 FarmBackGround = AppManager.GetAppManager().FarmBackGround;
@@ -345,7 +347,7 @@ public class BackLand : MonoBehaviour
                                                          bgscale.y * AppDefine.CoupleFieldScrollSizeYs[level],
                                                          bgscale.z);
 
-            this.bgScrollSize.transform.Translate(bgscale.x / 2.0f,
+            this.bgScrollSize.transform.Translate(this.bgScrollSize.transform.localScale.x / 2.0f,
                                                   (-this.bgScrollSize.transform.localScale.y / 2.0f),
                                                   0.0f);
         }
