@@ -1135,11 +1135,13 @@ public class BannerListWindow : MonoBehaviour {
 					CurtainDefault3D.SetActive (false);
 					this.gameObject.SetActive(false);
 				} else {
+					CommonFunc.Instance ().loadScreenIndicator (false);
 					CurtainDefault3D.SetActive (true);
 					this.gameObject.SetActive(true);
 					setBannerImage();
 				}
 			} else {
+				CommonFunc.Instance ().loadScreenIndicator (false);
 				CurtainDefault3D.SetActive (true);
 				this.gameObject.SetActive(true);
 				setBannerImage();
