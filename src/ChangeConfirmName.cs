@@ -510,6 +510,7 @@ public class ChangeConfirmName : MonoBehaviour
 		}
 		else
 		{
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 			AppManager.GetAppManager().miniMesWnd.ChangeExplain("名前が入力されていません");
 			AppManager.GetAppManager().miniMesWnd.changeColor(Color.red);
 			AppManager.GetAppManager().miniMesWnd.Rise(10f);
@@ -569,8 +570,12 @@ public class ChangeConfirmName : MonoBehaviour
 	
 	public void Hide()
 	{
-		// Hide does not set moveY. It uses the negative step that Update stored when the rise
-		// finished.
+		// A rise that has not finished still has a positive step; it is turned into the downward
+		// step that Update stores when the rise finishes.
+		if (moveY > 0f)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}
@@ -688,7 +693,7 @@ public class ChangeConfirmName : MonoBehaviour
 			AppManager.GetAppManager().loadMaskActive(false);
 			var params_ = MiniJSON.Json.Deserialize (result.text) as IDictionary;
 			
-			CommonFunc.Instance().loadScreenIndicator(true, IndicatorColorKind.White);
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 			
 			setInfo();
 
