@@ -466,6 +466,9 @@ public class CoupleLevelUpShow: MonoBehaviour {
 	//	消すときはどうすそ（笑）
 	public void Hide(){
 		//	アフィン移動
+		if( moveY > 0 ){
+			moveY			= -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime			= -1;
 		isAnime				= true;
 	}
