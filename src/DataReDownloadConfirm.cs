@@ -391,9 +391,11 @@ public class DataReDownloadConfirm : MonoBehaviour {
         gui.ChangeTexture(0);
         AppGameData gm = AppFunc.Instance().getGameData();
         Hide();
-        // Assumes the pop-up was made through the ShortMenuMain overload; with a TitleBase parent,
-        // parentShort is null.
-        parentShort.shortMenuSetting.gameObject.SetActive(true);
+        // Only a pop-up made through the ShortMenuMain overload has a settings menu to restore;
+        // with a TitleBase parent, parentShort is null.
+        if (parentShort != null) {
+            parentShort.shortMenuSetting.gameObject.SetActive(true);
+        }
     }
 
     public void ChangeYesBtnFunc(GUIDefine.OnMouseDelegate<GUI3DTextureBase> func) {
@@ -431,6 +433,9 @@ public class DataReDownloadConfirm : MonoBehaviour {
     }
 
     public void Hide() {
+        if (moveY > 0.0f) {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         dirAnime = -1;
         isAnime = true;
     }
@@ -500,8 +505,8 @@ public class DataReDownloadConfirm : MonoBehaviour {
                     if (moveY > 0.0f) {
                         if (gameObject.transform.position.y > 0.0f) {
                             gameObject.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
-                            // Stored ahead of time as the speed for the next Hide, since Hide
-                            // changes only direction and the flag.
+                            // Stored ahead of time as the speed for the next Hide; Hide sets the
+                            // same step itself when the rise is cut short.
                             moveY = -consMoveY * appGame.m_screenGUIRect.height * 5;
                             isAnime = false;
                         }
