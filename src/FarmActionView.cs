@@ -382,7 +382,7 @@ public class FarmActionView : MonoBehaviour {
 				cropActionExplain = "鳥が付いています 収穫する事ができません";
 				
 				btn0ArrayNo = new int[] {36, 37};
-				btn0 = createBtn(3, btn0ArrayNo, TypeLR.Right, (int)actNo, Dlg, parentFarm, false );
+				btn0 = createBtn((((float)status.growth + elapsedTime)/(float)status.maxGrowth >= 1f) ? 3 : 2, btn0ArrayNo, TypeLR.Right, (int)actNo, Dlg, parentFarm, false );
 				
 			}
 		} else if(status.warmFlag) {
