@@ -384,6 +384,7 @@ public class FarmDownGUI : MonoBehaviour
 					}
 
 					if( telop != string.Empty ){
+						parentFarm.telopIndex = i;
 						
 						textBG.SetActive(true);
 						textObj.SetActive(true);
@@ -559,8 +560,8 @@ public class FarmDownGUI : MonoBehaviour
 					}
 				}
 
-				// Walks backward so RemoveAt does not shift the entries still to be checked. Each
-				// removal lowers telopIndex so it stays on the same logical entry.
+				// Walks backward so RemoveAt does not shift the entries still to be checked. A removal
+				// at or before telopIndex lowers it, so the ++ below lands on the entry after the shown one.
 				for( int i=parentFarm.telopList.Count - 1; i >= 0; --i ){
 					
 					if( parentFarm.telopList[i].num == -1 )
@@ -579,7 +580,8 @@ public class FarmDownGUI : MonoBehaviour
 					}
 					
 					if( !find ){
-						--parentFarm.telopIndex;
+						if( i <= parentFarm.telopIndex )
+							--parentFarm.telopIndex;
 						parentFarm.telopList.RemoveAt(i);
 					}
 				}
