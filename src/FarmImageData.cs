@@ -48,6 +48,7 @@ public class FarmImageData : MonoBehaviour
 
             isLoadAnime = true;
 
+            parentBase.farmObjImages[fieldNo].GetComponent<SsSprite>().hFlip = hFlip;
             parentBase.farmObjImages[fieldNo].GetComponent<SsSprite>().Animation = recycle.anime;
             break;
         }
@@ -238,7 +239,7 @@ public class FarmImageData : MonoBehaviour
 
             if (itemName == string.Empty) {
                 CommonFunc.Instance().debugLog("none");
-            } else {
+            } else if (bundle != null) {
                 CommonFunc.Instance().debugLog(path);
                 parentBase.farmObjImages[fieldNo].GetComponent<SsSprite>().hFlip = hFlip;
                 bool flg = false;
@@ -272,7 +273,9 @@ public class FarmImageData : MonoBehaviour
             // The count is decremented before unloading, so it is released on this path exactly
             // once.
             AppManager.GetAppManager().m_asynCount--;
-            bundle.Unload(false);
+            if (bundle != null) {
+                bundle.Unload(false);
+            }
             www.Dispose();
             
         }
