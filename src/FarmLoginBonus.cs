@@ -314,8 +314,10 @@ public class FarmLoginBonus : MonoBehaviour {
     
     // リンクボタンの処理を変更
     public void ChangeLiskBtnFunc(GUIDefine.OnMouseDelegate<GUI3DTextureBase> func) {
-        // linkBtn is never created in this class, so it has to be assigned before this is called.
-        linkBtn.GetComponent<GUI3DTextureBase>().SetOnMouseFunc(func);
+        // linkBtn is never created in this class, so nothing is changed while it does not exist.
+        if(linkBtn != null) {
+            linkBtn.GetComponent<GUI3DTextureBase>().SetOnMouseFunc(func);
+        }
     }
 	
 	// 「プレゼントボックスへ」
