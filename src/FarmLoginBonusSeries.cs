@@ -152,6 +152,15 @@ public class FarmLoginBonusSeries : MonoBehaviour
          * 初期化
          */
         initCreateFlag = false;
+        listBase.Clear();
+        listBG.Clear();
+        listStamp.Clear();
+        listNum.Clear();
+        listDay.Clear();
+        listDaySign.Clear();
+        listWave.Clear();
+        imgObjEffHavList.Clear();
+        imgObjEffHpList.Clear();
         textureImagePaths = new string[]
         {
             "Image/null",				// 0 ダミー
