@@ -298,6 +298,8 @@ public class FarmNoneAnimation : MonoBehaviour
 				gData.m_recMatTex.Add(mateTex);
 			}
 		}
+		//インジケータOff
+		CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 	}
 
 	/// <summary>
@@ -579,7 +581,7 @@ public class FarmNoneAnimation : MonoBehaviour
 			{
 				//アトラスにするテクスチャをダウンロード済みのファイル名から作成
 				texBase[i] = new Texture2D(0,0);
-				texBase[i].LoadImage(setCropTextureDl(imagePathObj_0[i]));
+				texBase[i].LoadImage(setObjectTextureDl(imagePathObj_0[i]));
 			}
 			texMainObj_0 = new Texture2D(4096, 4096);
 			rectUVsObj_0 = texMainObj_0.PackTextures(texBase, 1, 4096, true);
@@ -608,7 +610,7 @@ public class FarmNoneAnimation : MonoBehaviour
 			{
 				//アトラスにするテクスチャをダウンロード済みのファイル名から作成
 				texBase[i] = new Texture2D(0,0);
-				texBase[i].LoadImage(setCropTextureDl(imagePathObj_1[i]));
+				texBase[i].LoadImage(setObjectTextureDl(imagePathObj_1[i]));
 			}
 			texMainObj_1 = new Texture2D(4096, 4096);
 			rectUVsObj_1 = texMainObj_1.PackTextures(texBase, 1, 4096, true);
@@ -638,7 +640,7 @@ public class FarmNoneAnimation : MonoBehaviour
 			{
 				//アトラスにするテクスチャをダウンロード済みのファイル名から作成
 				texBase[i] = new Texture2D(0,0);
-				texBase[i].LoadImage(setCropTextureDl(imagePathObj_2[i]));
+				texBase[i].LoadImage(setObjectTextureDl(imagePathObj_2[i]));
 			}
 			texMainObj_2 = new Texture2D(4096, 4096);
 			rectUVsObj_2 = texMainObj_2.PackTextures(texBase, 1, 4096, true);
@@ -667,7 +669,7 @@ public class FarmNoneAnimation : MonoBehaviour
 			{
 				//アトラスにするテクスチャをダウンロード済みのファイル名から作成
 				texBase[i] = new Texture2D(0,0);
-				texBase[i].LoadImage(setCropTextureDl(imagePathObj_3[i]));
+				texBase[i].LoadImage(setObjectTextureDl(imagePathObj_3[i]));
 			}
 			texMainObj_3 = new Texture2D(4096, 4096);
 			rectUVsObj_3 = texMainObj_3.PackTextures(texBase, 1, 4096, true);
