@@ -458,10 +458,10 @@ public class FieldLevelShow : MonoBehaviour {
         m_sprite.Play();
         scene = Scene.Update;
         sceneShow = SceneShow.FarmLevelUp;
-        // StartShow seeds animeFrameNow with EndFrame. Update compares the live frame against this
+        // StartShow seeds animeFrameNow with 0. Update compares the live frame against this
         // value to detect the wrap, so it must be set before the first Update runs.
-        m_sprite.StartFrame = m_sprite.EndFrame;
-        animeFrameNow = m_sprite.EndFrame;
+        m_sprite.StartFrame = 0;
+        animeFrameNow = 0;
         directShow.SetActive(true);
 
         AppManager.GetAppManager().loadMaskActive (false);
