@@ -487,6 +487,7 @@ public class FriendApply : MonoBehaviour {
 	{
 		dirAnime = -1;
 		isAnime = true;
+		moveY = -consMoveY*AppFunc.Instance().getGameData().m_screenGUIRect.height*5.0f;
 	}
 
 	/// <summary>
