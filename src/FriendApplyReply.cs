@@ -902,6 +902,7 @@ public class FriendApplyReply : MonoBehaviour {
 		CommonFunc.Instance().loadScreenIndicator(true, IndicatorColorKind.White);
 
 		gData.setFriendApplyKind((FriendApplyKind)gui.id);
+		page = 0;
 		impact = 0.0f;
 		// Going back to Circle makes Update fetch the list for the new kind from the server.
 		scene = FriendApplyReply.Scene.Circle;
