@@ -604,7 +604,6 @@ public class FriendBase : MonoBehaviour {
 				ret = true;
 			}
 		}
-		ret = false;
 		gObj.SetActive(ret);
 	}
 }
