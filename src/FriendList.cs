@@ -237,11 +237,16 @@ public class FriendList : MonoBehaviour
 			Destroy(GUI);
 		
 			Destroy(touchChecker);
+			touchChecker = null;
 			
 			parentBase.shortMenu.shortMenuActive(true, false);
 		}
 		else
 		{	// 表示されるとき
+			if(touchChecker == null)
+			{
+				touchChecker = gameObject.AddComponent<TouchChecker>();
+			}
 			InitView();
 			Resources.UnloadUnusedAssets();
 			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
