@@ -847,6 +847,9 @@ public class FriendPresent : MonoBehaviour {
 		// For example, 41 items give ceil(41/20) = 3 pages. No items give 0 pages, and the page
 		// label is then hidden below.
 		presentMaxPage = (int)System.Math.Ceiling(itemInfos.Count/(float)listMax);
+		if(presentPageNum > presentMaxPage - 1) {
+			presentPageNum = System.Math.Max(presentMaxPage - 1, 0);
+		}
 		
 		// Shown 1-based as "current/max". With no items it reads "0/0".
 		sText = (presentPageNum+1) +"";
