@@ -377,6 +377,7 @@ public class FriendRemove : MonoBehaviour {
     {
         dirAnime = -1;
         isAnime = true;
+        moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
     }
 
     public void SetInitPosition()
