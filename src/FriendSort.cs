@@ -694,6 +694,9 @@ public class FriendSort : MonoBehaviour {
 	{
 		dirAnime = -1;
 		isAnime = true;
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 	}
 	
 	public void SetInitPosition()
