@@ -159,6 +159,7 @@ public class GUI3DTextureBase : MonoBehaviour {
 		// Passes the instance's renderer material, which already carries tex, so Init assigns it
 		// back unchanged.
 		obj.GetComponent<GUI3DTextureBase>().Init(id,pos,tex,obj.renderer.material,width,height,ratio,onMouse);
+		obj.GetComponent<GUI3DTextureBase>().initUV = initUV;
 		obj.isStatic = true;
 		return obj;
 	}
