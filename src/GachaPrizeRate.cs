@@ -336,6 +336,7 @@ public class GachaPrizeRate : MonoBehaviour {
 	/// </summary>
 	public void Hide() {
 		dirAnime = -1;
+		moveY = -Mathf.Abs(moveY);
 		isAnime = true;
 	}
 
