@@ -602,8 +602,9 @@ public class GachaSaleConfirm : MonoBehaviour {
 	/// Hide this instance.
 	/// </summary>
 	public void Hide() {
-		// Hide keeps the current moveY. After the slide-in finishes, moveY is the negative value
-		// set in Update, so the popup slides down.
+		// Hide turns a still positive moveY downward. After the slide-in finishes, moveY is the
+		// negative value set in Update, so the popup slides down.
+		moveY = -Mathf.Abs(moveY);
 		dirAnime = -1;
 		isAnime = true;
 	}
