@@ -388,9 +388,12 @@ public class LevelUpShow : MonoBehaviour {
         AppUserData userData = AppFunc.Instance().getUserData();
         string txt = string.Empty;
         txt = exp.ToString() + "の農園経験値を獲得しました";
-        // expText is never assigned in the shown code, so this call depends on it being set
-        // somewhere else.
-        expText.GetComponent<GUI3DTextBase>().ChangeText(txt);
+        // expText is never assigned in the shown code, so this call is skipped while it is
+        // unset.
+        if (expText != null)
+        {
+            expText.GetComponent<GUI3DTextBase>().ChangeText(txt);
+        }
         //レベルをセット
         txt = "農園レベルが" + userData.m_user.level.ToString() + "に上がりました";
         levelText.GetComponent<GUI3DTextBase>().ChangeText(txt);
