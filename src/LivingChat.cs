@@ -1726,9 +1726,12 @@ public class LivingChat : MonoBehaviour
 			AppManager.GetAppManager().errorWnd.ChangeYesBtnFunc(canvas);
 			AppManager.GetAppManager().errorWnd.Rise(10.0f);
 		}
-		// setList runs after every result, including errors, so the list and the loading indicator
-		// are always refreshed. On success it runs twice.
-		setList();
+		// On errors the loading indicator and mask are released here. On success setList has
+		// already refreshed the list.
+		if(SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code != 0){
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
+			AppManager.GetAppManager().loadMaskActive(false);
+		}
 	}
 	
 	//----------------------------------------------------------
@@ -1741,6 +1744,9 @@ public class LivingChat : MonoBehaviour
 		AppGameData gData = AppFunc.Instance().getGameData();
 		AppUserData uData = AppFunc.Instance().getUserData();
 		
+
+		// The response carries the full log, so the list is rebuilt from scratch.
+		listAddFlag = false;
 
 		target = target.Replace("\n", string.Empty);
 
