@@ -556,6 +556,7 @@ public class LivingChatDelete : MonoBehaviour {
 	public void Hide(){
 		dirAnime	= -1;
 		isAnime		= true;
+		moveY		= -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
 	}
 
 	//初期位置へ
