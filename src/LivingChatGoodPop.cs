@@ -505,8 +505,9 @@ public class LivingChatGoodPop : MonoBehaviour
 
 	public void Hide()
 	{
-		// The speed set when the rise finished is used here. Its negative value turns the same
-		// per-frame Translate into a downward move.
+		// The slide-down speed is set here, the same value a finished rise sets. Its negative
+		// value turns the same per-frame Translate into a downward move.
+		moveY						= -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 		dirAnime					= -1;
 		isAnime						= true;
 	}
