@@ -374,7 +374,9 @@ public class ProfileBlackListPopupSub : MonoBehaviour {
 	
 	public void Hide()
 	{		
-		// Does not set moveY. It reuses the negative step that the end of the rise left in moveY.
+		// Sets the same negative step that the end of the rise primes in moveY.
+		AppGameData gdata = AppFunc.Instance().getGameData();
+		moveY = -consMoveY*gdata.m_screenGUIRect.height* 5.0f;
 		dirAnime = -1;
 		isAnime = true;
 	}
