@@ -424,6 +424,9 @@ public class ProposeRequest : MonoBehaviour
 	}
 	//! 降下させる
 	public	void	Hide() {
+		if ( moveY > 0.0f ) {
+			moveY			= -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime			= -1;
 		isAnime				= true;
 	}
