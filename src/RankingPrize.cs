@@ -945,10 +945,9 @@ public class RankingPrize : MonoBehaviour
 				                                               listParent);
 			}
 
-			// This checks the total number of rows built so far, not this tier's count.
-			// listRankBG[i] below reads by tier number, so it expects exactly one background per
-			// tier up to i.
-			if (0 < listBase.Count)
+			// This checks this tier's item count, so a tier with no items gets no background.
+			// The label below reads the background just added for this tier.
+			if (0 < reward.items.Count)
 			{
 				rect = new Rect[1];
 				texKind = new int[1] {30};
@@ -1017,7 +1016,7 @@ public class RankingPrize : MonoBehaviour
 				rankObj = GUI3DTextBase.Instantiate (0, message, position, TextAnchor.MiddleCenter,
 				                                     TextAlignment.Center, fontSize, Color.black, delegate3DText, baseTextMaterial);
 				
-				rankObj.transform.position = listRankBG[i].transform.position;
+				rankObj.transform.position = listRankBG[listRankBG.Count - 1].transform.position;
 				
 				rankObj.transform.Translate (0, 0, -0.0001f);
 				
