@@ -2650,6 +2650,7 @@ public class RankingRank : MonoBehaviour
 				}
 			}
 			
+			errorCode = 0;
 			if (dic.Contains ( "error" ) && dic ["error"] != null) {
 				errorCode = int.Parse( dic[ "error" ].ToString() );
 			}
