@@ -523,7 +523,8 @@ public class RankingVoteResult : MonoBehaviour {
 	}
 	
 	public void Hide(){
-		// This reuses the downward moveY that Update set when the rise finished.
+		// This uses the same downward moveY that Update sets when the rise finishes.
+		moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
 		dirAnime = -1;
 		isAnime = true;
 	}
