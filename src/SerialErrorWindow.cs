@@ -374,6 +374,10 @@ public class SerialErrorWindow : MonoBehaviour
 
     public void Hide()
     {
+        if (moveY > 0.0f)
+        {
+            moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+        }
         dirAnime = -1;
         isAnime = true;
     }
