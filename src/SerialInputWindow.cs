@@ -669,7 +669,7 @@ public class SerialInputWindow :
             }
         }
 
-        if (info.acceptStDttm != string.Empty && !isNotUsable) {
+        if (info.acceptEdDttm != string.Empty && !isNotUsable) {
             DateTime tStTime = CommonFunc.Instance().setDateTime(info.acceptEdDttm);
             if (nowTime > tStTime) {
                 isNotUsable = true;
@@ -687,6 +687,7 @@ public class SerialInputWindow :
         if (info.lockOutDttm != string.Empty && !isNotUsable) {
             DateTime tStTime = CommonFunc.Instance().setDateTime(info.lockOutDttm);
             if (nowTime < tStTime) {
+                isNotUsable = true;
                 dispText += tStTime.Year.ToString("d4") + "/";
                 dispText += tStTime.Month.ToString("d2") + "/";
                 dispText += tStTime.Day.ToString("d2") + " ";
@@ -920,6 +921,9 @@ public class SerialInputWindow :
     public void Hide() {
         this.dirAnime = -1;
         this.isAnime = true;
+        if (this.moveY > 0f) {
+            this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+        }
     }
 
     /// <summary>
