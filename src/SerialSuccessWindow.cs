@@ -703,6 +703,7 @@ public class SerialSuccessWindow : MonoBehaviour
 	{
 		dirAnime = -1;
 		isAnime = true;
+		moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
 	}
 
 	// アニメ用初期位置設定
