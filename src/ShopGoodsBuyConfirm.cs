@@ -975,6 +975,10 @@ public class ShopGoodsBuyConfirm : MonoBehaviour
 	{
 		dirAnime = -1;
 		isAnime = true;
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 	}
 	
 	public void SetInitPosition()
