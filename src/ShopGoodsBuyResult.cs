@@ -639,6 +639,7 @@ public class ShopGoodsBuyResult : MonoBehaviour
 	{
 		dirAnime = -1;
 		isAnime = true;
+		moveY = -Mathf.Abs( moveY );
 	}
 	
 	public void SetInitPosition()
