@@ -1150,7 +1150,7 @@ public class ShortMenuSetting : MonoBehaviour
 		}
 		
 		SingletonAudio<SoundPlayer>.instance.playSE("tap");
-		// The indicator is turned on here, but this method does not turn it off.
+		// The indicator is turned on here, and this method turns it off only when no popup follows.
 		CommonFunc.Instance().loadScreenIndicator(true, IndicatorColorKind.White);
 		
 		CommonFunc.Instance().debugLog("OnIssue");
@@ -1162,6 +1162,10 @@ public class ShortMenuSetting : MonoBehaviour
 		{
 			parentShort.takeOverIssueConfirm.setActive( true );
 			parentShort.takeOverIssueConfirm.Rise();
+		}
+		else
+		{
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 		}
 	}
 	
@@ -1233,6 +1237,10 @@ public class ShortMenuSetting : MonoBehaviour
 			parentShort.takeOverInput.setInfo();
 			parentShort.takeOverInput.Rise();
 		}
+		else
+		{
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
+		}
 	}
 	
 	public void OnReDownload( GUI3DTextureBase gui )
@@ -1272,6 +1280,10 @@ public class ShortMenuSetting : MonoBehaviour
 			parentShort.dataReDownloadConfirm.setInfo( gui.id );
 			parentShort.dataReDownloadConfirm.Rise();
 		}
+		else
+		{
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
+		}
 	}
 	
 	public void OnChangeName( GUI3DTextureBase gui )
@@ -1308,6 +1320,10 @@ public class ShortMenuSetting : MonoBehaviour
 			parentShort.changeConfirmName.setActive( true );
 			parentShort.changeConfirmName.setInfo();
 			parentShort.changeConfirmName.Rise();
+		}
+		else
+		{
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 		}
 	}
 	
@@ -1630,8 +1646,8 @@ public class ShortMenuSetting : MonoBehaviour
 				string dttm_code = ((IDictionary)result_dic)["code"].ToString();
 				string dttm_expiry = ((IDictionary)result_dic)["expiry_dttm"].ToString();
 				
-				// The indicator is turned on before the next popup is shown, and this method does
-				// not turn it off.
+				// The indicator is turned on before the next popup is shown, and this method turns
+				// it off only when no popup follows.
 				CommonFunc.Instance().loadScreenIndicator( true, IndicatorColorKind.White );
 				
 				// ShortMenuを呼び出す
@@ -1642,6 +1658,10 @@ public class ShortMenuSetting : MonoBehaviour
 					parentShort.takeOverConfirm.setActive( true );
 					parentShort.takeOverConfirm.setInfo( dttm_id, dttm_code, dttm_expiry );
 					parentShort.takeOverConfirm.Rise();
+				}
+				else
+				{
+					CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 				}
 			}
 			else {
