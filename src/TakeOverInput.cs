@@ -496,7 +496,10 @@ public class TakeOverInput : MonoBehaviour
         AppGameData gameData = AppFunc.Instance().getGameData();
         this.Hide();
 
-        parentShort.shortMenuSetting.gameObject.SetActive(true);
+        if (parentShort != null)
+        {
+            parentShort.shortMenuSetting.gameObject.SetActive(true);
+        }
     }
     public void ChangeNoBtnFunc(GUIDefine.OnMouseDelegate<GUI3DTextureBase> func)
     {
@@ -530,13 +533,17 @@ public class TakeOverInput : MonoBehaviour
         appManager.loadMaskActive(false);
     }
     /// <summary>
-    /// No speed is set here. The negative moveY stored when the rise finished drives the slide
-    /// down.
+    /// The negative moveY stored when the rise finished drives the slide down; a hide during the
+    /// rise sets it here.
     /// </summary>
     public void Hide()
     {
         this.dirAnime = -1;
         this.isAnime = true;
+        if (this.moveY > 0f)
+        {
+            this.moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+        }
     }
     public void SetInitPosition()
     {
