@@ -311,8 +311,10 @@ public class TakeOverIssueConfirm : MonoBehaviour {
 		AppGameData gameData = AppFunc.Instance().getGameData();
 		
 		Hide();
-		// Relies on the ShortMenuMain path. Init(TitleBase) leaves parentShort null.
-		parentShort.shortMenuSetting.gameObject.SetActive (true);
+		// Only the ShortMenuMain path has a settings menu to restore. Init(TitleBase) leaves parentShort null.
+		if (parentShort != null) {
+			parentShort.shortMenuSetting.gameObject.SetActive (true);
+		}
 	}
 	
 	public void ChangeYesBtnFunc(GUIDefine.OnMouseDelegate<GUI3DTextureBase> func)
@@ -360,6 +362,9 @@ public class TakeOverIssueConfirm : MonoBehaviour {
 	{
 		dirAnime = -1;
 		isAnime = true;
+		if (moveY > 0.0F) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0F;
+		}
 	}
 	public void SetInitPosition()
 	{
@@ -443,7 +448,9 @@ public class TakeOverIssueConfirm : MonoBehaviour {
 				
 				AppManager.GetAppManager ().errorWnd.Hide ();
 				Hide();
-				parentShort.shortMenuSetting.gameObject.SetActive (true);
+				if (parentShort != null) {
+					parentShort.shortMenuSetting.gameObject.SetActive (true);
+				}
 			};
 			AppGameData gameData = AppFunc.Instance ().getGameData ();
 			string message = string.Empty;
