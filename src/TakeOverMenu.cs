@@ -523,6 +523,7 @@ public class TakeOverMenu : MonoBehaviour {
     {
         dirAnime = -1;
         isAnime = true;
+        if (moveY > 0) moveY = -moveY;
     }
 
     public void SetInitPosition()
