@@ -13,6 +13,9 @@ public class TitleMasterData : MonoBehaviour
 {
 	public TitleBase parentBase {get; private set;}
 
+	// Versions from the last version check, saved once the requested tables are written.
+	private MasterVersions m_newMVer;
+
 	/// <summary>
 	/// Each table owns one bit, so a set of stale tables is the sum of their bits. Each bit is
 	/// larger than all lower bits added together, which lets getRequestMData split a sum by
@@ -394,13 +397,12 @@ public class TitleMasterData : MonoBehaviour
 				parentBase.gMVerSum = 0;
 			}
 			
-			// The server's versions are written before the tables are downloaded. If the download
-			// fails after this point, the next check compares against the new versions and relies
-			// on the missing-file tests to catch tables that were never saved.
-			XmlSerializer saveSerializer1 = new XmlSerializer(typeof(MasterVersions)); 
-			StreamWriter fs  = new StreamWriter( FilePathMData + "/MasterVer", false, System.Text.Encoding.UTF8 );
-			saveSerializer1.Serialize( fs, newMData );
-			fs.Close();
+			// The server's versions are kept until the requested tables have been saved. They are
+			// written here only when no table needs downloading.
+			m_newMVer = newMData;
+			if(parentBase.gMVerSum == MDATA_ADD_NONE) {
+				saveMasterVer(newMData);
+			}
 		}else{
 			// Clears the request state so the error dialog can take over.
 			SingletonMonoBehaviour<ApiRequest>.Instance.setServerRequest(false);
@@ -437,6 +439,14 @@ public void setMasterVer(MVersion version, IDictionary data)
 		version.id = int.Parse(data["id"].ToString());
 		version.name = data["name"].ToString();
 		version.version = int.Parse(data["version"].ToString());
+	}
+
+	private void saveMasterVer(MasterVersions ver)
+	{
+		XmlSerializer saveSerializer = new XmlSerializer(typeof(MasterVersions));
+		StreamWriter fs = new StreamWriter( Application.persistentDataPath + "/MasterVer", false, System.Text.Encoding.UTF8 );
+		saveSerializer.Serialize( fs, ver );
+		fs.Close();
 	}
 
 	
@@ -799,6 +809,10 @@ public void setMasterVer(MVersion version, IDictionary data)
 				fs.Close();
 			}
 			
+			// The server's versions are saved only after every requested table has been written.
+			if(m_newMVer != null) {
+				saveMasterVer(m_newMVer);
+			}
 		}
 			} else {
 			// Same recovery as the version error: the dialog sends the player back to the Title
