@@ -109,6 +109,7 @@ public class TroutObject : MonoBehaviour
 		// GUI
 		GUI = new GameObject("GUI");
 		GUI.transform.parent = transform;
+		this.numberList.Clear();
 
 
 		//----------------------------------------------------
