@@ -607,8 +607,8 @@ public class TutoFriendApplyReply : MonoBehaviour {
 		
 		//削除前に原始的に戻しておく
 		string aa = string.Empty;
-		// Old row objects are detached before the lists are refilled; this code never calls Clear
-		// on the row lists, so any existing entries stay at the front.
+		// parenrCancelArray detaches and destroys the old row objects and clears each list before
+		// the lists are refilled.
 		CommonFunc.Instance().parenrCancelArray( listBase );
 		CommonFunc.Instance().parenrCancelArray( listName );			//名前
 		CommonFunc.Instance().parenrCancelArray( listLevel );			//農場レベル
