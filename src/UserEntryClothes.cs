@@ -1157,14 +1157,8 @@ public class UserEntryClothes : MonoBehaviour {
 			calcSense();
 			
 			// カーソル変更
-			foreach(int wId in parentBase.userWear.itemIds ) {
-				for(int j = 0 ; j < this.listCursor.Count; j++) {
-					if( wId != this.listCursor[ j ].GetComponent<GUI3DTextureBase>().id ) {
-						this.listCursor[ j ].SetActive ( false );
-					} else {
-						this.listCursor[ j ].SetActive ( true );
-					}
-				}
+			for(int j = 0 ; j < this.listCursor.Count; j++) {
+				this.listCursor[ j ].SetActive ( parentBase.userWear.itemIds.Contains( this.listCursor[ j ].GetComponent<GUI3DTextureBase>().id ) );
 			}
 			
 			CommonFunc.Instance().loadScreenIndicator( false, IndicatorColorKind.White );
