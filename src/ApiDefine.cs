@@ -22,8 +22,8 @@ public static class ApiDefine {
 	/// </summary>
 	public enum ServerResponse {
 		OK					= AppDefine.SERVER_REQ_SUCCESS,
-		NG_USER				= 1,
-		USER_ALREADY_SET	= 2,
+		USER_ALREADY_SET	= 1,
+		NG_USER				= 2,
 		DUPLICATE_USER_NAME	= 3,
 		NG_BIRTHDAY			= 4,
 	}
@@ -32,8 +32,8 @@ public static class ApiDefine {
 	/// The "name_error" value sent with NG_USER.
 	/// </summary>
 	public enum ServerNgUserReason {
-		NONE		= 0,
-		NAME_OVER	= 1,
-		CENSOR_OVER	= 2,
+		NONE		= 1,
+		NAME_OVER	= 2,
+		CENSOR_OVER	= 3,
 	}
 }

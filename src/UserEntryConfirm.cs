@@ -323,8 +323,9 @@ public class UserEntryConfirm : MonoBehaviour
 			avatarData += id.ToString() + ",";
 		}
 		// Drops the trailing comma, so the list reads "id,id,id". If itemIds is empty, avatarData
-		// is empty and Remove(-1, 1) throws an ArgumentOutOfRangeException.
-		avatarData = avatarData.Remove( avatarData.Length -1, 1 );
+		// stays empty.
+		if( avatarData.Length > 0 )
+			avatarData = avatarData.Remove( avatarData.Length -1, 1 );
 
 		param.Add("avatar",	avatarData.ToString() );
 
@@ -376,11 +377,9 @@ public class UserEntryConfirm : MonoBehaviour
 
 		CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 		
-		// NG_USER is also taken into this branch, so the name-error case in the else switch below
-		// is never reached. Both codes are expected to carry "user_id" and "name" in the body; a
-		// missing key throws here.
-		if (SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == (int)ApiDefine.ServerResponse.OK
-		    || SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == (int)ApiDefine.ServerResponse.NG_USER)
+		// Only OK is taken into this branch; the name-error case is handled in the else switch
+		// below. OK is expected to carry "user_id" and "name" in the body; a missing key throws here.
+		if (SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == (int)ApiDefine.ServerResponse.OK)
 		{
 			System.Collections.IDictionary data = (System.Collections.IDictionary) MiniJSON.Json.Deserialize(result.text);
 			
@@ -424,8 +423,8 @@ public class UserEntryConfirm : MonoBehaviour
 				System.Collections.IDictionary data = (System.Collections.IDictionary) MiniJSON.Json.Deserialize(result.text);
 				
 				// Only the three listed reasons set a message. Any other value leaves explainText
-				// empty, and the OK button keeps a delegate with no onUpAsButton, so it has no
-				// action of its own.
+				// empty. Closing the window keeps this screen open, so the player can go back to
+				// the name input.
 				switch(int.Parse(data["name_error"].ToString()))
 				{
 				case (int)ApiDefine.ServerNgUserReason.NONE:
@@ -438,6 +437,10 @@ public class UserEntryConfirm : MonoBehaviour
 					explainText = "NGワードが含まれています";
 					break;
 				}
+				onMTexDelegate.onUpAsButton = delegate(GUI3DTextureBase g) {
+					SingletonAudio<SoundPlayer>.instance.playSE("back");
+					AppManager.GetAppManager().errorWnd.Hide();
+				};
 				break;
 			}
 			// Sets onceAgainInputNameFlag before reopening the name screen, so that screen can

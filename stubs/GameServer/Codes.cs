@@ -20,8 +20,7 @@ public static class Codes
 	public const int NAME_TAKEN = 3;            // check_name; user.change_name: same name as before
 	public const int NAME_ERR_EMPTY = 1, NAME_ERR_LONG = 2, NAME_ERR_NG = 3;
 	// register (ApiDefine.ServerResponse / ServerNgUserReason)
-	public const int REG_NG_USER = 1, REG_ALREADY = 2, REG_DUPLICATE = 3, REG_NG_BIRTHDAY = 4;
-	public const int REG_NG_NONE = 0, REG_NG_NAME_OVER = 1, REG_NG_CENSOR = 2;
+	public const int REG_ALREADY = 1, REG_NG_USER = 2, REG_DUPLICATE = 3, REG_NG_BIRTHDAY = 4;		// NG_USER + name_error as check_name's
 	// transfer
 	public const int TRANSFER_FAILED = 1, TRANSFER_SAME = 2;
 	// user.get_transfer_code

@@ -87,7 +87,7 @@ public static class StartApi
 	}
 
 	/// <summary>register {name, sex, by, bm, bd, bp, avatar:"id,id,..."}. Every reply carries user_id and name
-	/// (the callers read them on 0, on NG_USER and, in UserEntryInputNameConfirm, on 2).</summary>
+	/// (the callers read them on 0).</summary>
 	static Dictionary<string, object> Register_(Ctx x)
 	{
 		var me = x.Me;
@@ -102,7 +102,7 @@ public static class StartApi
 		}
 		if (me.Registered) return R(Codes.REG_ALREADY);
 		int err = NameError(name);
-		if (err != 0) return R(Codes.REG_NG_USER, err == Codes.NAME_ERR_EMPTY ? Codes.REG_NG_NONE : err == Codes.NAME_ERR_LONG ? Codes.REG_NG_NAME_OVER : Codes.REG_NG_CENSOR);
+		if (err != 0) return R(Codes.REG_NG_USER, err);
 		if (x.W.ByName(name) != null) return R(Codes.REG_DUPLICATE);
 		int by = x.Int("by", 1990), bm = x.Int("bm", 1), bd = x.Int("bd", 1);
 		if (by < 1900 || by > x.W.Now.Year || bm < 1 || bm > 12 || bd < 1 || bd > DateTime.DaysInMonth(Math.Clamp(by, 1, 9999), Math.Clamp(bm, 1, 12)))
