@@ -425,6 +425,7 @@ public class UserEntryInputNameConfirm : MonoBehaviour
 		}
 		else
 		{
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 			SingletonAudio<SoundPlayer>.instance.playSE("error");
 			AppManager.GetAppManager().miniMesWnd.changeColor(Color.white);
 			AppManager.GetAppManager().miniMesWnd.ChangeExplain("名前が入力されていません");
@@ -644,7 +645,7 @@ public class UserEntryInputNameConfirm : MonoBehaviour
 		}
 		CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 		// レスポンスコードで判断
-		if(SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == 0 || SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == 2)
+		if(SingletonMonoBehaviour<ApiRequest>.Instance.server_res_code == 0)
 		{
 			IDictionary dict = (IDictionary)Json.Deserialize(result.text);
 			
@@ -700,6 +701,10 @@ public class UserEntryInputNameConfirm : MonoBehaviour
 				{
 					explain = "NGワードが含まれています";
 				}
+				tmpOnMouseDelegate.onUpAsButton = delegate(GUI3DTextureBase g) {
+				SingletonAudio<SoundPlayer>.instance.playSE("back");
+				AppManager.GetAppManager().errorWnd.Hide();
+				};
 				break;
 			case 3:
 			{
