@@ -559,7 +559,7 @@ public class UserEntryTakeOver : MonoBehaviour
 		temp_id = new int[]{ 9,10 };
 		
 		temp_rectUVs = CommonFunc.Instance().getGUI3DRectArray(rectUVs, temp_id);
-		nextBtn = GUI3DTextureBase.Instantiate(
+		backBtn = GUI3DTextureBase.Instantiate(
 		0,
 		new Vector3(0.0f, 0.0f, 0.0f),
 		temp_rectUVs,
@@ -573,9 +573,9 @@ public class UserEntryTakeOver : MonoBehaviour
 		);
 		// Anchors the back button to the screen's top-left corner, then shifts it by half its own
 		// scale so its corner, not its centre, sits on that point.
-		nextBtn.transform.position = CommonFunc.Instance().setGUI3DPosition(new Vector3(0.0f, 1.0f, parentPopBG.transform.position.z));
-		nextBtn.transform.Translate(nextBtn.transform.localScale.x / 2.0f, -nextBtn.transform.localScale.y / 2.0f, -0.0001f);
-		nextBtn.transform.parent = GUI.transform;
+		backBtn.transform.position = CommonFunc.Instance().setGUI3DPosition(new Vector3(0.0f, 1.0f, parentPopBG.transform.position.z));
+		backBtn.transform.Translate(backBtn.transform.localScale.x / 2.0f, -backBtn.transform.localScale.y / 2.0f, -0.0001f);
+		backBtn.transform.parent = GUI.transform;
 	   
 		//	明示的に個々で初期化しておく
 		MouseDelegate99.onDown = null;
@@ -658,14 +658,14 @@ public class UserEntryTakeOver : MonoBehaviour
 		
 		CommonFunc.Instance().debugLog(tempId);
 		
-		if (tempId == string.Empty)
+		if (tempId == string.Empty || tempId == constComment)
 		{
 			SingletonAudio<SoundPlayer>.instance.playSE("error");
 			AppManager.GetAppManager().miniMesWnd.changeColor(Color.white);
 			AppManager.GetAppManager().miniMesWnd.ChangeExplain("IDを入力してください");
 			AppManager.GetAppManager().miniMesWnd.Rise(10.0f);
 		}
-		else if (tempCode == string.Empty)
+		else if (tempCode == string.Empty || tempCode == constComment)
 		{
 			SingletonAudio<SoundPlayer>.instance.playSE("error");
 			AppManager.GetAppManager().miniMesWnd.changeColor(Color.white);
@@ -789,6 +789,7 @@ public class UserEntryTakeOver : MonoBehaviour
 			
 			this.inputBtn.layer = 2;
 			this.nextBtn.layer = 2;
+			this.backBtn.layer = 2;
 			
 			parentBase.takeOverSuccess.setActive(true);
 			parentBase.takeOverSuccess.Rise();
