@@ -680,6 +680,9 @@ public class WeatherForecast : MonoBehaviour {
 	public void Hide() {
 		dirAnime = -1;
 		isAnime = true;
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance ().getGameData ().m_screenGUIRect.height * 5;
+		}
 		
 		if (tutoFlag == true) {
 			// チュートリアル案内へ帰る
