@@ -1380,6 +1380,7 @@ public class myHomeClothes : MonoBehaviour
 		CommonFunc.Instance().parenrCancelArray(listSeriesNum);
 
 		if(!isActive){
+			CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 			return;
 		}
 		
@@ -1437,6 +1438,7 @@ public class myHomeClothes : MonoBehaviour
 
 			showCnt++;
 		}
+		CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
 	}
 	
 	public void OnBtnDown(GUI3DTextureBase gui){
@@ -1842,10 +1844,17 @@ public class myHomeClothes : MonoBehaviour
 			
 			setSeriesList(false);
 			
+			for(int i=0;i<listEquip.Count;i++){
+				listEquip[i].SetActive(false);
+			}
+			for(int i=0;i<listCursor.Count;i++){
+				listCursor[i].SetActive(false);
+			}
+			
 			foreach(int itemId in wearAvatar.itemIds){
 				
 				for(int i=0;i<listEquip.Count;i++){
-					if(itemId == listEquip[i].GetComponent<GUI3DTextureBase>().id){
+					if(wearAvatar.itemIds.Contains(listEquip[i].GetComponent<GUI3DTextureBase>().id)){
 						listEquip[i].SetActive(true);
 					}else{
 						listEquip[i].SetActive(false);
@@ -1856,7 +1865,7 @@ public class myHomeClothes : MonoBehaviour
 			foreach(int itemId in wearAvatar.itemIds){
 				
 				for(int i=0;i<listCursor.Count;i++){
-					if(itemId == listCursor[i].GetComponent<GUI3DTextureBase>().id){
+					if(wearAvatar.itemIds.Contains(listCursor[i].GetComponent<GUI3DTextureBase>().id)){
 						listCursor[i].SetActive(true);
 					}else{
 						listCursor[i].SetActive(false);
