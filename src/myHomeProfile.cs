@@ -2155,7 +2155,7 @@ public class myHomeProfile : MonoBehaviour
 			// prefixing a dummy year lets splitDateTime and the DateTime in setBirth parse it.
 			if (gData.m_selectUserId != uData.m_user.id) {
 				if (userStatus.birthPublic == 0) {
-					userStatus.setBirthDttm ("1970-" + userStatus.birthDttm);
+					userStatus.setBirthDttm ("2000-" + userStatus.birthDttm);
 				}
 			}
 
