@@ -2220,8 +2220,10 @@ public class myHomeWarehouse : MonoBehaviour
 
         // The gift and returned-item tabs page on the server and so go through the scene machine.
         // Grid tabs already hold all entries and just rebuild.
-        if(gData.m_warehouseKind == WarehouseKind.Gift || gData.m_warehouseKind == WarehouseKind.Valuable) {
+        if(gData.m_warehouseKind == WarehouseKind.Gift) {
             scene   = Scene.SetPresent;
+        }else if(gData.m_warehouseKind == WarehouseKind.Valuable) {
+            scene   = Scene.SetSavedItem;
         }else{
             SetList();
         }
