@@ -728,6 +728,9 @@ public class myHomeWarehouseCrop : MonoBehaviour {
 	{
 		dirAnime = - 1;
 		isAnime = true;
+		if(moveY > 0f) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 	}
 	public void SetInitPosition()
 	{
