@@ -617,6 +617,9 @@ public class myHomeWarehouseItem : MonoBehaviour {
 	public void Hide()
 	{
 		dirAnime = - 1;
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		isAnime = true;
 	}
 	
