@@ -435,8 +435,10 @@ public class myHomeWarehousePresentReply : MonoBehaviour
     //　アニメーションを行いながら非表示
     public void Hide()
     {
-        // Only flips the direction; the downward speed was set when the last rise finished.
+        // Flips the direction and sets the downward speed, so a hide that starts during the rise
+        // also moves down.
         dirAnime = -1;
+        moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
         isAnime = true;
     }
 
