@@ -773,6 +773,10 @@ public class myHomeWarehouseUserPresent : MonoBehaviour {
 	public void Hide()
 	{
 		dirAnime = -1;
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		isAnime = true;
 	}
 	
@@ -923,19 +927,19 @@ public class myHomeWarehouseUserPresent : MonoBehaviour {
 			
 			// Paging values are reset to 0 before being read from the response.
 			parentBase.myWarehouse.presentPageNum = 0;
-			if(dic01.Contains("page") == true || dic01["page"] != null)
+			if(dic01.Contains("page") == true && dic01["page"] != null)
 			{
 				parentBase.myWarehouse.presentPageNum = int.Parse(dic01["page"].ToString());
 			}
 			
 			parentBase.myWarehouse.presentMaxPage = 0;
-			if(dic01.Contains("total_pages") == true || dic01["total_pages"] != null)
+			if(dic01.Contains("total_pages") == true && dic01["total_pages"] != null)
 			{
 				parentBase.myWarehouse.presentMaxPage = int.Parse(dic01["total_pages"].ToString());
 			}
 			
 			parentBase.myWarehouse.presentNum = 0;
-			if(dic01.Contains("total_results") == true || dic01["total_results"] != null)
+			if(dic01.Contains("total_results") == true && dic01["total_results"] != null)
 			{
 				parentBase.myWarehouse.presentNum = int.Parse(dic01["total_results"].ToString());
 			}
@@ -945,7 +949,7 @@ public class myHomeWarehouseUserPresent : MonoBehaviour {
 			bool over_flag = false;
 			// over means the warehouse is full. In that case the gift is not received, and an
 			// error is shown instead of the success message.
-			if(dic01.Contains("over") == true || dic01["over"] != null)
+			if(dic01.Contains("over") == true && dic01["over"] != null)
 			{
 				over_flag = bool.Parse(dic01["over"].ToString());
 			}
