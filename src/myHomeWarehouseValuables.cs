@@ -522,6 +522,7 @@ public class myHomeWarehouseValuables : MonoBehaviour {
 	}
 	public void Hide(){
 		dirAnime=-1;
+		if(moveY>0){moveY=-consMoveY*AppFunc.Instance().getGameData().m_screenGUIRect.height*5f;}
 		isAnime=true;
 	}
 	public void SetInitPosition(){
@@ -606,22 +607,22 @@ public class myHomeWarehouseValuables : MonoBehaviour {
 			// Each paging value is reset to zero first, so it stays zero unless the reply supplies
 			// a value.
 			parentBase.myWarehouse.presentPageNum=0;
-			if(rDic.Contains("page") || rDic["page"]!=null){
+			if(rDic.Contains("page") && rDic["page"]!=null){
 				parentBase.myWarehouse.presentPageNum=int.Parse(rDic["page"].ToString());
 			}
 			parentBase.myWarehouse.presentMaxPage=0;
-			if(rDic.Contains("total_pages") || rDic["total_pages"]!=null){
+			if(rDic.Contains("total_pages") && rDic["total_pages"]!=null){
 				parentBase.myWarehouse.presentMaxPage=int.Parse(rDic["total_pages"].ToString());
 			}
 			parentBase.myWarehouse.presentNum=0;
-			if(rDic.Contains("total_results") || rDic["total_results"]!=null){
+			if(rDic.Contains("total_results") && rDic["total_results"]!=null){
 				parentBase.myWarehouse.presentNum=int.Parse(rDic["total_results"].ToString());
 			}
 
 			bool overFlag=false;
 			// "over" is true when the storehouse is full and the item was not taken out. The list
 			// is rebuilt in both cases, but for a full storehouse only after the error is closed.
-			if(rDic.Contains("over") || rDic["over"]!=null){overFlag=bool.Parse(rDic["over"].ToString());}
+			if(rDic.Contains("over") && rDic["over"]!=null){overFlag=bool.Parse(rDic["over"].ToString());}
 			if(overFlag==false){
 				AppManager.GetAppManager().miniMesWnd.changeColor(Color.white);
 				AppManager.GetAppManager().miniMesWnd.ChangeExplain("アイテムを受け取りました");
