@@ -296,7 +296,8 @@ public class FriendAdvicePopup : MonoBehaviour
 		// ボタンリンクさせる処理
 	public void ChangeLiskBtnFunc( GUIDefine.OnMouseDelegate<GUI3DTextureBase> func )
 	{
-		linkBtn.GetComponent<GUI3DTextureBase>().SetOnMouseFunc( func );
+		if( linkBtn != null )
+			linkBtn.GetComponent<GUI3DTextureBase>().SetOnMouseFunc( func );
 	}
 		// ボタンリンクさせる処理
 	public void ChangeTempBtnFunc( GUIDefine.OnMouseDelegate<GUI3DTextureBase> func )
