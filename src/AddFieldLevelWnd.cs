@@ -393,6 +393,9 @@ public class AddFieldLevelWnd : MonoBehaviour {
 	/// 確認Windowスライドアウト
 	/// </summary>
 	public void Hide(){
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 0.5f * 10.0f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

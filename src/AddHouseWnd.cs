@@ -498,6 +498,10 @@ public class AddHouseWnd : MonoBehaviour
     public void Hide ()
     {
         //移動開始
+        if (moveY > 0.0f)
+        {
+            moveY = -(consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f);
+        }
         dirAnime = -1;    //下スライドアウト
         isAnime = true;
     }

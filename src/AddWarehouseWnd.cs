@@ -436,7 +436,10 @@ public class AddWarehouseWnd : MonoBehaviour
     public void Hide()
     {
         // Hide keeps the moveY left by the entry animation, a large negative step, so the popup
-        // drops out quickly.
+        // drops out quickly. A rise cut short still has a positive step, so it is set here.
+        if (this.moveY > 0) {
+            this.moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }

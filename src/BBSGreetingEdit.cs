@@ -482,7 +482,10 @@ public class BBSGreetingEdit : MonoBehaviour
 	public void Hide()
 	{
 		// Hide reuses the moveY left by the rise, which is negative, so the popup slides back
-		// down.
+		// down. A rise cut short still has a positive step, so it is set here.
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

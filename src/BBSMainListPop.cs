@@ -1055,6 +1055,9 @@ public class BBSMainListPop : MonoBehaviour {
 	/// </summary>
 	public void Hide()
 	{
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

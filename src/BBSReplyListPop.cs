@@ -1234,8 +1234,11 @@ public class BBSReplyListPop : MonoBehaviour
 	
 	public void Hide()
 	{
-		// Hide does not set moveY. The slide-down uses the downward speed that Update stored when
-		// the rise finished.
+		// The slide-down uses the downward speed that Update stored when the rise finished; a rise
+		// cut short still has a positive step, so it is set here.
+		if (moveY > 0f) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -474,10 +474,10 @@ public class FriendApplyConfirm : MonoBehaviour
 	/// </summary>
 	public void Hide()
 	{
-		// Hiding reuses moveY. After a completed rise it is negative, so the popup moves down each
-		// frame.
+		// The downward speed is set here too, so a hide during the rise also moves down.
 		this.dirAnime = -1;
 		this.isAnime = true;
+		this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 	}
 	
 	public void SetInitPosition()

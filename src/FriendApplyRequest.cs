@@ -474,10 +474,10 @@ public class FriendApplyRequest : MonoBehaviour {
 	/// Hide this instance.
 	/// </summary>
 	public void Hide(){
-		// Only the direction changes here. The speed is the fast downward value set when the rise
-		// finished.
+		// The fast downward speed is set here too, so a hide during the rise also moves down.
 		dirAnime = -1;
 		isAnime = true;
+		moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 	}
 
 	/// <summary>

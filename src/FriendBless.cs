@@ -614,6 +614,7 @@ public class FriendBless : MonoBehaviour
 	{
 		dirAnime = -1;
 		isAnime = true;
+		moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 	}
 
 	public void SetInitPosition()

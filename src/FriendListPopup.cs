@@ -1079,6 +1079,7 @@ public class FriendListPopup : MonoBehaviour
 	{
 		this.dirAnime = -1;
 		this.isAnime = true;
+		this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 	}
 
 	public void SetInitPosition()
@@ -1107,8 +1108,7 @@ public class FriendListPopup : MonoBehaviour
 
 					if (this.moveY > 0) {
 						// Rising stops once the popup passes y = 0. It is snapped back to the
-						// origin, and moveY is flipped to a negative step so that the next Hide()
-						// slides it down without setting moveY again.
+						// origin, and moveY is flipped to the same negative step that Hide() sets.
 						if (gameObject.transform.position.y > 0) {
 							this.gameObject.transform.position = new Vector3(0f, 0f, 0f);
 							// Rise() resets moveY to consMoveY (100) each time, so this negative

@@ -949,6 +949,7 @@ public class FriendPresentConfirm : MonoBehaviour
 
 		dirAnime = -1;		//演出方向を下にする
 		isAnime = true;		//アニメ中にする
+		moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 	}
 
 	public void SetInitPosition()
@@ -977,8 +978,7 @@ public class FriendPresentConfirm : MonoBehaviour
 					if(gameObject.transform.position.y > 0.0f)
 					{
 						gameObject.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
-						// This stores a downward step for later use. Hide does not change moveY,
-						// so the down animation uses this value.
+						// This stores a downward step for later use; Hide sets the same value.
 						moveY = -consMoveY * appGameData.m_screenGUIRect.height * 5.0f;	//移動量を値から下方向にする
 						isAnime = false;
 					}

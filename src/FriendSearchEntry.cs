@@ -1457,6 +1457,7 @@ public class FriendSearchEntry : MonoBehaviour {
 	{
 		dirAnime = -1;
 		isAnime = true;
+		moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
 	}
 
 	public void SetInitPosition(){

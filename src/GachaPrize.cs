@@ -923,6 +923,10 @@ public class GachaPrize : MonoBehaviour {
 	//非表示
 	public void Hide()
 	{
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -644,6 +644,9 @@ public class GachaSaleResult : MonoBehaviour {
 	/// Hide this instance.
 	/// </summary>
 	public void Hide() {
+		if(moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

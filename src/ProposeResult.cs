@@ -496,6 +496,10 @@ public class ProposeResult : MonoBehaviour {
 	
 	public void Hide()
 	{
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height*5 ;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}
@@ -529,9 +533,8 @@ public class ProposeResult : MonoBehaviour {
 					}
 					break;
 				case -1:
-					// Hide() leaves moveY as Update set it at the end of the slide-in. If Hide
-					// runs before the window reaches y > 0, moveY is still positive, and this y <=
-					// initPosY check would not fire while the window keeps moving up.
+					// Hide() turns a still positive moveY downward, so this y <= initPosY check
+					// also fires when Hide runs during the slide-in.
 					if(gameObject.transform.position.y <= initPosY)
 					{
 						CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);

@@ -655,6 +655,10 @@ public class RankingVoteConfirm : MonoBehaviour
     //下がっていくよの↓
     public void Hide()
     {
+        if (moveY > 0)
+        {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         dirAnime = -1;
         isAnime = true;
     }

@@ -585,6 +585,9 @@ public class RankingVoteEntry : MonoBehaviour {
 	/// 演出
 	/// -----------------------------------------
 	public void Hide(){
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		dirAnime = -1;		
 		isAnime = true;
 	}

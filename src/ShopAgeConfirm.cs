@@ -399,11 +399,14 @@ public class ShopAgeConfirm : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Slides away; relies on the downward speed set when the rise ended.
+	/// Slides away; a hide during the rise turns the speed downward first.
 	/// </summary>
 	public void Hide(){
 		dirAnime = (int)AnimeDirection.Down;
 		isAnime = true;
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 	}
 	
 	public void SetInitPosition(){

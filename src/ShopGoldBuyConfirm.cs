@@ -408,6 +408,9 @@ public class ShopGoldBuyConfirm : MonoBehaviour {
 	{
 		dirAnime = -1;
 		isAnime = true;
+		if (moveY > 0.0f) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 	}
 	/// <summary>
 	/// Translate is relative, so calling this while the window is not at the origin leaves it lower

@@ -418,6 +418,9 @@ public class ShopGoodsBuyError : MonoBehaviour {
 	public void Hide(){
 		dirAnime = -1;
 		isAnime = true;
+		if (moveY > 0.0f) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 	}
 	
 	public void SetInitPosition(){

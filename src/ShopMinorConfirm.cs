@@ -494,12 +494,14 @@ public class ShopMinorConfirm : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Relies on moveY having been set negative when the rise ended; calling this before the rise
-	/// completes moves the pop-up upward.
+	/// A hide during the rise turns moveY downward first, so the pop-up always slides down.
 	/// </summary>
 	public void Hide(){
 		dirAnime = -1;
 		isAnime = true;
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 	}
 
 	/// <summary>

@@ -724,6 +724,10 @@ public class TakeOverConfirm : MonoBehaviour
         //降りるアニメーション用設定
         this.dirAnime = -1;
         this.isAnime = true;
+        if (moveY > 0)
+        {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
     }
 
     /// <summary>

@@ -957,6 +957,11 @@ public class TyphoonPopup : MonoBehaviour
 
 		dirAnime = -1;
 
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
+
 		isAnime = true;
 
 	}

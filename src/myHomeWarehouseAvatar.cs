@@ -761,6 +761,9 @@ public class myHomeWarehouseAvatar : MonoBehaviour
 	public void Hide()
 	{
 		dirAnime = -1 ;
+		if( moveY > 0 ){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height*5 ;
+		}
 		isAnime = true ;
 	}
 

@@ -464,6 +464,9 @@ public class myHomeWarehouseMove : MonoBehaviour {
 
 	public void Hide(){
 		dirAnime = -1;
+		if(moveY > 0){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 		isAnime = true;
 	}
 

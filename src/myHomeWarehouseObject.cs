@@ -731,6 +731,9 @@ public class myHomeWarehouseObject : MonoBehaviour {
 	}
 	public void Hide(){
 		this.dirAnime = -1;
+		if( this.moveY > 0.0f ){
+			this.moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * ( 5.0f );
+		}
 		this.isAnime = true;
 	}
 	public void SetInitPosition(){
@@ -750,8 +753,8 @@ public class myHomeWarehouseObject : MonoBehaviour {
 						if( gameObject.transform.position.y > 0.0f ){
 							gameObject.transform.position = new Vector3( 0.0f, 0.0f, 0.0f );
 							// Once the popup has risen, the speed is preloaded as a negative
-							// value, five times larger and scaled by GUI height. Hide then only
-							// flips the direction, and the popup drops faster than it rose.
+							// value, five times larger and scaled by GUI height (Hide sets it too when
+							// the rise is cut short), so the popup drops faster than it rose.
 							this.moveY = -this.consMoveY * gameData.m_screenGUIRect.height * ( 5.0f );
 							this.isAnime = false;
 						}

@@ -487,6 +487,9 @@ public class myHomeWarehouseValuablesBundle : MonoBehaviour {
 	//!ウインドウのかくれんぼアニメ
 	public void Hide(){
 		dirAnime = -1;
+		if( moveY > 0.0f ){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		isAnime = true;
 	}
 
