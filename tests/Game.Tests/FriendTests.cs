@@ -222,6 +222,10 @@ public class FriendTests
 		Assert.True(Row(game, "F11"));
 		Assert.False(Row(game, "F01"));
 		Assert.Equal(3, game.Server.Log.Count(c => c.Api == "friend.list" && c.ResCode == 0));
+
+		game.TapOn("button_up_000_0");					// the running event's bag
+		game.Send("frames 60");
+		Assert.True(Shows(game, "イベントによりＨＰ減少80％"));
 		Assert.Empty(game.Errors);
 	}
 
@@ -320,7 +324,10 @@ public class FriendTests
 	public void OpensAFriendsFarmBoardOrProfile(string button, string scene)
 	{
 		using var first = new GameRun();
-		using var game = Open(first, "Kana", (w, me) => w.MakeFriends(me, w.ByName(Seed.HANAKO)));
+		using var game = Open(first, "Kana", (w, me) => {
+			w.MakeFriends(me, w.ByName(Seed.HANAKO));
+			(w.ByName(Seed.HANAKO).BirthY, w.ByName(Seed.HANAKO).BirthM, w.ByName(Seed.HANAKO).BirthD) = (2000, 2, 29);	// the year not shown
+		});
 		var hanako = Seeded(game, Seed.HANAKO);
 
 		game.TapOn("avatar/s/" + hanako.Id + ".png");
@@ -329,6 +336,7 @@ public class FriendTests
 		Assert.True(game.Until("scene " + scene));
 		game.Send("frames 90");
 		Assert.True(Shows(game, Seed.HANAKO));
+		Assert.True(scene != "myHome" || Shows(game, "02/29"));
 		Assert.Empty(game.Errors);
 	}
 

@@ -113,6 +113,28 @@ public class LivingBoardTests
 		}
 	}
 
+	// The couple ended on the spouse's phone while this one was in the living room.
+	[Fact]
+	public void LivingChatAfterTheDivorceSaysSoAndGoesHome()
+	{
+		var game = EnterAs("seed-sakura");
+		try {
+			GoToLiving(game);
+			lock (game.Server.World) {
+				game.Server.World.Divorce(game.Server.World.CoupleOf(game.Server.World.ByUuid("seed-sakura")));
+			}
+			game.TapOn("button_114_0");								// chat
+			game.Send("frames 40");
+			Assert.Equal(1, game.Count("カップルではありません"));
+			Assert.Equal(0, game.Count("Now Loading"));
+			game.TapOn("button_193_0");
+			Assert.True(game.Until("scene MainFarm"));
+			Assert.Empty(game.Errors);
+		} finally {
+			Stop(game);
+		}
+	}
+
 	[Fact]
 	public void LivingReportDeletePresentAndHistory()
 	{
