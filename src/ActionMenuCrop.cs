@@ -952,6 +952,9 @@ public class ActionMenuCrop : MonoBehaviour {
 	//非表示アニメーションを開始する
 	public void Hide()
 	{
+		if (this.moveY > 0) {
+			this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		this.dirAnime = -1;
 		this.isAnime = true;
 	}

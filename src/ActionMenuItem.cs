@@ -1106,6 +1106,9 @@ public class ActionMenuItem : MonoBehaviour {
 	
 	public void Hide()
 	{
+		if (moveY > 0.0f){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -765,6 +765,9 @@ public class ActionMenuItemScarecrow : MonoBehaviour
 		// The short menu is restored at the start of the slide-down.
 		parentBase.shortMenu.shortMenuActive( true, false );
 
+		if( moveY > 0 ){
+			moveY	= -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		dirAnime	= -1;
 		isAnime		= true;
 	}

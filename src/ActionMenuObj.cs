@@ -814,6 +814,9 @@ initPosY = -scrollBGHeight;
 	
 	public void Hide()
 	{
+		if(moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height*5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -794,6 +794,10 @@ public class BirdResult : MonoBehaviour
 		// in Update once the animation finishes.
 		this.parentBase.shortMenu.shortMenuActive(true, false);
 
+		if (moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		// アニメ有効化
 		dirAnime		= -1;
 		isAnime			= true;

@@ -472,6 +472,10 @@ public class DetailWindow : MonoBehaviour
 	
 	public void Hide()
 	{
+		if(moveY > 0.0f)
+		{
+			moveY = -consMoveY*AppFunc.Instance().getGameData().m_screenGUIRect.height*5.0f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -459,6 +459,9 @@ public class DivorceApply : MonoBehaviour {
     }
     //非表示
     public void Hide() {
+        if(this.moveY > 0.0f) {
+            this.moveY = (-consMoveY) * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }
@@ -484,8 +487,8 @@ public class DivorceApply : MonoBehaviour {
                 // prepares the downward speed for a later Hide.
                 if(this.moveY > 0.0f && this.gameObject.transform.position.y > 0.0f) {
                     this.gameObject.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
-                    // Hide reuses this value, so it moves 5 times the screen GUI height per frame
-                    // times consMoveY.
+                    // Hide reuses this value, or sets the same one when the rise is cut short, so it
+                    // moves 5 times the screen GUI height per frame times consMoveY.
                     this.moveY = (-consMoveY) * gData.m_screenGUIRect.height * 5.0f;
                     this.isAnime = false;
                 }

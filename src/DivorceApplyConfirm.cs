@@ -533,7 +533,11 @@ public class DivorceApplyConfirm : MonoBehaviour
 	public void Hide()
 	{
 		// Uses the current moveY. After a finished rise this is negative, so the popup slides
-		// down.
+		// down. A rise cut short still has a positive step, so it is set here.
+		if(this.moveY > 0)
+		{
+			this.moveY = -consMoveY*AppFunc.Instance().getGameData().m_screenGUIRect.height*5;
+		}
 		dirAnime = -1;
 		isAnime=true;
 	}

@@ -417,6 +417,9 @@ public class DivorceEnacted : MonoBehaviour {
 	// 下がる
 	public void Hide() {
 		
+		if( moveY > 0 ){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

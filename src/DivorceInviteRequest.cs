@@ -422,6 +422,10 @@ public class DivorceInviteRequest : MonoBehaviour
     //下に消える
     public void Hide()
     {
+        if (_moveY > 0.0f)
+        {
+            _moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+        }
         _dirAnime = -1;
         _isAnime = true;
     }

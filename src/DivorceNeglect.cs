@@ -410,6 +410,9 @@ public class DivorceNeglect : MonoBehaviour {
 
 	public void Hide ()
 	{
+		if ( moveY > 0f ) {
+			moveY = -( consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height ) * 5f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

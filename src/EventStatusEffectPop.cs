@@ -1037,8 +1037,11 @@ public class EventStatusEffectPop : MonoBehaviour {
 	/// </summary>
 	public void Hide() {
 
-		// The slide-down uses the moveY that Update set when the rise finished. Hide therefore
-		// expects a completed Rise before it.
+		// The slide-down uses the moveY that Update set when the rise finished. A rise cut short
+		// still has a positive step, so it is set here.
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 

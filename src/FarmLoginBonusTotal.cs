@@ -758,6 +758,9 @@ public class FarmLoginBonusTotal : MonoBehaviour {
 		AppManager.GetAppManager().loadMaskActive(false);
 	}
 	public void Hide() {
+		if(moveY > 0) {
+			moveY=-consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}
@@ -800,8 +803,9 @@ public class FarmLoginBonusTotal : MonoBehaviour {
 				}
 				break;
 			case -1:
-				// Hide moves by the negative moveY set when the rise finished, so it ends once the
-				// popup is back at or below the start offset from Rise.
+				// Hide moves by the negative moveY set when the rise finished (Hide sets the same
+				// step when the rise is cut short), so it ends once the popup is back at or below
+				// the start offset from Rise.
 				if(gameObject.transform.position.y <= initPosY) {
 					
 					CommonFunc.Instance().loadScreenIndicator(false);

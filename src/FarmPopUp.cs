@@ -407,6 +407,10 @@ public class FarmPopUp : MonoBehaviour {
 	
 	public void Hide()
 	{
+		if(this.moveY > 0)
+		{
+			this.moveY = -this.consMoveY*AppFunc.Instance().getGameData().m_screenGUIRect.height*5;
+		}
 		this.dirAnime = -1;
 		this.isAnime = true;
 	}

@@ -370,6 +370,10 @@ public class FarmPopupMachicom : MonoBehaviour {
 	// ポップアップを仕舞う
 	public void Hide()
 	{
+		if(moveY > 0.0f)
+		{
+			moveY = - consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}
@@ -384,8 +388,8 @@ public class FarmPopupMachicom : MonoBehaviour {
 	
 	/// <summary>
 	/// Moves the popup by moveY every frame while animating. A rise moves it up by consMoveY (100)
-	/// per frame. A hide reuses the negative step left behind when the rise finished, so Hide only
-	/// works after a completed Rise.
+	/// per frame. A hide reuses the negative step left behind when the rise finished, and Hide sets
+	/// that step itself when the rise is cut short.
 	/// </summary>
 	void Update () {
 		if(isAnime)

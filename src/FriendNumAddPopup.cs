@@ -485,6 +485,10 @@ public class FriendNumAddPopup : MonoBehaviour {
 	{
 		
 		//演出用移動値を設定
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;	//スピード
+		}
 		dirAnime = -1;			//表示されている画面を消す演出
 		isAnime = true;
 		
@@ -505,8 +509,8 @@ public class FriendNumAddPopup : MonoBehaviour {
 		{
 			AppGameData		gameData = AppFunc.Instance().getGameData();
 			// Each frame moves the popup by moveY whatever the direction; the direction only
-			// decides when to stop. Hide does not change moveY, so the slide out moves upward by
-			// the value left from the last rise.
+			// decides when to stop. The slide out uses the negative value left from the last rise,
+			// or the same value that Hide sets when the rise is cut short.
 			gameObject.transform.Translate (0,  moveY, 0);
 
 			switch( dirAnime)
@@ -530,7 +534,7 @@ public class FriendNumAddPopup : MonoBehaviour {
 				//消え演出
 				case -1:
 					// The check uses <=, so if the popup overshoots initPosY the slide still ends;
-					// if it moves upward it stays above initPosY and this branch is not reached.
+					// Hide makes sure moveY is negative, so the popup always gets there.
 					if(gameObject.transform.position.y <= initPosY)
 					{
 

@@ -733,6 +733,10 @@ public class GachaConfirm : MonoBehaviour {
 
 	public void Hide()
 	{
+		if( this.moveY > 0.0F )
+		{
+			this.moveY = (-this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height) * 5;
+		}
 		this.dirAnime = -1;
 		this.isAnime = true;
 	}

@@ -788,6 +788,10 @@ public class HarvstCoupleResult : MonoBehaviour {
 	{
 		parentBase.shortMenu.shortMenuActive (true, false);
 
+		if(moveY > 0.0f)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		// いずれかが押された
 		dirAnime = -1;
 		isAnime = true;

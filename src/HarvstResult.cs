@@ -945,12 +945,15 @@ public class HarvstResult : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the direction is set here. The actual teardown happens in Update once the popup has
-	/// slid below initPosY.
+	/// Only the direction is set here, plus the downward step when the rise is cut short. The
+	/// actual teardown happens in Update once the popup has slid below initPosY.
 	/// </summary>
 	public void Hide () {
 		parentBase.shortMenu.shortMenuActive(true);
 
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -484,6 +484,10 @@ public class MarriageLevelUpPop : MonoBehaviour
 	 */
 	public void Hide( )
 	{
+		if(this.moveY > 0)
+		{
+			this.moveY = - consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		//非表示アニメーション.
 		this.dirAnime = -1;
 		this.isAnime = true;

@@ -790,6 +790,9 @@ public class ProfileBlackListPopup : MonoBehaviour
 	
 	public void Hide()
 	{
+		if (0 < moveY){
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

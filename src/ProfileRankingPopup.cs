@@ -930,6 +930,10 @@ public class ProfileRankingPopup : MonoBehaviour
 
     public void Hide()
     {
+        if (moveY > 0f)
+        {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+        }
         dirAnime = -1;
         isAnime = true;
     }

@@ -424,6 +424,10 @@ public class ProposeInvite : MonoBehaviour {
         // window reaches initPosY. Passing true tears down at once, with no animation.
         if (!deleteFlg)
         {
+            if (moveY > 0.0f)
+            {
+                moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+            }
             dirAnime = -1;
             isAnime = true;
         }

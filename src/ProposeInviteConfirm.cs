@@ -562,6 +562,10 @@ public class ProposeInviteConfirm : MonoBehaviour
 
     public void Hide()
     {
+        if (this.moveY > 0)
+        {
+            this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }

@@ -551,6 +551,10 @@ public class RankingVoteSearchUser : MonoBehaviour {
     //-------------------
     public void Hide() {
         // Only starts the slide; Update destroys the view once the panel reaches initPosY.
+        if(this.moveY > 0)
+        {
+            this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }
@@ -585,8 +589,8 @@ public class RankingVoteSearchUser : MonoBehaviour {
                     {
                         //修正
                         this.gameObject.transform.position = new Vector3(0, 0, 0);
-                        // Sets the step for the next slide; Hide does not change moveY, so moving
-                        // down depends on this negative value.
+                        // Sets the step for the next slide; Hide sets the same value only when the
+                        // rise is cut short, so moving down normally uses this negative value.
                         this.moveY = -consMoveY * gameData.m_screenGUIRect.height * 5;
                         this.isAnime = false;
                     }

@@ -526,8 +526,12 @@ public class SNSPop : MonoBehaviour
     }
     public void Hide()
     {
-            // Only flips the direction. The step value was already set negative when the rise
-            // finished.
+            // Flips the direction. The step value was already set negative when the rise
+            // finished; a rise cut short still has a positive step, so it is set here.
+            if( this.moveY > 0.0f )
+            {
+                this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+            }
             this.dirAnime = -1;
             this.isAnime = true;
     }

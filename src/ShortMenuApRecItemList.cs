@@ -1018,11 +1018,15 @@ public class ShortMenuApRecItemList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts the slide-out. It reuses moveY, which Update set negative when the rise finished, so
-	/// Hide works correctly only after a completed Rise.
+	/// Starts the slide-out. It reuses moveY, which Update set negative when the rise finished; a
+	/// rise cut short still has a positive step, so it is set here.
 	/// </summary>
 	public void Hide()
 	{
+		if (moveY > 0f)
+		{
+			moveY					= -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+		}
 		dirAnime				= -1;
 		isAnime					= true;
 	}

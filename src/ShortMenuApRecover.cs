@@ -699,8 +699,12 @@ public class ShortMenuApRecover : MonoBehaviour {
     /// </summary>
     public void Hide()
     {
-        // Hide relies on moveY already being negative. Update sets it that way when the rise
-        // finishes.
+        // moveY is already negative after a finished rise, as Update sets it then. A rise cut
+        // short still has a positive step, so it is set here.
+        if( this.moveY > 0 )
+        {
+            this.moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }

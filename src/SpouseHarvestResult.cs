@@ -310,9 +310,13 @@ public class SpouseHarvestResult : MonoBehaviour {
 	}
 	
 	public void Hide() {
-		// Hide only changes direction; moveY keeps the value Update left when the rise finished,
-		// and setActive(false) runs once the popup goes below initPosY.
+		// Hide changes direction; moveY keeps the value Update left when the rise finished (a rise
+		// cut short gets the same step here), and setActive(false) runs once the popup goes below
+		// initPosY.
 		parentBase.shortMenu.shortMenuActive (true, false);
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -780,6 +780,10 @@ public class StatusDivide : UnityEngine.MonoBehaviour {
     /// </summary>
     public void Hide()
     {
+        if (this.moveY > 0f)
+        {
+            this.moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5f;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }

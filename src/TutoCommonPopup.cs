@@ -403,11 +403,15 @@ public class TutoCommonPopup : MonoBehaviour {
 	} 
 
 	/// <summary>
-	/// Starts the downward slide. It sets no speed of its own, so it relies on the negative moveY
-	/// left behind when Rise finished.
+	/// Starts the downward slide. It uses the negative moveY left behind when Rise finished, and
+	/// sets that speed itself when the rise is cut short.
 	/// </summary>
 	public void Hide()
 	{
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	} 

@@ -410,6 +410,10 @@ public class TutoFriendApply : MonoBehaviour
 
 	public void Hide()
 	{
+		if (moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -501,6 +501,9 @@ public class TutoFriendApplyRequest : MonoBehaviour
     /// </summary>
     public void Hide()
     {
+        if(this.moveY > 0){
+            this.moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         this.dirAnime = -1;
         this.isAnime = true;        
     }
@@ -547,7 +550,7 @@ public class TutoFriendApplyRequest : MonoBehaviour
                 //下
                 case -1:
                     // Stops once the view has passed initPosY; moveY must already be negative
-                    // here, which only holds after a completed rise.
+                    // here, which the end of the rise or Hide makes sure of.
                     if(this.gameObject.transform.position.y <= this.initPosY){
 						CommonFunc.Instance().loadScreenIndicator(false, IndicatorColorKind.White);
                         // Resets moveY to a positive speed for the next rise, although Rise itself

@@ -1117,8 +1117,11 @@ public class TutoFriendListPopup : MonoBehaviour {
 	/// 画面を隠す.
 	/// </summary>
 	public void Hide() {
-		// Only the direction changes. Update keeps the current moveY, which the end of the rise
-		// set to a large negative step.
+		// Update keeps the current moveY, which the end of the rise set to a large negative step.
+		// A rise cut short still has a positive step, so it is set here.
+		if (moveY > 0) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -584,8 +584,11 @@ public class TutoFriendPresentConfirm : MonoBehaviour {
 
 	public void Hide() {
 		parentBase.shortMenu.shortMenuActive(false);
-		// Hide does not set a speed. It relies on the negative moveY that the end of the rise
-		// leaves behind.
+		// Hide uses the negative moveY that the end of the rise leaves behind. A rise cut short
+		// still has a positive step, so it is set here.
+		if(0 < moveY) {
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

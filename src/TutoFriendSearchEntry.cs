@@ -1238,7 +1238,13 @@ public class TutoFriendSearchEntry : MonoBehaviour {
 	/// <summary>ウィンドウの退場処理</summary>
 	public void Hide()
 	{
-		// Update moves downward using the negative moveY set when the rise finished.
+		// Update moves downward using the negative moveY set when the rise finished. A rise cut
+		// short still has a positive step, so it is set here.
+		if(moveY > 0)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height;
+			moveY *= 5;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}

@@ -474,6 +474,10 @@ public class TutoProposeApply : MonoBehaviour {
 	// カーテンの非表示
 	public void Hide()
 	{
+		if(moveY > 0.0f)
+		{
+			moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+		}
 		dirAnime = -1;
 		isAnime = true;
 	}
@@ -528,8 +532,8 @@ public class TutoProposeApply : MonoBehaviour {
 					if(this.gameObject.transform.position.y > 0.0f)
 					{
 						// The popup snaps to the origin once it has passed y 0. Then moveY is
-						// preloaded downward (-consMoveY × GUI height × 5) because Hide only flips
-						// the direction and reuses this value.
+						// preloaded downward (-consMoveY × GUI height × 5), the value Hide reuses
+						// (or sets itself when the rise is cut short).
 						this.gameObject.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
 						moveY = -consMoveY * app_gamedata.m_screenGUIRect.height * 5.0f;
 						isAnime = false;

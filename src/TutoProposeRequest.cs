@@ -452,6 +452,10 @@ public class TutoProposeRequest : MonoBehaviour
     /// </summary>
     public void Hide()
     {
+        if (moveY > 0.0f)
+        {
+            moveY = -this.consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         this.dirAnime = -1;
         this.isAnime = true;
     }

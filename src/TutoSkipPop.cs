@@ -366,6 +366,10 @@ public class TutoSkipPop : MonoBehaviour {
 
     public void Hide()
     {
+        if (moveY > 0.0f)
+        {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5.0f;
+        }
         dirAnime = -1;
         isAnime = true;
 

@@ -624,6 +624,10 @@ public class myHomeTV : MonoBehaviour
     /// </summary>
     public void Hide()
     {
+        if (moveY > 0)
+        {
+            moveY = -consMoveY * AppFunc.Instance().getGameData().m_screenGUIRect.height * 5;
+        }
         dirAnime = -1;
         isAnime = true;
 
