@@ -206,10 +206,10 @@ public class ProposeInviteConfirm : MonoBehaviour
 
 			"Image/black_alpha",			// 黒色借り画像
 
-			"Image/GUI/Button/button_022_0",// NO
+			"Image/GUI/Button/button_022_0",// Yes
 			"Image/GUI/Button/button_022_1",
 
-			"Image/GUI/Button/button_023_0",// Yes
+			"Image/GUI/Button/button_023_0",// NO
 			"Image/GUI/Button/button_023_1",
 		};
 
