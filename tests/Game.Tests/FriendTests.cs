@@ -325,8 +325,9 @@ public class FriendTests
 	{
 		using var first = new GameRun();
 		using var game = Open(first, "Kana", (w, me) => {
-			w.MakeFriends(me, w.ByName(Seed.HANAKO));
-			(w.ByName(Seed.HANAKO).BirthY, w.ByName(Seed.HANAKO).BirthM, w.ByName(Seed.HANAKO).BirthD) = (2000, 2, 29);	// the year not shown
+			var friend = w.ByName(Seed.HANAKO);
+			w.MakeFriends(me, friend);
+			(friend.BirthY, friend.BirthM, friend.BirthD) = (2000, 2, 29);		// the year not shown
 		});
 		var hanako = Seeded(game, Seed.HANAKO);
 

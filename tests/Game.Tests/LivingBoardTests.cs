@@ -120,8 +120,9 @@ public class LivingBoardTests
 		var game = EnterAs("seed-sakura");
 		try {
 			GoToLiving(game);
-			lock (game.Server.World) {
-				game.Server.World.Divorce(game.Server.World.CoupleOf(game.Server.World.ByUuid("seed-sakura")));
+			var w = game.Server.World;
+			lock (w) {
+				w.Divorce(w.CoupleOf(w.ByUuid("seed-sakura")));
 			}
 			game.TapOn("button_114_0");								// chat
 			game.Send("frames 40");
