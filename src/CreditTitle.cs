@@ -132,16 +132,15 @@ public class CreditTitle : MonoBehaviour
 	/// <summary>
 	///スタッフカードの生成処理(From:TitleBase)
 	/// </summary>
-	public static ShortMenuSetting Instantiate(TitleBase parent)
+	public static CreditTitle Instantiate(TitleBase parent)
 	{
-		// This overload creates a ShortMenuSetting, not a CreditTitle.
-		GameObject creditTitleCard = new GameObject("ShortMenuSetting");
+		GameObject creditTitleCard = new GameObject("CreditTitle");
 		creditTitleCard.transform.parent = parent.transform;
 		
-		creditTitleCard.AddComponent<ShortMenuSetting>();
-		creditTitleCard.GetComponent<ShortMenuSetting>().Init(parent);
+		creditTitleCard.AddComponent<CreditTitle>();
+		creditTitleCard.GetComponent<CreditTitle>().Init(parent);
 		
-		return creditTitleCard.GetComponent<ShortMenuSetting>();
+		return creditTitleCard.GetComponent<CreditTitle>();
 	}
 	public void Init(TitleBase parent)
 	{
