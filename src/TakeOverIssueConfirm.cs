@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 
 /// <summary>
-/// Yes/no popup that asks the server for a transfer code and hands the result to
-/// parentShort.takeOverConfirm. Its view is built on setActive(true) and torn down on
-/// setActive(false).
+/// Yes/no popup that asks the server for a transfer code and hands the result to a
+/// TakeOverConfirm, the short menu's or one made under the title. Its view is built on
+/// setActive(true) and torn down on setActive(false).
 /// </summary>
 public class TakeOverIssueConfirm : MonoBehaviour {
 
@@ -432,10 +432,12 @@ public class TakeOverIssueConfirm : MonoBehaviour {
 
 			Hide();
 
-			// The view must be built before setInfo fills it and Rise animates it.
-			parentShort.takeOverConfirm.setActive (true);
-			parentShort.takeOverConfirm.setInfo(transfer_id, transfer_code, transfer_expiry_dttm);
-			parentShort.takeOverConfirm.Rise ();
+			// The view must be built before setInfo fills it and Rise animates it. The title has no
+			// confirm window of its own, so one is made under it.
+			TakeOverConfirm takeOverConfirm = (parentShort != null) ? parentShort.takeOverConfirm : TakeOverConfirm.Instantiate(parentTitle);
+			takeOverConfirm.setActive (true);
+			takeOverConfirm.setInfo(transfer_id, transfer_code, transfer_expiry_dttm);
+			takeOverConfirm.Rise ();
 		} else {
 			//通信失敗
 			SingletonMonoBehaviour<ApiRequest>.Instance.setServerRequest (false);	//サーバリクエストフラグOFF
