@@ -645,8 +645,16 @@ public class TakeOverInput : MonoBehaviour
             CommonFunc.Instance().loadScreenIndicator(true, IndicatorColorKind.White);
             CommonFunc.Instance().deleteUserFile();
             this.Hide();
-            parentShort.takeOverSuccess.setActive(true);
-            parentShort.takeOverSuccess.Rise();
+            // The title has no success window, so it reloads at once, as that window's OK does.
+            if (parentShort != null)
+            {
+                parentShort.takeOverSuccess.setActive(true);
+                parentShort.takeOverSuccess.Rise();
+            }
+            else
+            {
+                CommonFunc.Instance().changeScene("Title", true, true);
+            }
         }
         else
         {
